@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace BookPainter.UI.Popups
+{
+    public class ThemeBuyPopupWide : ThemeBuyPopup
+    {
+
+    }
+}

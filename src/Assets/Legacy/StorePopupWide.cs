@@ -1,0 +1,6 @@
+namespace BookPainter.UI.Popups
+{
+	public class StorePopupWide : StorePopup
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace BookPainter.UI.MainMenu.Components
+{
+	internal class List
+	{
+	}
+}

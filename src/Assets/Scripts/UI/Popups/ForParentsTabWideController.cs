@@ -1,0 +1,8 @@
+using BookPainter.UI.Components;
+
+namespace BookPainter.UI.Popups
+{
+    public sealed class ForParentsTabWideController : ForParentsTabController
+    {
+    }
+}

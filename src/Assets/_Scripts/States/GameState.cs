@@ -1,0 +1,8 @@
+using SyroLio.States;
+
+namespace BookPainter.UI.Game.States
+{
+    public abstract class GameState : StateWithTypeCommand<GameSceneController>
+    {
+    }
+}

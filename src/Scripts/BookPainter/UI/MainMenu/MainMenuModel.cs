@@ -1,0 +1,8 @@
+using SyroLio.Core;
+
+namespace BookPainter.UI.MainMenu
+{
+    public class MainMenuModel : Observable
+    {
+    }
+}

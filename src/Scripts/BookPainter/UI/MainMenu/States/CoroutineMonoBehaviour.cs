@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace BookPainter.UI.MainMenu.States
+{
+    public class CoroutineMonoBehaviour : MonoBehaviour
+    {
+    }
+}
