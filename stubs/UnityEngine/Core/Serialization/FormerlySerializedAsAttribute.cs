@@ -1,0 +1,16 @@
+// Stand-in for Unity's UnityEngine.Serialization.FormerlySerializedAsAttribute (engine not available here): the namespace's one type; no effect.
+using System;
+
+namespace UnityEngine.Serialization
+{
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
+    public partial class FormerlySerializedAsAttribute : Attribute
+    {
+        public FormerlySerializedAsAttribute(string oldName)
+        {
+            this.oldName = oldName;
+        }
+
+        public string oldName { get; }
+    }
+}

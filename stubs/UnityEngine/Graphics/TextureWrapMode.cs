@@ -1,0 +1,11 @@
+// Stand-in for Unity's UnityEngine.TextureWrapMode (engine not available here): texture addressing mode.
+namespace UnityEngine
+{
+    public enum TextureWrapMode
+    {
+        Repeat = 0,
+        Clamp = 1,
+        Mirror = 2,
+        MirrorOnce = 3,
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for Unity's UnityEngine.CanvasGroup (engine not available here): blocks raycasts or interaction for the objects below it.
+namespace UnityEngine
+{
+    public partial class CanvasGroup : Behaviour
+    {
+        public float alpha { get; set; } = 1f;
+        public bool interactable { get; set; } = true;
+        public bool blocksRaycasts { get; set; } = true;
+    }
+}

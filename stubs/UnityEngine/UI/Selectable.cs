@@ -1,0 +1,44 @@
+// Stand-in for Unity's UnityEngine.UI.Selectable (engine not available here): interactable state and pointer down/up of the controls.
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public partial class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler
+    {
+        private Graphic _targetGraphic;
+
+        public bool interactable { get; set; } = true;
+
+        // Unset, it is the Graphic on the same object (what Unity's editor assigns when the control is made).
+        public Graphic targetGraphic
+        {
+            get { return _targetGraphic != null ? _targetGraphic : GetComponent<Graphic>(); }
+            set { _targetGraphic = value; }
+        }
+
+        public virtual bool IsInteractable()
+        {
+            if (!interactable)
+            {
+                return false;
+            }
+            for (Transform t = transform; t != null; t = t.parent)
+            {
+                CanvasGroup group = t.GetComponent<CanvasGroup>();
+                if (group != null && group.enabled && !group.interactable)
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        public virtual void OnPointerDown(PointerEventData eventData)
+        {
+        }
+
+        public virtual void OnPointerUp(PointerEventData eventData)
+        {
+        }
+    }
+}
