@@ -40,7 +40,7 @@ namespace BookPainter.UI.Game.Components
             if (model == null)
                 return;
             base.Init(model);
-            _gradientTexture = States.SaveTexturesCommand.LoadTextureFromResources("DrawPatterns/", GradientTextureName);
+            _gradientTexture = BookPainter.States.SaveTexturesCommand.LoadTextureFromResources("DrawPatterns/", GradientTextureName);
         }
 
         public override DrawToolView CreateTool()

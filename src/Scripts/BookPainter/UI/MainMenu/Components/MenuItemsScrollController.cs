@@ -162,7 +162,7 @@ namespace BookPainter.UI.MainMenu.Components
 			MonoSingleton<FMODWrapper>.Instance.PlaySound(item.Model.Info.Sound, false);
         }
 
-        public void SetIndicator(MainMenuItemController item)
+        public void SetIndicator(MainMenuItemController item = null)
         {
             _pageIndicator.TotalPages = _menuListController.Items.Count;           
             _pageIndicator.CurrentPage = _menuListController.CurrentItemIndex;

@@ -1,0 +1,9 @@
+using SyroLio.Domain;
+
+namespace BookPainter.Domain.Configs
+{
+    public sealed class AppVersionModel : DomainObject
+    {
+        public string ApplicationVersiom = string.Empty;
+    }
+}

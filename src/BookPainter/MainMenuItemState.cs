@@ -1,0 +1,9 @@
+namespace BookPainter
+{
+    public enum MainMenuItemState
+    {
+        Locked,
+        FirtstUsed,
+        Opened
+    }
+}

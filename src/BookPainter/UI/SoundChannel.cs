@@ -1,0 +1,10 @@
+namespace BookPainter.UI
+{
+    public enum SoundChannel
+    {
+        UI,
+        UIPrimary,
+        Game,
+        Background
+    }
+}

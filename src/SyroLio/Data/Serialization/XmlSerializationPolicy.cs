@@ -1,0 +1,399 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Xml;
+using System.Xml.Linq;
+using System.Xml.Serialization;
+
+namespace SyroLio.Data.Serialization
+{
+    /// <summary>
+    /// Reflective XML serializer for the persisted models, in XmlSerializer's layout (root named after the type, one
+    /// element per member, collection items named after their type, Vector2 as x/y, xsi:nil for null).
+    /// Writes public fields (readonly ones too) and public properties with a setter of any access; skips [XmlIgnore],
+    /// engine objects (textures, sprites) and delegates. Structs are written by their public fields.
+    /// </summary>
+    public sealed class XmlSerializationPolicy : ISerializationPolicy
+    {
+        #region Fields
+        private static readonly XNamespace Xsi = "http://www.w3.org/2001/XMLSchema-instance";
+        private const string TypeAttribute = "type";
+        private static readonly Dictionary<Type, List<Member>> _members = new Dictionary<Type, List<Member>>();
+        #endregion
+
+        #region ISerializationPolicy
+        public void Serialize(object value, Stream stream)
+        {
+            var type = value.GetType();
+            var root = new XElement(type.Name, new XAttribute(XNamespace.Xmlns + "xsi", Xsi.NamespaceName));
+            WriteValue(root, value, type);
+            new XDocument(new XDeclaration("1.0", "utf-8", null), root).Save(stream);
+        }
+
+        public object Deserialize(Type type, Stream stream)
+        {
+            return ReadValue(XDocument.Load(stream).Root, type);
+        }
+        #endregion
+
+        #region Writing
+        private static void WriteValue(XElement element, object value, Type declared)
+        {
+            if (value == null)
+            {
+                element.Add(new XAttribute(Xsi + "nil", "true"));
+                return;
+            }
+            var type = value.GetType();
+            if (type != (Nullable.GetUnderlyingType(declared) ?? declared))
+            {
+                element.Add(new XAttribute(TypeAttribute, type.FullName));
+            }
+            if (IsSimple(type))
+            {
+                element.Value = FormatSimple(value);
+                return;
+            }
+            var dictionary = value as IDictionary;
+            if (dictionary != null)
+            {
+                var arguments = GetDictionaryTypes(type);
+                foreach (DictionaryEntry entry in dictionary)
+                {
+                    var key = new XElement("Key");
+                    var item = new XElement("Value");
+                    WriteValue(key, entry.Key, arguments[0]);
+                    WriteValue(item, entry.Value, arguments[1]);
+                    element.Add(new XElement("Item", key, item));
+                }
+                return;
+            }
+            var list = value as IList;
+            if (list != null)
+            {
+                var itemType = GetItemType(type);
+                foreach (var item in list)
+                {
+                    var child = new XElement(ItemName(itemType));
+                    WriteValue(child, item, itemType);
+                    element.Add(child);
+                }
+                return;
+            }
+            foreach (var member in GetMembers(type))
+            {
+                var child = new XElement(member.Name);
+                WriteValue(child, member.Get(value), member.Type);
+                element.Add(child);
+            }
+        }
+
+        private static string FormatSimple(object value)
+        {
+            if (value is bool)
+            {
+                return XmlConvert.ToString((bool)value);
+            }
+            if (value is float)
+            {
+                return XmlConvert.ToString((float)value);
+            }
+            if (value is double)
+            {
+                return XmlConvert.ToString((double)value);
+            }
+            if (value is DateTime)
+            {
+                return XmlConvert.ToString((DateTime)value, XmlDateTimeSerializationMode.RoundtripKind);
+            }
+            if (value is char)
+            {
+                return ((int)(char)value).ToString(CultureInfo.InvariantCulture);
+            }
+            return Convert.ToString(value, CultureInfo.InvariantCulture);
+        }
+
+        private static string ItemName(Type type)
+        {
+            switch (Type.GetTypeCode(type))
+            {
+                case TypeCode.Boolean:
+                    return "boolean";
+                case TypeCode.Byte:
+                    return "unsignedByte";
+                case TypeCode.DateTime:
+                    return "dateTime";
+                case TypeCode.Int32:
+                    return "int";
+                case TypeCode.Int64:
+                    return "long";
+                case TypeCode.Single:
+                    return "float";
+                case TypeCode.Double:
+                    return "double";
+                case TypeCode.String:
+                    return "string";
+                default:
+                    return type.IsArray ? "ArrayOf" + type.GetElementType().Name : type.Name;
+            }
+        }
+        #endregion
+
+        #region Reading
+        private static object ReadValue(XElement element, Type declared)
+        {
+            var nil = element.Attribute(Xsi + "nil");
+            if (nil != null && XmlConvert.ToBoolean(nil.Value))
+            {
+                return null;
+            }
+            var typeName = element.Attribute(TypeAttribute);
+            var type = typeName != null ? FindType(typeName.Value) : Nullable.GetUnderlyingType(declared) ?? declared;
+            if (IsSimple(type))
+            {
+                return ParseSimple(element.Value, type);
+            }
+            if (type.IsArray)
+            {
+                var itemType = type.GetElementType();
+                var items = new List<XElement>(element.Elements());
+                var array = Array.CreateInstance(itemType, items.Count);
+                for (var i = 0; i < items.Count; i++)
+                {
+                    array.SetValue(ReadValue(items[i], itemType), i);
+                }
+                return array;
+            }
+            if (typeof(IDictionary).IsAssignableFrom(type))
+            {
+                var arguments = GetDictionaryTypes(type);
+                var dictionary = (IDictionary)Create(type);
+                foreach (var item in element.Elements())
+                {
+                    dictionary[ReadValue(item.Element("Key"), arguments[0])] = ReadValue(item.Element("Value"), arguments[1]);
+                }
+                return dictionary;
+            }
+            if (typeof(IList).IsAssignableFrom(type))
+            {
+                var itemType = GetItemType(type);
+                var list = (IList)Create(type);
+                foreach (var item in element.Elements())
+                {
+                    list.Add(ReadValue(item, itemType));
+                }
+                return list;
+            }
+            var value = Create(type);
+            var members = GetMembers(type);
+            foreach (var child in element.Elements())
+            {
+                var member = members.Find(m => m.Name == child.Name.LocalName);
+                if (member != null)
+                {
+                    member.Set(value, ReadValue(child, member.Type));
+                }
+            }
+            return value;
+        }
+
+        private static object ParseSimple(string text, Type type)
+        {
+            if (type == typeof(string))
+            {
+                return text;
+            }
+            if (type.IsEnum)
+            {
+                return Enum.Parse(type, text.Trim().Replace(' ', ','), true);
+            }
+            if (type == typeof(bool))
+            {
+                return XmlConvert.ToBoolean(text.Trim());
+            }
+            if (type == typeof(float))
+            {
+                return XmlConvert.ToSingle(text.Trim());
+            }
+            if (type == typeof(double))
+            {
+                return XmlConvert.ToDouble(text.Trim());
+            }
+            if (type == typeof(DateTime))
+            {
+                return XmlConvert.ToDateTime(text.Trim(), XmlDateTimeSerializationMode.RoundtripKind);
+            }
+            if (type == typeof(char))
+            {
+                return (char)int.Parse(text.Trim(), CultureInfo.InvariantCulture);
+            }
+            return Convert.ChangeType(text.Trim(), type, CultureInfo.InvariantCulture);
+        }
+
+        private static object Create(Type type)
+        {
+            if (type.IsValueType || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+            {
+                return Activator.CreateInstance(type, true);
+            }
+            return RuntimeHelpers.GetUninitializedObject(type);
+        }
+
+        private static Type FindType(string fullName)
+        {
+            foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                var type = assembly.GetType(fullName);
+                if (type != null)
+                {
+                    return type;
+                }
+            }
+            throw new XmlException("Unknown type " + fullName);
+        }
+        #endregion
+
+        #region Types
+        private static bool IsSimple(Type type)
+        {
+            return type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(decimal) || type == typeof(DateTime);
+        }
+
+        private static Type GetItemType(Type listType)
+        {
+            if (listType.IsArray)
+            {
+                return listType.GetElementType();
+            }
+            foreach (var contract in listType.GetInterfaces())
+            {
+                if (contract.IsGenericType && contract.GetGenericTypeDefinition() == typeof(IList<>))
+                {
+                    return contract.GetGenericArguments()[0];
+                }
+            }
+            return typeof(object);
+        }
+
+        private static Type[] GetDictionaryTypes(Type dictionaryType)
+        {
+            foreach (var contract in dictionaryType.GetInterfaces())
+            {
+                if (contract.IsGenericType && contract.GetGenericTypeDefinition() == typeof(IDictionary<,>))
+                {
+                    return contract.GetGenericArguments();
+                }
+            }
+            return new[] { typeof(object), typeof(object) };
+        }
+
+        private static bool IsSerializable(Type type)
+        {
+            if (typeof(UnityEngine.Object).IsAssignableFrom(type) || typeof(Delegate).IsAssignableFrom(type) || type.IsPointer)
+            {
+                return false;
+            }
+            if (type.IsArray)
+            {
+                return IsSerializable(type.GetElementType());
+            }
+            if (type.IsGenericType && (typeof(IList).IsAssignableFrom(type) || typeof(IDictionary).IsAssignableFrom(type)))
+            {
+                foreach (var argument in type.GetGenericArguments())
+                {
+                    if (!IsSerializable(argument))
+                    {
+                        return false;
+                    }
+                }
+            }
+            return true;
+        }
+
+        private static List<Member> GetMembers(Type type)
+        {
+            lock (_members)
+            {
+                List<Member> members;
+                if (_members.TryGetValue(type, out members))
+                {
+                    return members;
+                }
+                members = new List<Member>();
+                foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public))
+                {
+                    if (IsSerializable(field.FieldType) && !field.IsDefined(typeof(XmlIgnoreAttribute), true)
+                        && members.Find(m => m.Name == field.Name) == null)
+                    {
+                        members.Add(new Member(field));
+                    }
+                }
+                if (!type.IsValueType)
+                {
+                    foreach (var property in type.GetProperties(BindingFlags.Instance | BindingFlags.Public))
+                    {
+                        var declared = property.DeclaringType.GetProperty(property.Name,
+                            BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly);
+                        if (declared == null || declared.GetIndexParameters().Length > 0 || declared.GetGetMethod() == null
+                            || declared.GetSetMethod(true) == null || !IsSerializable(declared.PropertyType)
+                            || declared.IsDefined(typeof(XmlIgnoreAttribute), true) || members.Find(m => m.Name == declared.Name) != null)
+                        {
+                            continue;
+                        }
+                        members.Add(new Member(declared));
+                    }
+                }
+                _members[type] = members;
+                return members;
+            }
+        }
+        #endregion
+
+        #region Member
+        private sealed class Member
+        {
+            private readonly FieldInfo _field;
+            private readonly PropertyInfo _property;
+
+            public Member(FieldInfo field)
+            {
+                _field = field;
+                Name = field.Name;
+                Type = field.FieldType;
+            }
+
+            public Member(PropertyInfo property)
+            {
+                _property = property;
+                Name = property.Name;
+                Type = property.PropertyType;
+            }
+
+            public string Name { get; private set; }
+
+            public Type Type { get; private set; }
+
+            public object Get(object target)
+            {
+                return _field != null ? _field.GetValue(target) : _property.GetValue(target, null);
+            }
+
+            public void Set(object target, object value)
+            {
+                if (_field != null)
+                {
+                    _field.SetValue(target, value);
+                }
+                else
+                {
+                    _property.GetSetMethod(true).Invoke(target, new[] { value });
+                }
+            }
+        }
+        #endregion
+    }
+}
