@@ -50,6 +50,15 @@ namespace BookPainter
             ActionUtils.SafeInvoke(Ready);
         }
 
+        /// <summary>Leaving the app commits the model's unsaved changes (the sound settings).</summary>
+        private void OnApplicationFocus(bool hasFocus)
+        {
+            if (!hasFocus && Model != null)
+            {
+                Model.Commit();
+            }
+        }
+
         protected override void OnReleaseResources()
         {
             base.OnReleaseResources();

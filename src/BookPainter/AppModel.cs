@@ -92,7 +92,7 @@ namespace BookPainter
             Commit();
         }
 
-        private void Commit()
+        public void Commit()
         {
             if (_isChanged)
             {

@@ -85,6 +85,20 @@ namespace BookPainter.Tests
             Input.SimulateKeyDown(key);
             EngineLoop.RunFrame();
         }
+
+        /// <summary>
+        /// Taps the open parental gate's numbers in the order its question names them.
+        /// </summary>
+        public static void PassGate()
+        {
+            string[] words = { "one", "two", "three", "four", "five", "six", "seven", "eight", "nine" };
+            string question = Find("_questText").GetComponent<UnityEngine.UI.Text>().text;
+            foreach (string word in question.Split(','))
+            {
+                Click("_togglesContainer/" + (Array.IndexOf(words, word.Trim()) + 1));
+            }
+            Wait(0.5f);
+        }
         #endregion
 
         #region Queries

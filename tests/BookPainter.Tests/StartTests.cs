@@ -31,7 +31,9 @@ namespace BookPainter.Tests
             string documents = Game.NewDocuments();
             File.WriteAllText(Path.Combine(documents, "model.xml"), "<AppModel><EnterCount>not a number");
             Game.Start(documents);
-            Assert.Equal(1, AppModel.Instance.EnterCount);
+            Assert.Equal(0, AppModel.Instance.EnterCount);
+            Assert.Equal(8, AppModel.Instance.MainMenuItems.Length);
+            Assert.NotNull(Game.Active<MainMenuController>().GetComponent<MenuReadyState>());
         }
 
         [Fact]

@@ -7,6 +7,11 @@ public abstract class ScriptableSingleton<T> : ScriptableObject where T : Script
 {
     private static T _instance;
 
+    static ScriptableSingleton()
+    {
+        EngineLoop.OnReset += () => _instance = null;
+    }
+
     public static T Instance
     {
         get

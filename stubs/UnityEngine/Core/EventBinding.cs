@@ -17,6 +17,7 @@ namespace UnityEngine
         internal Object Target;
         internal string MethodName;
         internal string Arg;
+        internal GameObject ArgObject;
 
         /// <summary>Records the binding on the owner and adds it to the owner's event as a listener.</summary>
         internal static void Add(Component owner, EventBinding binding)
@@ -35,7 +36,8 @@ namespace UnityEngine
             foreach (EventBinding b in list)
             {
                 Object target = b.Target != null && map.TryGetValue(b.Target, out Object mapped) ? mapped : b.Target;
-                Add(clone, new EventBinding { EventMember = b.EventMember, Target = target, MethodName = b.MethodName, Arg = b.Arg });
+                GameObject argObject = b.ArgObject != null && map.TryGetValue(b.ArgObject, out Object a) ? (GameObject)a : b.ArgObject;
+                Add(clone, new EventBinding { EventMember = b.EventMember, Target = target, MethodName = b.MethodName, Arg = b.Arg, ArgObject = argObject });
             }
         }
 
@@ -69,7 +71,7 @@ namespace UnityEngine
             {
                 return;
             }
-            int wanted = Arg != null || eventArgs.Length > 0 ? 1 : 0;
+            int wanted = Arg != null || ArgObject != null || eventArgs.Length > 0 ? 1 : 0;
             MethodInfo method = FindMethod(Target.GetType(), wanted) ?? FindMethod(Target.GetType(), 1 - wanted);
             if (method == null)
             {
@@ -80,7 +82,8 @@ namespace UnityEngine
             if (method.GetParameters().Length == 1)
             {
                 Type type = method.GetParameters()[0].ParameterType;
-                args = new[] { Arg != null ? AssetXml.ParseValue(Arg, type) : (eventArgs.Length > 0 ? eventArgs[0] : null) };
+                args = new[] { ArgObject != null ? (type == typeof(GameObject) ? ArgObject : (object)ArgObject.GetComponent(type))
+                    : Arg != null ? AssetXml.ParseValue(Arg, type) : (eventArgs.Length > 0 ? eventArgs[0] : null) };
             }
             MagicMethods.InvokeUnwrapped(method, Target, args);
         }

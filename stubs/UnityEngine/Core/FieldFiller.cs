@@ -72,7 +72,7 @@ namespace UnityEngine
             {
                 f.SetValue(component, Placeholder(type));
             }
-            else if ((ObjectCloner.IsEventType(type) || ObjectCloner.IsGameSerializable(type)) && !type.IsAbstract
+            else if ((ObjectCloner.IsEventType(type) || ObjectCloner.IsGameSerializable(type) || type == typeof(AnimationCurve)) && !type.IsAbstract
                 && type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
             {
                 f.SetValue(component, Activator.CreateInstance(type, true));

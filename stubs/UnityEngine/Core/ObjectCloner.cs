@@ -134,6 +134,11 @@ namespace UnityEngine
                     }
                     continue;
                 }
+                if (f.DeclaringType.Assembly != typeof(Object).Assembly && IsUnserializedClass(f.FieldType))
+                {
+                    // Unity does not serialize such a field: the clone keeps the value its own constructor gave it.
+                    continue;
+                }
                 f.SetValue(target, CopyValue(f.GetValue(source), map, 0));
             }
         }
@@ -192,6 +197,13 @@ namespace UnityEngine
             return type.IsClass && type.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(type) && type != typeof(string)
                 && type.Assembly != typeof(Object).Assembly && type.Assembly != typeof(object).Assembly
                 && !(type.Namespace ?? string.Empty).StartsWith("System");
+        }
+
+        /// <summary>A class Unity cannot serialize by value: not an Object, string, array, List or game [Serializable] class (e.g. a plain model).</summary>
+        private static bool IsUnserializedClass(Type type)
+        {
+            return type.IsClass && !typeof(Object).IsAssignableFrom(type) && type != typeof(string) && !type.IsArray
+                && !(type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) && !IsGameSerializable(type) && !IsEventType(type);
         }
 
         private static object CopyValue(object value, Dictionary<Object, Object> map, int depth)

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Resources (engine not available here): loads PNGs, asset XML and view files from the Resources folder.
+// Stand-in for Unity's UnityEngine.Resources (engine not available here): loads PNGs, asset XML, view files and WAV clips from the Resources folder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -60,6 +60,11 @@ namespace UnityEngine
                 GameObject made = (GameObject)Cached(path + "|" + type.FullName, () => MakeComponentObject(path, type));
                 return made.GetComponent(type);
             }
+            string wav = FindFile(path, ".wav");
+            if (wav != null && type.IsAssignableFrom(typeof(AudioClip)))
+            {
+                return Cached(path + "|wav", () => LoadAudioClip(wav));
+            }
             return null;
         }
 
@@ -106,6 +111,27 @@ namespace UnityEngine
             texture.LoadImage(File.ReadAllBytes(file));
             texture.name = Path.GetFileNameWithoutExtension(file);
             return texture;
+        }
+
+        /// <summary>A WAV file as a clip with its name and its length in seconds (data size over byte rate).</summary>
+        private static AudioClip LoadAudioClip(string file)
+        {
+            byte[] bytes = File.ReadAllBytes(file);
+            int byteRate = 0;
+            int dataSize = 0;
+            for (int i = 12; i + 8 <= bytes.Length; i += 8 + BitConverter.ToInt32(bytes, i + 4))
+            {
+                string id = System.Text.Encoding.ASCII.GetString(bytes, i, 4);
+                if (id == "fmt ")
+                {
+                    byteRate = BitConverter.ToInt32(bytes, i + 16);
+                }
+                else if (id == "data")
+                {
+                    dataSize = BitConverter.ToInt32(bytes, i + 4);
+                }
+            }
+            return new AudioClip(Path.GetFileNameWithoutExtension(file), byteRate > 0 ? (float)dataSize / byteRate : 0f);
         }
 
         private static Sprite MakeSprite(string path, string file)

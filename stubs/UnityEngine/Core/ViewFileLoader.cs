@@ -21,7 +21,7 @@ namespace UnityEngine
                 }
                 foreach (XElement evt in pair.Value.Elements("Event"))
                 {
-                    ApplyEvent(pair.Key, evt);
+                    ApplyEvent(pair.Key, root, evt);
                 }
             }
             FieldFiller.FillTree(root);
@@ -182,7 +182,7 @@ namespace UnityEngine
             return current;
         }
 
-        private static void ApplyEvent(GameObject go, XElement evt)
+        private static void ApplyEvent(GameObject go, GameObject root, XElement evt)
         {
             Component owner = FindComponent(go, (string)evt.Attribute("component"));
             string targetName = (string)evt.Attribute("target");
@@ -201,7 +201,8 @@ namespace UnityEngine
                 EventMember = (string)evt.Attribute("event"),
                 Target = target,
                 MethodName = (string)evt.Attribute("method"),
-                Arg = (string)evt.Attribute("arg")
+                Arg = (string)evt.Attribute("arg"),
+                ArgObject = evt.Attribute("argRef") != null ? (GameObject)ResolveRef(go, root, (string)evt.Attribute("argRef"), typeof(GameObject)) : null
             });
         }
         #endregion

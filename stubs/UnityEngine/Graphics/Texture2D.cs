@@ -208,7 +208,8 @@ namespace UnityEngine
         // PNG rows are top first; texture rows bottom first.
         public byte[] EncodeToPNG()
         {
-            var builder = PngBuilder.Create(_width, _height, _format != TextureFormat.RGB24);
+            // Always with alpha (RGB24 pixels are opaque): without it BigGustave writes few-colour images as sub-byte palettes it cannot read back.
+            var builder = PngBuilder.Create(_width, _height, true);
             for (int y = 0; y < _height; y++)
             {
                 int row = (_height - 1 - y) * _width;

@@ -5,7 +5,7 @@ namespace BookPainter.UI.Managers
 {
     /// <summary>
     /// Plays the game's music and sounds, named by their FMOD event paths ("event:/MUSIC/music_menu"), through AudioSources:
-    /// the clip is Resources Sounds/Music or Sounds/Effects followed by the event's last part. The on/off settings are FMODWrapper's.
+    /// the clip is Resources Sounds/Music or Sounds/Effects followed by the event's last part. The on/off settings are FMODWrapper's; the music switch is kept in the model field FMODWrapper.MusicOn reads.
     /// </summary>
     public class MusicManager : MonoBehaviour
     {
@@ -35,7 +35,12 @@ namespace BookPainter.UI.Managers
 
         public bool MusicOn
         {
-            set { SetMusicOn(value); }
+            set
+            {
+                AppModel.Instance.SoundOn = value;
+                AppModel.Instance.SetChanged();
+                SetMusicOn(value);
+            }
         }
 
         private void Awake()

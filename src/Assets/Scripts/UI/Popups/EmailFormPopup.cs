@@ -54,7 +54,7 @@ namespace BookPainter.UI.Popups
             }
 
             AnalyticsConrtoller.Instance.LogFeedbackFormResult(true);
-            StartCoroutine(SendEmail(_messageField.text, _nameField.text, _emailField.text));
+            AnalyticsConrtoller.Instance.StartCoroutine(SendEmail(_messageField.text, _nameField.text, _emailField.text));
             UIManager.CreatePanel<ThanksPopup>(transform.parent.gameObject, _nameField.text);
             Close();
         }

@@ -167,7 +167,7 @@ namespace BookPainter.UI.Components
 
             var startPoint = GetImagePosition(new Vector2(0, y));
 
-            if (startPoint.y > TexHeight || startPoint.y < 0)
+            if (startPoint.y >= TexHeight || startPoint.y < 0)
             {
                 return;
             }
