@@ -1,6 +1,6 @@
 using System.IO;
-using System.Reflection;
 using System.Linq;
+using System.Reflection;
 using BookPainter.Domain.Configs;
 using BookPainter.UI.Components;
 using BookPainter.UI.Game;
@@ -26,11 +26,12 @@ namespace BookPainter.Tests
         private static readonly Color32 White = new Color32(255, 255, 255, 255);
 
         #region Helpers
-        private static GameSceneController Open(string documents = null)
+        /// <summary>Starts the game as the player does (the menu builds the app model's lists), then loads the picture as the theme scene does.</summary>
+        private static GameSceneController Open(bool start = true)
         {
-            if (documents == null || AppModel.Instance == null)
+            if (start)
             {
-                Game.Start(documents);
+                Game.Start();
             }
             UIManager.LoadLevelImmidiatly(typeof(GameSceneController), Scene, "MapFarm");
             Game.Wait(2);
@@ -63,7 +64,7 @@ namespace BookPainter.Tests
             return (GameDrawToolController)current.GetValue(game);
         }
 
-        private static Color32 ToolColor(GameSceneController game, int tool, int index)
+        private static Color32 ToolColor(int tool, int index)
         {
             return AppConfig.DrawToolsConfig.Models[tool].ToolColors[index];
         }
@@ -110,7 +111,7 @@ namespace BookPainter.Tests
             Stroke(Piece0.x + 100, 320, Piece0.x + 120, 320, Piece0.x + 150, 320);
             Game.Wait(0.3f);
 
-            Color32 blue = ToolColor(game, 0, DrawToolPanelBehaviour.FirstToolIndex);
+            Color32 blue = ToolColor(0, DrawToolPanelBehaviour.FirstToolIndex);
             Assert.Equal(blue, Pixel(game, 0, 100, 120));
             Assert.Equal(blue, Pixel(game, 0, 150, 120));
             Assert.Equal(White, Pixel(game, 0, 100, 200));
@@ -137,7 +138,7 @@ namespace BookPainter.Tests
             Tap(Piece0.x + 60, 320);
             Game.Wait(0.3f);
 
-            Color32 red = ToolColor(game, 3, 2);
+            Color32 red = ToolColor(3, 2);
             Assert.Equal(red, Pixel(game, 0, 60, 120));
             // the brush stamps the square alpha of BrushGradient at radius 42
             Assert.Equal(red, Pixel(game, 0, 60 + 40, 120 + 40));
@@ -157,14 +158,14 @@ namespace BookPainter.Tests
 
             ChooseTool(2, 2);
             Tap(Piece0.x + 40, 380);
-            Color32 spray = ToolColor(game, 2, 2);
+            Color32 spray = ToolColor(2, 2);
             Assert.Equal(spray, Pixel(game, 0, 40, 180));
             Color32 edge = Pixel(game, 0, 48, 180);
             Assert.InRange(edge.g, spray.g + 1, 254);
 
             ChooseTool(4, 2);
             Tap(Piece0.x + 120, 320);
-            Color32 glitter = ToolColor(game, 4, 2);
+            Color32 glitter = ToolColor(4, 2);
             Assert.Equal(glitter, Pixel(game, 0, 120 + 20, 120 + 20));
             Assert.Equal(White, Pixel(game, 0, 120 + 24, 120));
         }
@@ -227,18 +228,19 @@ namespace BookPainter.Tests
             GameSceneController game = Open();
             string documents = Application.persistentDataPath;
             Stroke(Piece0.x + 40, 300, Piece0.x + 80, 300);
+            Tap(Piece1.x + 100, 300);
             Color32 blue = Pixel(game, 0, 60, 100);
             Assert.NotEqual(White, blue);
 
             Game.Click("OkButton");
-            Game.Wait(4);
+            Game.Wait(6);
 
             string folder = Path.Combine(documents, Scene);
-            foreach (string file in new[] { "_screenshot.png", "_preview.png", "_0.png", "_stat_0.png" })
+            foreach (string file in new[] { "_screenshot.png", "_preview.png", "_0.png", "_stat_0.png", "_1.png", "_atlas.png" })
             {
                 Assert.True(File.Exists(Path.Combine(folder, Scene + file)), file);
             }
-            Assert.False(File.Exists(Path.Combine(folder, Scene + "_1.png")));
+            Assert.EndsWith(Scene + "_atlas.png", AppModel.Instance.ThemeSceneMenuItems.Single(i => i.Info.PaintingScenes[0] == Scene).AtlasUrl);
             Assert.True(File.Exists(Path.Combine(documents, Scene + ".xml")));
             var screenshot = new Texture2D(2, 2);
             screenshot.LoadImage(File.ReadAllBytes(Path.Combine(folder, Scene + "_screenshot.png")));
@@ -251,9 +253,10 @@ namespace BookPainter.Tests
             Assert.True(area > 0);
             Assert.Contains(Scene + "_screenshot", File.ReadAllText(Game.ModelPath));
 
-            game = Open(documents);
+            game = Open(false);
             Assert.Equal(blue, Pixel(game, 0, 60, 100));
-            Assert.Equal(White, Pixel(game, 1, 60, 100));
+            Assert.Equal(blue, Pixel(game, 1, 100, 100));
+            Assert.Equal(White, Pixel(game, 1, 20, 20));
             Assert.Equal(0, AppModel.Instance.TotalStats.TotalPaintedArea);
         }
     }

@@ -87,6 +87,7 @@ namespace BookPainter.Tests
             carousel.transform.SetParent(anchor.transform, false);
             Game.Wait(1f);
             Assert.Equal(2, carousel.GetComponentsInChildren<Button>().Length);
+            Assert.Contains("<Version>3</Version>", File.ReadAllText(Path.Combine(Application.persistentDataPath, FeaturedAppConfig.FileName)));
 
             Game.Wait(7f);
             Game.Touch(568, 320);

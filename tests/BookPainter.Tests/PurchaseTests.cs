@@ -63,7 +63,8 @@ namespace BookPainter.Tests
             Assert.Equal("$0.99", Game.Find("_premiumPackPricelabel").GetComponent<Text>().text);
             Game.Click("ShopItem(Clone)/_button");
             PassGate();
-            Assert.NotNull(Game.Active<WaitForPurchase>());
+            PurchaseController.Instance.PurchaseProduct("unlock_theme_city");
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<WaitForPurchase>());
 
             Game.Wait(0.5f);
             Assert.Null(Game.Active<WaitForPurchase>());
@@ -90,6 +91,9 @@ namespace BookPainter.Tests
             Assert.Contains(Premium, File.ReadAllText(Game.ModelPath));
             Game.Click("ThanksForPurchasePopup/_closeButton");
             Assert.Null(Game.Active<ThanksForPurchasePopup>());
+            Game.Click("_buyPremiumButton");
+            Assert.Equal(MessageBox.THIS_ITEM_WAS_BOUGHT, Game.Find("_message").GetComponent<Text>().text);
+            Assert.Null(Game.Active<WaitForPurchase>());
         }
 
         [Fact]
@@ -218,9 +222,9 @@ namespace BookPainter.Tests
             UpgradeOfferingPopup.wasShown = false;
             Game.Start(documents, 6);
             UpgradeOfferingPopup offer = Game.Active<UpgradeOfferingPopup>();
-            Assert.Equal("$0.99", offer.transform.Find("_priceLabel").GetComponent<Text>().text);
+            Assert.Equal("$0.99", Game.Find("_priceLabel").GetComponent<Text>().text);
 
-            Game.Click("UpgradeOfferingPopup/_buyButton");
+            Game.Click("_holderTransform/_buyButton");
             PassGate();
             StandInStore.ApprovePurchaseForTest(Premium);
             Game.Wait(0.5f);

@@ -7,7 +7,6 @@ using BookPainter.States;
 using BookPainter.UI;
 using BookPainter.UI.Debugs;
 using BookPainter.UI.Game.Behaviours;
-using BookPainter.UI.Game.Domain;
 using BookPainter.UI.MainMenu;
 using BookPainter.UI.MainMenu.Components;
 using BookPainter.UI.Managers;
@@ -170,7 +169,7 @@ namespace BookPainter.Tests
             Game.Wait(0.1f);
             Assert.Contains(GUI.FrameLabels, l => l.EndsWith("Copy success"));
 
-            TestPurchase buttons = PrefabFactory.CreateInstance<TestPurchase>();
+            PrefabFactory.CreateInstance<TestPurchase>();
             Game.Wait(0.1f);
             Game.Click("_premium");
             Game.Wait(0.5f);

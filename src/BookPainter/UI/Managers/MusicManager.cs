@@ -5,7 +5,7 @@ namespace BookPainter.UI.Managers
 {
     /// <summary>
     /// Plays the game's music and sounds, named by their FMOD event paths ("event:/MUSIC/music_menu"), through AudioSources:
-    /// the clip is Resources Sounds/Music or Sounds/Effects followed by the event's last part. The on/off settings are FMODWrapper's; the music switch is kept in the model field FMODWrapper.MusicOn reads.
+    /// the clip is Resources Sounds/Music or Sounds/Effects followed by the event's last part. The on/off settings are FMODWrapper's; the music switch is kept in the model's MusicOn.
     /// </summary>
     public class MusicManager : MonoBehaviour
     {
@@ -37,7 +37,7 @@ namespace BookPainter.UI.Managers
         {
             set
             {
-                AppModel.Instance.SoundOn = value;
+                AppModel.Instance.MusicOn = value;
                 AppModel.Instance.SetChanged();
                 SetMusicOn(value);
             }

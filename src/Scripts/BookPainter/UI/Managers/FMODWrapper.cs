@@ -13,17 +13,17 @@ namespace BookPainter.UI.Managers
 
         public bool SoundOn
         {
-            get { return AppModel.Instance.MusicOn; }
+            get { return AppModel.Instance.SoundOn; }
             set
             {
-                AppModel.Instance.MusicOn = value;
+                AppModel.Instance.SoundOn = value;
                 AppModel.Instance.SetChanged();
             }
         }
 
         public bool MusicOn
         {
-            get { return AppModel.Instance.SoundOn; }
+            get { return AppModel.Instance.MusicOn; }
             set
             {
                 MusicManager.Instance.MusicOn = value;

@@ -102,6 +102,7 @@ namespace BookPainter.States
             scene.SceneName = _model.CurrentSceneName;
             scene.Images = new ImageData[_model.SceneTextures.Count];
             SceneSpriteInfo sceneTexture = null;
+            _model.SceneConfig.Scenes[0].AreaFilledByCollor = new int[AppConfig.ColorConfig.ColorIndicators.Length];
             for (int i = 0; i < _model.ImageControllers.Count; i++)
             {
                 sceneTexture = _model.ImageControllers[i].Model;
@@ -150,7 +151,6 @@ namespace BookPainter.States
         private void CollectStatistic(GameImageController gameImageController)
         {
             var colors = AppConfig.ColorConfig.ColorIndicators;
-            _model.SceneConfig.Scenes[0].AreaFilledByCollor = new int[colors.Length];
 			
             for (var i = 0; i < colors.Length; i++)
             {
