@@ -180,12 +180,14 @@ namespace BookPainter.Tests
             Assert.NotEqual(White, Pixel(game, 0, 100, 100));
             Assert.NotEqual(White, Pixel(game, 1, 40, 60));
 
+            // drag the eraser (at 910,530) down to y 100: every piece is wiped white from the top to the finger
             Stroke(910, 530, 910, 515, 910, 300, 910, 100);
             Game.Wait(0.3f);
             Assert.Equal(White, Pixel(game, 0, 100, 100));
             Assert.Equal(White, Pixel(game, 1, 40, 60));
             Assert.IsType<PencilController>(Current(game));
 
+            // paint again, then a tap on the eraser makes it the current tool, painting white
             Stroke(Piece0.x + 100, 300, Piece0.x + 120, 300);
             Tap(910, 530);
             Assert.IsType<EreaserController>(Current(game));
@@ -249,10 +251,10 @@ namespace BookPainter.Tests
             Assert.Equal(Color.black, screenshot.GetPixel(0, 100));
             Assert.NotNull(Game.Active<ThemeSceneController>());
             Assert.Contains(AppModel.Instance.TotalStats.PaintedImages, p => p.ImageName == Scene);
-            long area = AppModel.Instance.TotalStats.TotalPaintedArea;
-            Assert.True(area > 0);
+            Assert.True(AppModel.Instance.TotalStats.TotalPaintedArea > 0);
             Assert.Contains(Scene + "_screenshot", File.ReadAllText(Game.ModelPath));
 
+            // reopened in the same session: the saved pieces, and their areas taken off the stats until saved again
             game = Open(false);
             Assert.Equal(blue, Pixel(game, 0, 60, 100));
             Assert.Equal(blue, Pixel(game, 1, 100, 100));
