@@ -5,7 +5,10 @@ namespace DG.Tweening
     {
         public static void Kill(this Tween t, bool complete = false)
         {
-            DOTween.Finish(t, complete);
+            if (t != null)
+            {
+                DOTween.Finish(t, complete);
+            }
         }
 
         public static T Pause<T>(this T t) where T : Tween

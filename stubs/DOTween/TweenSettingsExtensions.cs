@@ -17,6 +17,11 @@ namespace DG.Tweening
 
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
         {
+            // As DOTween, a call on a tween that was never made does nothing.
+            if (t == null)
+            {
+                return t;
+            }
             t.OnCompleteCallback = action;
             return t;
         }

@@ -260,6 +260,11 @@ namespace BookPainter.Tests
             Assert.Equal(blue, Pixel(game, 1, 100, 100));
             Assert.Equal(White, Pixel(game, 1, 20, 20));
             Assert.Equal(0, AppModel.Instance.TotalStats.TotalPaintedArea);
+
+            Game.Key(KeyCode.Escape);
+            Game.Wait(5);
+            Assert.Null(Game.Active<GameSceneController>());
+            Assert.NotNull(Game.Active<ThemeSceneController>());
         }
     }
 }

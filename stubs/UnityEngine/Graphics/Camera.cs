@@ -8,9 +8,6 @@ namespace UnityEngine
     {
         public RenderTexture targetTexture { get; set; }
         public Color backgroundColor { get; set; } = new Color(0f, 0f, 0f, 0f);
-        public bool orthographic { get; set; } = true;
-        public float orthographicSize { get; set; } = 320f;
-        public float depth { get; set; }
 
         // The first enabled camera tagged MainCamera, else the first enabled camera (hierarchy order).
         public static Camera main

@@ -1,6 +1,4 @@
 // Stand-in for Unity's UnityEngine.RenderTexture (engine not available here): an in-memory render target that Camera.Render draws into.
-using System;
-
 namespace UnityEngine
 {
     public partial class RenderTexture : Texture
@@ -15,7 +13,6 @@ namespace UnityEngine
         public RenderTexture(int width, int height, int depth)
         {
             Allocate(width, height);
-            this.depth = depth;
         }
 
         public static RenderTexture active
@@ -23,8 +20,6 @@ namespace UnityEngine
             get { return _active; }
             set { _active = value; }
         }
-
-        public int depth { get; set; }
 
         public override int width
         {
@@ -36,31 +31,6 @@ namespace UnityEngine
         {
             get { return _height; }
             set { Resize(_width, value); }
-        }
-
-        public static RenderTexture GetTemporary(int width, int height)
-        {
-            return new RenderTexture(width, height, 0);
-        }
-
-        public static RenderTexture GetTemporary(int width, int height, int depthBuffer)
-        {
-            return new RenderTexture(width, height, depthBuffer);
-        }
-
-        public static void ReleaseTemporary(RenderTexture temp)
-        {
-            temp?.Release();
-        }
-
-        public bool Create()
-        {
-            return true;
-        }
-
-        public void Release()
-        {
-            Pixels = new Color32[_width * _height];
         }
 
         private void Resize(int newWidth, int newHeight)

@@ -6,7 +6,6 @@ namespace UnityEngine
         private Texture2D _texture;
         private Rect _rect;
         private Vector2 _pivot;
-        private float _pixelsPerUnit;
 
         private Sprite()
         {
@@ -32,7 +31,7 @@ namespace UnityEngine
                     + ") from a " + texture.width + "x" + texture.height + " texture.");
                 return null;
             }
-            return new Sprite { _texture = texture, _rect = rect, _pivot = pivot, _pixelsPerUnit = pixelsPerUnit };
+            return new Sprite { _texture = texture, _rect = rect, _pivot = pivot };
         }
 
         #endregion
@@ -40,7 +39,6 @@ namespace UnityEngine
         public Texture2D texture => _texture;
         public Rect rect => _rect;
         public Rect textureRect => _rect;
-        public float pixelsPerUnit => _pixelsPerUnit;
 
         // In pixels from the rect's bottom-left corner (Unity).
         public Vector2 pivot => new Vector2(_pivot.x * _rect.width, _pivot.y * _rect.height);

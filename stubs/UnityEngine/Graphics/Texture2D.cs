@@ -29,28 +29,12 @@ namespace UnityEngine
             Allocate(width, height);
         }
 
-        public TextureFormat format => _format;
-
         public void Resize(int width, int height)
         {
             Allocate(width, height);
         }
 
-        public void Resize(int width, int height, TextureFormat format, bool hasMipMap)
-        {
-            _format = format;
-            Allocate(width, height);
-        }
-
         public void Apply()
-        {
-        }
-
-        public void Apply(bool updateMipmaps)
-        {
-        }
-
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable)
         {
         }
 
@@ -115,18 +99,6 @@ namespace UnityEngine
                 {
                     Pixels[(y + j) * _width + x + i] = Quantize(colors[j * blockWidth + i]);
                 }
-            }
-        }
-
-        public void SetPixels32(Color32[] colors)
-        {
-            if (colors == null || colors.Length < Pixels.Length)
-            {
-                throw new ArgumentException("SetPixels32: array of colors has the wrong size");
-            }
-            for (int i = 0; i < Pixels.Length; i++)
-            {
-                Pixels[i] = Quantize(colors[i]);
             }
         }
 
@@ -297,11 +269,6 @@ namespace UnityEngine
         #endregion
 
         #region Packing and reading
-
-        public Rect[] PackTextures(Texture2D[] textures, int padding)
-        {
-            return PackTextures(textures, padding, 2048);
-        }
 
         // Shelf packing (tallest first) into the smallest power-of-two atlas that holds them; scaled down if over the maximum size.
         public Rect[] PackTextures(Texture2D[] textures, int padding, int maximumAtlasSize)

@@ -1,6 +1,5 @@
 // Stand-in for Unity's UnityEngine.AnimationCurve (engine not available here): keyframes evaluated with Hermite interpolation.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -12,32 +11,6 @@ namespace UnityEngine
         public AnimationCurve()
         {
             keys = new Keyframe[0];
-        }
-
-        public AnimationCurve(params Keyframe[] keys)
-        {
-            this.keys = keys ?? new Keyframe[0];
-        }
-
-        public int length => keys.Length;
-
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            float tangent = timeEnd != timeStart ? (valueEnd - valueStart) / (timeEnd - timeStart) : 0f;
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, tangent), new Keyframe(timeEnd, valueEnd, tangent, 0f));
-        }
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-        }
-
-        public int AddKey(float time, float value)
-        {
-            var list = new List<Keyframe>(keys) { new Keyframe(time, value) };
-            list.Sort((p, q) => p.time.CompareTo(q.time));
-            keys = list.ToArray();
-            return list.FindIndex(k => k.time == time);
         }
 
         // Clamped outside the keys; cubic Hermite between two keys (tangents are slopes per unit time).
