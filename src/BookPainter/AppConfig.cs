@@ -59,11 +59,6 @@ namespace BookPainter
             get { return _drawToolsConfig ?? (_drawToolsConfig = DrawToolsConfig.CreateDefault()); }
         }
 
-        public static FeaturedAppConfig FeaturedAppConfig
-        {
-            get { return FeaturedAppConfig.CreateDefault(); }
-        }
-
         /// <summary>The built painting scenes with their pieces (StreamingAssets/PaintScenes.xml), read afresh for each scene opened.</summary>
         public static PaintingScenesConfig PaintingScenesConfig
         {

@@ -36,12 +36,6 @@ namespace SyroLio.Core
                 _observers(this);
             }
         }
-
-        public void SetChangedAndCommit()
-        {
-            SetChanged();
-            Commit();
-        }
         #endregion
 
         #region Observers

@@ -8,7 +8,6 @@ namespace UnityEngine
     public sealed partial class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour _owner;
-        internal readonly IEnumerator _routine;
         internal readonly string _methodName;
         internal bool _done;
         private readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
@@ -19,7 +18,6 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
             _owner = owner;
-            _routine = routine;
             _methodName = methodName;
             _stack.Push(routine);
         }

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -203,7 +202,6 @@ namespace UnityEngine
             Time.ResetInternal();
             PlayerPrefs.ResetInternal();
             Resources.ResetInternal();
-            SceneManager.ResetInternal();
             Application.ResetInternal();
             OnReset?.Invoke();
         }

@@ -1,5 +1,4 @@
 // Stand-in for Unity's UnityEngine.Object (engine not available here): fake null, names, Destroy, Instantiate, FindObjectsOfType.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine

@@ -83,7 +83,6 @@ namespace UnityEngine
         public Transform parent
         {
             get { return _gameObject._parent != null ? _gameObject._parent._transform : null; }
-            set { SetParent(value, true); }
         }
 
         public void SetParent(Transform parent)
@@ -161,12 +160,6 @@ namespace UnityEngine
             return current;
         }
 
-        public int GetSiblingIndex()
-        {
-            List<GameObject> siblings = _gameObject.Siblings;
-            return siblings != null ? siblings.IndexOf(_gameObject) : 0;
-        }
-
         public void SetSiblingIndex(int index)
         {
             List<GameObject> siblings = _gameObject.Siblings;
@@ -176,11 +169,6 @@ namespace UnityEngine
             }
             siblings.Remove(_gameObject);
             siblings.Insert(index < 0 ? 0 : (index > siblings.Count ? siblings.Count : index), _gameObject);
-        }
-
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
         }
 
         public void SetAsLastSibling()

@@ -2,7 +2,6 @@
 using System;
 using System.IO;
 using System.Net.Http;
-using System.Text;
 
 namespace UnityEngine
 {
@@ -71,21 +70,6 @@ namespace UnityEngine
         public int size
         {
             get { return _bytes.Length; }
-        }
-
-        public string text
-        {
-            get { return Encoding.UTF8.GetString(_bytes); }
-        }
-
-        public Texture2D texture
-        {
-            get
-            {
-                Texture2D tex = new Texture2D(2, 2);
-                LoadImageIntoTexture(tex);
-                return tex;
-            }
         }
 
         public void LoadImageIntoTexture(Texture2D tex)

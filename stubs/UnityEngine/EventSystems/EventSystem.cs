@@ -65,7 +65,7 @@ namespace UnityEngine.EventSystems
 
         private static void Press(Touch touch)
         {
-            var data = new PointerEventData(_current)
+            var data = new PointerEventData()
             {
                 pointerId = touch.fingerId,
                 position = touch.position,
@@ -153,7 +153,7 @@ namespace UnityEngine.EventSystems
                 return;
             }
             Vector2 centre = Centre(target);
-            var data = new PointerEventData(_current)
+            var data = new PointerEventData()
             {
                 position = centre,
                 pressPosition = centre,

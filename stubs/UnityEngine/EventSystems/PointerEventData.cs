@@ -3,12 +3,6 @@ namespace UnityEngine.EventSystems
 {
     public partial class PointerEventData
     {
-        public PointerEventData(EventSystem eventSystem)
-        {
-            this.eventSystem = eventSystem;
-        }
-
-        public EventSystem eventSystem { get; private set; }
         public int pointerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }

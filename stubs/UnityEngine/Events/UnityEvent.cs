@@ -15,7 +15,7 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
-            foreach (UnityAction call in PrepareInvocation(new object[0]))
+            foreach (UnityAction call in PrepareInvocation())
             {
                 call();
             }

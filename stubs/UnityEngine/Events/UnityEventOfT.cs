@@ -15,7 +15,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0)
         {
-            foreach (UnityAction<T0> call in PrepareInvocation(new object[] { arg0 }))
+            foreach (UnityAction<T0> call in PrepareInvocation())
             {
                 call(arg0);
             }

@@ -111,7 +111,7 @@ namespace UnityEngine
             if (change.Key == PendingKind.Down)
             {
                 _hasTouch = true;
-                _touch = NewTouch(change.Value, Vector2.zero, TouchPhase.Began);
+                _touch = NewTouch(change.Value, TouchPhase.Began);
             }
             else if (!_hasTouch || _touch.phase == TouchPhase.Ended)
             {
@@ -119,11 +119,11 @@ namespace UnityEngine
             }
             else if (change.Key == PendingKind.Move)
             {
-                _touch = NewTouch(change.Value, change.Value - _touch.position, TouchPhase.Moved);
+                _touch = NewTouch(change.Value, TouchPhase.Moved);
             }
             else
             {
-                _touch = NewTouch(_touch.position, Vector2.zero, TouchPhase.Ended);
+                _touch = NewTouch(_touch.position, TouchPhase.Ended);
             }
             _lastPosition = _touch.position;
         }
@@ -146,19 +146,17 @@ namespace UnityEngine
             }
             else
             {
-                _touch = NewTouch(_touch.position, Vector2.zero, TouchPhase.Stationary);
+                _touch = NewTouch(_touch.position, TouchPhase.Stationary);
             }
         }
 
-        private static Touch NewTouch(Vector2 position, Vector2 delta, TouchPhase phase)
+        private static Touch NewTouch(Vector2 position, TouchPhase phase)
         {
             return new Touch
             {
                 fingerId = 0,
                 position = position,
-                deltaPosition = delta,
                 phase = phase,
-                tapCount = 1,
                 pressure = 1f,
                 maximumPossiblePressure = 1f
             };
@@ -167,7 +165,7 @@ namespace UnityEngine
         // EventSystem.SimulateClick shows its finger while the handlers run.
         internal static void SetClickTouchInternal(Vector2 position, TouchPhase phase)
         {
-            _clickTouch = NewTouch(position, Vector2.zero, phase);
+            _clickTouch = NewTouch(position, phase);
         }
 
         internal static void ClearClickTouchInternal()

@@ -5,9 +5,7 @@ namespace UnityEngine
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
         public float pressure { get; set; }
         public float maximumPossiblePressure { get; set; }
     }

@@ -57,7 +57,6 @@ namespace UnityEngine
                 }
                 return new Vector3(Normalize(ex), Normalize(ey), Normalize(ez));
             }
-            set { this = Euler(value); }
         }
 
         private static float Normalize(double radians)

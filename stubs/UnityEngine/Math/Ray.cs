@@ -12,7 +12,7 @@ namespace UnityEngine
             _direction = direction.normalized;
         }
 
-        public Vector3 origin { get { return _origin; } set { _origin = value; } }
-        public Vector3 direction { get { return _direction; } set { _direction = value.normalized; } }
+        public Vector3 origin => _origin;
+        public Vector3 direction => _direction;
     }
 }

@@ -33,29 +33,10 @@ namespace UnityEngine
         public Vector2 min => new Vector2(xMin, yMin);
         public Vector2 max => new Vector2(xMax, yMax);
 
-        public float xMin
-        {
-            get { return _x; }
-            set { float old = xMax; _x = value; _width = old - _x; }
-        }
-
-        public float yMin
-        {
-            get { return _y; }
-            set { float old = yMax; _y = value; _height = old - _y; }
-        }
-
-        public float xMax
-        {
-            get { return _x + _width; }
-            set { _width = value - _x; }
-        }
-
-        public float yMax
-        {
-            get { return _y + _height; }
-            set { _height = value - _y; }
-        }
+        public float xMin => _x;
+        public float yMin => _y;
+        public float xMax => _x + _width;
+        public float yMax => _y + _height;
 
         #endregion
 

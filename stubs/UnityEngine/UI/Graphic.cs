@@ -15,10 +15,6 @@ namespace UnityEngine.UI
 
         public Canvas canvas => GetComponentInParent<Canvas>();
 
-        public virtual void SetNativeSize()
-        {
-        }
-
         public virtual void SetVerticesDirty()
         {
         }

@@ -6,7 +6,7 @@ namespace UnityEngine.UI
         public Sprite sprite { get; set; }
 
         // As Unity: the rect takes the sprite's pixel size, the anchors collapse onto anchorMin.
-        public override void SetNativeSize()
+        public void SetNativeSize()
         {
             if (sprite == null)
             {

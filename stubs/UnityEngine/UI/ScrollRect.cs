@@ -9,8 +9,7 @@ namespace UnityEngine.UI
         public enum MovementType
         {
             Unrestricted,
-            Elastic,
-            Clamped
+            Elastic
         }
 
         public partial class ScrollRectEvent : UnityEvent<Vector2>
@@ -29,7 +28,6 @@ namespace UnityEngine.UI
         private Vector2 _prevPosition;
 
         public RectTransform content { get; set; }
-        public RectTransform viewport { get; set; }
         public bool horizontal { get; set; } = true;
         public bool vertical { get; set; } = true;
         public MovementType movementType { get; set; } = MovementType.Elastic;
@@ -51,11 +49,7 @@ namespace UnityEngine.UI
 
         #region Normalized position
 
-        public Vector2 normalizedPosition
-        {
-            get { return new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); }
-            set { SetNormalizedPosition(value.x, 0); SetNormalizedPosition(value.y, 1); }
-        }
+        public Vector2 normalizedPosition => new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition);
 
         public float horizontalNormalizedPosition
         {
@@ -63,11 +57,7 @@ namespace UnityEngine.UI
             set { SetNormalizedPosition(value, 0); }
         }
 
-        public float verticalNormalizedPosition
-        {
-            get { return GetNormalizedPosition(1); }
-            set { SetNormalizedPosition(value, 1); }
-        }
+        public float verticalNormalizedPosition => GetNormalizedPosition(1);
 
         // 0 = content's left (bottom) edge at the view's, 1 = its right (top) edge at the view's; world units throughout.
         private float GetNormalizedPosition(int axis)
@@ -113,8 +103,6 @@ namespace UnityEngine.UI
 
         #region Bounds
 
-        private RectTransform ViewRect => viewport != null ? viewport : (RectTransform)transform;
-
         private static Rect WorldRect(RectTransform rectTransform)
         {
             var corners = new Vector3[4];
@@ -132,7 +120,7 @@ namespace UnityEngine.UI
             {
                 return false;
             }
-            view = WorldRect(ViewRect);
+            view = WorldRect((RectTransform)transform);
             bounds = WorldRect(content);
             Vector2 min = bounds.min;
             Vector2 max = bounds.max;
@@ -332,20 +320,12 @@ namespace UnityEngine.UI
 
         private void UpdateScrollbars()
         {
-            Rect view;
-            Rect bounds;
-            if (!GetBounds(out view, out bounds))
-            {
-                return;
-            }
             if (_horizontalScrollbar != null)
             {
-                _horizontalScrollbar.size = bounds.width > 0f ? Mathf.Clamp01(view.width / bounds.width) : 1f;
                 _horizontalScrollbar.Set(horizontalNormalizedPosition, false);
             }
             if (_verticalScrollbar != null)
             {
-                _verticalScrollbar.size = bounds.height > 0f ? Mathf.Clamp01(view.height / bounds.height) : 1f;
                 _verticalScrollbar.Set(verticalNormalizedPosition, false);
             }
         }

@@ -6,23 +6,11 @@ namespace UnityEngine.UI
 {
     public partial class Scrollbar : Selectable, IBeginDragHandler, IDragHandler
     {
-        public enum Direction
-        {
-            LeftToRight,
-            RightToLeft,
-            BottomToTop,
-            TopToBottom
-        }
-
         public partial class ScrollEvent : UnityEvent<float>
         {
         }
 
         private float _value;
-
-        public Direction direction { get; set; } = Direction.LeftToRight;
-
-        public float size { get; set; } = 0.2f;
 
         public ScrollEvent onValueChanged { get; set; } = new ScrollEvent();
 
@@ -53,7 +41,7 @@ namespace UnityEngine.UI
             OnDrag(eventData);
         }
 
-        // The value follows the finger along the bar's own rect.
+        // The value follows the finger along the bar's own rect, left to right.
         public virtual void OnDrag(PointerEventData eventData)
         {
             if (!IsActive() || !IsInteractable())
@@ -62,15 +50,11 @@ namespace UnityEngine.UI
             }
             var corners = new Vector3[4];
             ((RectTransform)transform).GetWorldCorners(corners);
-            bool vertical = direction == Direction.BottomToTop || direction == Direction.TopToBottom;
-            float min = vertical ? corners[0].y : corners[0].x;
-            float length = vertical ? corners[2].y - corners[0].y : corners[2].x - corners[0].x;
-            if (length <= 0f)
+            float length = corners[2].x - corners[0].x;
+            if (length > 0f)
             {
-                return;
+                value = (eventData.position.x - corners[0].x) / length;
             }
-            float t = ((vertical ? eventData.position.y : eventData.position.x) - min) / length;
-            value = direction == Direction.RightToLeft || direction == Direction.TopToBottom ? 1f - t : t;
         }
 
         #endregion

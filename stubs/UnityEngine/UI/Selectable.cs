@@ -5,16 +5,10 @@ namespace UnityEngine.UI
 {
     public partial class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler
     {
-        private Graphic _targetGraphic;
-
         public bool interactable { get; set; } = true;
 
-        // Unset, it is the Graphic on the same object (what Unity's editor assigns when the control is made).
-        public Graphic targetGraphic
-        {
-            get { return _targetGraphic != null ? _targetGraphic : GetComponent<Graphic>(); }
-            set { _targetGraphic = value; }
-        }
+        // The Graphic on the same object (what Unity's editor assigns when the control is made).
+        public Graphic targetGraphic => GetComponent<Graphic>();
 
         public virtual bool IsInteractable()
         {

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.UI.Toggle (engine not available here): isOn flipped by a click, onValueChanged, ToggleGroup rules.
+// Stand-in for Unity's UnityEngine.UI.Toggle (engine not available here): isOn flipped by a click, onValueChanged.
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -11,30 +11,8 @@ namespace UnityEngine.UI
         }
 
         private bool _isOn;
-        private ToggleGroup _group;
 
         public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
-
-        public ToggleGroup group
-        {
-            get { return _group; }
-            set
-            {
-                if (_group != null)
-                {
-                    _group.UnregisterToggle(this);
-                }
-                _group = value;
-                if (_group != null)
-                {
-                    _group.RegisterToggle(this);
-                    if (_isOn)
-                    {
-                        _group.NotifyToggleOn(this);
-                    }
-                }
-            }
-        }
 
         public bool isOn
         {
@@ -46,12 +24,6 @@ namespace UnityEngine.UI
                     return;
                 }
                 _isOn = value;
-                if (_group != null && _group.isActiveAndEnabled && IsActive()
-                    && (_isOn || (!_group.AnyTogglesOn() && !_group.allowSwitchOff)))
-                {
-                    _isOn = true;
-                    _group.NotifyToggleOn(this);
-                }
                 onValueChanged.Invoke(_isOn);
             }
         }
@@ -63,15 +35,6 @@ namespace UnityEngine.UI
                 return;
             }
             isOn = !isOn;
-        }
-
-        protected override void OnDestroy()
-        {
-            if (_group != null)
-            {
-                _group.UnregisterToggle(this);
-            }
-            base.OnDestroy();
         }
     }
 }

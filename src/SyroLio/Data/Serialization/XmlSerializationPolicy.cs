@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using System.Xml;
 using System.Xml.Linq;
 using System.Xml.Serialization;
@@ -14,14 +13,13 @@ namespace SyroLio.Data.Serialization
     /// <summary>
     /// Reflective XML serializer for the persisted models, in XmlSerializer's layout (root named after the type, one
     /// element per member, collection items named after their type, Vector2 as x/y, xsi:nil for null).
-    /// Writes public fields (readonly ones too) and public properties with a setter of any access; skips [XmlIgnore],
-    /// engine objects (textures, sprites) and delegates. Structs are written by their public fields.
+    /// Writes public fields (readonly ones too) and public properties with a setter of any access; skips [XmlIgnore].
+    /// Structs are written by their public fields.
     /// </summary>
     public sealed class XmlSerializationPolicy : ISerializationPolicy
     {
         #region Fields
         private static readonly XNamespace Xsi = "http://www.w3.org/2001/XMLSchema-instance";
-        private const string TypeAttribute = "type";
         private static readonly Dictionary<Type, List<Member>> _members = new Dictionary<Type, List<Member>>();
         #endregion
 
@@ -30,7 +28,7 @@ namespace SyroLio.Data.Serialization
         {
             var type = value.GetType();
             var root = new XElement(type.Name, new XAttribute(XNamespace.Xmlns + "xsi", Xsi.NamespaceName));
-            WriteValue(root, value, type);
+            WriteValue(root, value);
             new XDocument(new XDeclaration("1.0", "utf-8", null), root).Save(stream);
         }
 
@@ -41,7 +39,7 @@ namespace SyroLio.Data.Serialization
         #endregion
 
         #region Writing
-        private static void WriteValue(XElement element, object value, Type declared)
+        private static void WriteValue(XElement element, object value)
         {
             if (value == null)
             {
@@ -49,37 +47,19 @@ namespace SyroLio.Data.Serialization
                 return;
             }
             var type = value.GetType();
-            if (type != (Nullable.GetUnderlyingType(declared) ?? declared))
-            {
-                element.Add(new XAttribute(TypeAttribute, type.FullName));
-            }
             if (IsSimple(type))
             {
                 element.Value = FormatSimple(value);
                 return;
             }
-            var dictionary = value as IDictionary;
-            if (dictionary != null)
-            {
-                var arguments = GetDictionaryTypes(type);
-                foreach (DictionaryEntry entry in dictionary)
-                {
-                    var key = new XElement("Key");
-                    var item = new XElement("Value");
-                    WriteValue(key, entry.Key, arguments[0]);
-                    WriteValue(item, entry.Value, arguments[1]);
-                    element.Add(new XElement("Item", key, item));
-                }
-                return;
-            }
             var list = value as IList;
             if (list != null)
             {
-                var itemType = GetItemType(type);
+                var itemType = type.GetElementType();
                 foreach (var item in list)
                 {
                     var child = new XElement(ItemName(itemType));
-                    WriteValue(child, item, itemType);
+                    WriteValue(child, item);
                     element.Add(child);
                 }
                 return;
@@ -87,7 +67,7 @@ namespace SyroLio.Data.Serialization
             foreach (var member in GetMembers(type))
             {
                 var child = new XElement(member.Name);
-                WriteValue(child, member.Get(value), member.Type);
+                WriteValue(child, member.Get(value));
                 element.Add(child);
             }
         }
@@ -109,10 +89,6 @@ namespace SyroLio.Data.Serialization
             if (value is DateTime)
             {
                 return XmlConvert.ToString((DateTime)value, XmlDateTimeSerializationMode.RoundtripKind);
-            }
-            if (value is char)
-            {
-                return ((int)(char)value).ToString(CultureInfo.InvariantCulture);
             }
             return Convert.ToString(value, CultureInfo.InvariantCulture);
         }
@@ -144,15 +120,13 @@ namespace SyroLio.Data.Serialization
         #endregion
 
         #region Reading
-        private static object ReadValue(XElement element, Type declared)
+        private static object ReadValue(XElement element, Type type)
         {
             var nil = element.Attribute(Xsi + "nil");
             if (nil != null && XmlConvert.ToBoolean(nil.Value))
             {
                 return null;
             }
-            var typeName = element.Attribute(TypeAttribute);
-            var type = typeName != null ? FindType(typeName.Value) : Nullable.GetUnderlyingType(declared) ?? declared;
             if (IsSimple(type))
             {
                 return ParseSimple(element.Value, type);
@@ -168,27 +142,7 @@ namespace SyroLio.Data.Serialization
                 }
                 return array;
             }
-            if (typeof(IDictionary).IsAssignableFrom(type))
-            {
-                var arguments = GetDictionaryTypes(type);
-                var dictionary = (IDictionary)Create(type);
-                foreach (var item in element.Elements())
-                {
-                    dictionary[ReadValue(item.Element("Key"), arguments[0])] = ReadValue(item.Element("Value"), arguments[1]);
-                }
-                return dictionary;
-            }
-            if (typeof(IList).IsAssignableFrom(type))
-            {
-                var itemType = GetItemType(type);
-                var list = (IList)Create(type);
-                foreach (var item in element.Elements())
-                {
-                    list.Add(ReadValue(item, itemType));
-                }
-                return list;
-            }
-            var value = Create(type);
+            var value = Activator.CreateInstance(type, true);
             var members = GetMembers(type);
             foreach (var child in element.Elements())
             {
@@ -227,91 +181,14 @@ namespace SyroLio.Data.Serialization
             {
                 return XmlConvert.ToDateTime(text.Trim(), XmlDateTimeSerializationMode.RoundtripKind);
             }
-            if (type == typeof(char))
-            {
-                return (char)int.Parse(text.Trim(), CultureInfo.InvariantCulture);
-            }
             return Convert.ChangeType(text.Trim(), type, CultureInfo.InvariantCulture);
-        }
-
-        private static object Create(Type type)
-        {
-            if (type.IsValueType || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
-            {
-                return Activator.CreateInstance(type, true);
-            }
-            return RuntimeHelpers.GetUninitializedObject(type);
-        }
-
-        private static Type FindType(string fullName)
-        {
-            foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
-            {
-                var type = assembly.GetType(fullName);
-                if (type != null)
-                {
-                    return type;
-                }
-            }
-            throw new XmlException("Unknown type " + fullName);
         }
         #endregion
 
         #region Types
         private static bool IsSimple(Type type)
         {
-            return type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(decimal) || type == typeof(DateTime);
-        }
-
-        private static Type GetItemType(Type listType)
-        {
-            if (listType.IsArray)
-            {
-                return listType.GetElementType();
-            }
-            foreach (var contract in listType.GetInterfaces())
-            {
-                if (contract.IsGenericType && contract.GetGenericTypeDefinition() == typeof(IList<>))
-                {
-                    return contract.GetGenericArguments()[0];
-                }
-            }
-            return typeof(object);
-        }
-
-        private static Type[] GetDictionaryTypes(Type dictionaryType)
-        {
-            foreach (var contract in dictionaryType.GetInterfaces())
-            {
-                if (contract.IsGenericType && contract.GetGenericTypeDefinition() == typeof(IDictionary<,>))
-                {
-                    return contract.GetGenericArguments();
-                }
-            }
-            return new[] { typeof(object), typeof(object) };
-        }
-
-        private static bool IsSerializable(Type type)
-        {
-            if (typeof(UnityEngine.Object).IsAssignableFrom(type) || typeof(Delegate).IsAssignableFrom(type) || type.IsPointer)
-            {
-                return false;
-            }
-            if (type.IsArray)
-            {
-                return IsSerializable(type.GetElementType());
-            }
-            if (type.IsGenericType && (typeof(IList).IsAssignableFrom(type) || typeof(IDictionary).IsAssignableFrom(type)))
-            {
-                foreach (var argument in type.GetGenericArguments())
-                {
-                    if (!IsSerializable(argument))
-                    {
-                        return false;
-                    }
-                }
-            }
-            return true;
+            return type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(DateTime);
         }
 
         private static List<Member> GetMembers(Type type)
@@ -326,8 +203,7 @@ namespace SyroLio.Data.Serialization
                 members = new List<Member>();
                 foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public))
                 {
-                    if (IsSerializable(field.FieldType) && !field.IsDefined(typeof(XmlIgnoreAttribute), true)
-                        && members.Find(m => m.Name == field.Name) == null)
+                    if (!field.IsDefined(typeof(XmlIgnoreAttribute), true) && members.Find(m => m.Name == field.Name) == null)
                     {
                         members.Add(new Member(field));
                     }
@@ -339,8 +215,7 @@ namespace SyroLio.Data.Serialization
                         var declared = property.DeclaringType.GetProperty(property.Name,
                             BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly);
                         if (declared == null || declared.GetIndexParameters().Length > 0 || declared.GetGetMethod() == null
-                            || declared.GetSetMethod(true) == null || !IsSerializable(declared.PropertyType)
-                            || declared.IsDefined(typeof(XmlIgnoreAttribute), true) || members.Find(m => m.Name == declared.Name) != null)
+                            || declared.GetSetMethod(true) == null || declared.IsDefined(typeof(XmlIgnoreAttribute), true) || members.Find(m => m.Name == declared.Name) != null)
                         {
                             continue;
                         }

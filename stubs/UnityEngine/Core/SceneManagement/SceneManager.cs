@@ -3,8 +3,6 @@ namespace UnityEngine.SceneManagement
 {
     public partial class SceneManager
     {
-        private static string _activeScene = string.Empty;
-
         public static void LoadScene(string sceneName)
         {
             foreach (GameObject root in EngineLoop.Roots.ToArray())
@@ -14,18 +12,7 @@ namespace UnityEngine.SceneManagement
                     Object.DestroyNow(root);
                 }
             }
-            _activeScene = sceneName;
             Time._levelLoadTime = Time._time;
-        }
-
-        public static Scene GetActiveScene()
-        {
-            return new Scene(_activeScene);
-        }
-
-        internal static void ResetInternal()
-        {
-            _activeScene = string.Empty;
         }
     }
 }

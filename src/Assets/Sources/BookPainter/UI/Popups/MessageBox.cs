@@ -32,8 +32,15 @@ namespace BookPainter.UI.Popups
         public static readonly string THIS_ITEM_WAS_BOUGHT = "This item was bought";
         public static readonly string THIS_ITEM_CAN_BE_RESTORED = "This item can be restored";
         
-        public enum ButtonsVariation { Ok = 1, YesNo = 2 }
-        public static class Style { public const ButtonsVariation Ok = ButtonsVariation.Ok, YesNo = ButtonsVariation.YesNo; }
+        public enum ButtonsVariation
+        {
+            Ok = 1
+        }
+
+        public static class Style
+        {
+            public const ButtonsVariation Ok = ButtonsVariation.Ok;
+        }
 
         public static MessageBox Show(ButtonsVariation buttons, string message)
         {
