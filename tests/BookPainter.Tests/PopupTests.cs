@@ -110,7 +110,7 @@ namespace BookPainter.Tests
         public void TheMessageBoxRaisesYesAndClosesAndNeedsThePopupCanvas()
         {
             StartGame();
-            MessageBox box = MessageBox.Show(MessageBox.ButtonsVariation.YesNo, MessageBox.NO_INTERNET);
+            MessageBox box = MessageBox.Show(2, MessageBox.NO_INTERNET);
             bool yes = false;
             box.OnYesClick += () => yes = true;
             Game.Wait(0.1f);
