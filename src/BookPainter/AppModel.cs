@@ -72,7 +72,6 @@ namespace BookPainter
         [XmlIgnore] public readonly List<ThemeSpriteInfo> ThemeSpritePieces = new List<ThemeSpriteInfo>();
 
         private readonly Dictionary<int, float[,]> _gradients = new Dictionary<int, float[,]>();
-        private bool _isChanged;
         #endregion
 
         public AppModel() : base(FILE_NAME)
@@ -80,23 +79,18 @@ namespace BookPainter
         }
 
         #region Change tracking
-        /// <summary>Marks the model as holding unsaved changes; the next commit saves it.</summary>
-        public void SetChanged()
-        {
-            _isChanged = true;
-        }
-
         public void SetChangedAndCommit()
         {
             SetChanged();
             Commit();
         }
 
-        public void Commit()
+        /// <summary>Tells the observers and saves the model when it holds unsaved changes.</summary>
+        public new void Commit()
         {
-            if (_isChanged)
+            if (IsChanged)
             {
-                _isChanged = false;
+                base.Commit();
                 Save();
             }
         }
