@@ -64,10 +64,6 @@ namespace UnityEngine
             {
                 go.tag = (string)e.Attribute("tag");
             }
-            if (e.Attribute("sprite") != null)
-            {
-                SetSprite(go, (string)e.Attribute("sprite"));
-            }
             built.Add(new KeyValuePair<GameObject, XElement>(go, e));
             foreach (XElement child in e.Elements("GameObject"))
             {
@@ -79,25 +75,6 @@ namespace UnityEngine
         private static Vector2 Vector(string attribute, XElement e)
         {
             return (Vector2)AssetXml.ParseValue((string)e.Attribute(attribute), typeof(Vector2));
-        }
-
-        private static void SetSprite(GameObject go, string path)
-        {
-            Sprite sprite = Resources.Load<Sprite>(path);
-            if (sprite == null)
-            {
-                Debug.LogWarning("[Resources] missing sprite " + path + " in view " + go.name + "; a blank one is used");
-                sprite = (Sprite)FieldFiller.Placeholder(typeof(Sprite));
-            }
-            foreach (Component c in go._components)
-            {
-                MemberInfo member = AssetXml.FindMember(c.GetType(), "sprite");
-                if (member != null && AssetXml.MemberType(member) == typeof(Sprite))
-                {
-                    AssetXml.SetMember(member, c, sprite);
-                    return;
-                }
-            }
         }
 
         #region Set and Event
@@ -135,7 +112,7 @@ namespace UnityEngine
             }
             else
             {
-                value = AssetXml.ParseValue((string)set.Attribute("value") ?? (string)set.Attribute("res") ?? string.Empty, type);
+                value = AssetXml.ParseValue((string)set.Attribute("value") ?? string.Empty, type);
             }
             AssetXml.SetMember(member, component, value);
         }
