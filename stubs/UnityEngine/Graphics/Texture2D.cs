@@ -48,6 +48,10 @@ namespace UnityEngine
             {
                 return Color.clear;
             }
+            if (wrapMode == TextureWrapMode.Clamp)
+            {
+                return Pixels[Mathf.Clamp(y, 0, _height - 1) * _width + Mathf.Clamp(x, 0, _width - 1)];
+            }
             return Pixels[Wrap(y, _height) * _width + Wrap(x, _width)];
         }
 
