@@ -129,12 +129,6 @@ namespace BookPainter
             SendedNotifications = Array.FindAll(SendedNotifications, n => n.ExtraData != extraData);
         }
 
-        [Obsolete("Same operation as RemoveSendedNotitfication; call that.")]
-        public void RemoveNotification(string extraData)
-        {
-            RemoveSendedNotitfication(extraData);
-        }
-
         public void ClearNotifications()
         {
             SendedNotifications = new Notification[0];

@@ -196,7 +196,7 @@ namespace BookPainter.UI
 
         public void RemoveNotification(string extraData)
         {
-            AppModel.Instance.RemoveNotification(extraData);
+            AppModel.Instance.RemoveSendedNotitfication(extraData);
             AppModel.Instance.Save();
         }
 
