@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using BookPainter.UI.HelperScene;
+using BookPainter.UI.ThemeScene;
 using SyroLio.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -91,17 +92,73 @@ namespace BookPainter.Tests
         /// </summary>
         public static void PassGate()
         {
-            string[] words = { "one", "two", "three", "four", "five", "six", "seven", "eight", "nine" };
-            string question = Find("_questText").GetComponent<UnityEngine.UI.Text>().text;
-            foreach (string word in question.Split(','))
-            {
-                Click("_togglesContainer/" + (Array.IndexOf(words, word.Trim()) + 1));
-            }
+            PassGateBeforeTheStoreAnswers();
+            EngineLoop.RunFrame();
             Wait(0.5f);
+        }
+
+        /// <summary>
+        /// Taps the gate's numbers without running the last tap's frame, so a test may approve the purchase the gate starts
+        /// before the store stand-in answers it unpaid.
+        /// </summary>
+        public static void PassGateBeforeTheStoreAnswers()
+        {
+            int[] numbers = GateNumbers();
+            Click("_togglesContainer/" + numbers[0]);
+            Click("_togglesContainer/" + numbers[1]);
+            EventSystem.SimulateClick(Find("_togglesContainer/" + numbers[2]));
+        }
+
+        /// <summary>
+        /// From the menu: the parents button, the gate passed, then the tab (0 Statistics, 1 Options, 2 More).
+        /// </summary>
+        public static void OpenParentsHub(int tab)
+        {
+            Click("OptionsButton");
+            PassGate();
+            Click("_tabButtons" + tab);
+        }
+        #endregion
+
+        #region Scenes
+        /// <summary>
+        /// Changes the saved model, then starts again on the same Documents as a later launch, the tutorial already seen.
+        /// </summary>
+        public static void Relaunch(string documents, Action<AppModel> change)
+        {
+            change(AppModel.Instance);
+            AppModel.Instance.Save();
+            PlayerPrefs.SetInt("TutorialShown", 1);
+            Start(documents);
+        }
+
+        /// <summary>
+        /// Starts the game, then opens the theme as a menu card does; a returning player has visited it before.
+        /// </summary>
+        public static ThemeSceneController OpenTheme(string theme, bool returning, string documents = null)
+        {
+            Start(documents);
+            if (returning)
+            {
+                AppModel.Instance.ActivatedThemes = new[] { theme };
+            }
+            UIManager.LoadLevelImmidiatly(typeof(ThemeSceneController), theme);
+            Wait(3);
+            return Active<ThemeSceneController>();
         }
         #endregion
 
         #region Queries
+        /// <summary>
+        /// The numbers the open parental gate asks for, in order.
+        /// </summary>
+        public static int[] GateNumbers()
+        {
+            string[] words = { "one", "two", "three", "four", "five", "six", "seven", "eight", "nine" };
+            string question = Find("_questText").GetComponent<UnityEngine.UI.Text>().text;
+            return question.Split(',').Select(w => Array.IndexOf(words, w.Trim()) + 1).ToArray();
+        }
+
         /// <summary>
         /// The active object with that name (or path A/B), the newest first.
         /// </summary>

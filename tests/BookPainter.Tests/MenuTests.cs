@@ -30,15 +30,6 @@ namespace BookPainter.Tests
             Game.Wait(3);
             return documents;
         }
-
-        /// <summary>Changes the saved model, then starts again without the tutorial.</summary>
-        private static void Relaunch(string documents, Action<AppModel> change)
-        {
-            change(AppModel.Instance);
-            AppModel.Instance.Save();
-            PlayerPrefs.SetInt("TutorialShown", 1);
-            Game.Start(documents);
-        }
         #endregion
 
         [Fact]
@@ -113,19 +104,19 @@ namespace BookPainter.Tests
             FeaturedAppPopup.wasShown = false;
             string documents = Game.Start();
 
-            Relaunch(documents, m => m.EnterCount = 4);
+            Game.Relaunch(documents, m => m.EnterCount = 4);
             Assert.NotNull(Game.Active<UpgradeOfferingPopup>());
 
-            Relaunch(documents, m => m.EnterCount = 7);
+            Game.Relaunch(documents, m => m.EnterCount = 7);
             Assert.NotNull(Game.Active<FeaturedAppPopup>());
             Assert.Equal(1, AppModel.Instance.LastFeaturedAppShoved);
 
-            Relaunch(documents, m => m.SendedNotifications = m.SendedNotifications
+            Game.Relaunch(documents, m => m.SendedNotifications = m.SendedNotifications
                 .Concat(new[] { new Notification(9, "SuperUpgradeOffering", DateTime.Now) }).ToArray());
             Assert.NotNull(Game.Active<SuperUpgradeOfferingPopup>());
             Assert.Equal(DateTime.Now.DayOfYear, AppModel.Instance.LastSuperOfferPopupShownDate);
 
-            Relaunch(documents, m => m.IsItemsAnimationPlayed = false);
+            Game.Relaunch(documents, m => m.IsItemsAnimationPlayed = false);
             Assert.Null(Game.Active<PopUpWindowController>());
             Assert.True(AppModel.Instance.IsItemsAnimationPlayed);
         }

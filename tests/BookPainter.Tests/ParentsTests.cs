@@ -21,14 +21,6 @@ namespace BookPainter.Tests
     public class ParentsTests
     {
         #region Helpers
-        /// <summary>From the menu: the parents button, the gate passed, then the tab (0 Statistics, 1 Options, 2 More).</summary>
-        private static void OpenHub(int tab)
-        {
-            Game.Click("OptionsButton");
-            Game.PassGate();
-            Game.Click("_tabButtons" + tab);
-        }
-
         private static string Text(string name)
         {
             return Game.Find(name).GetComponent<Text>().text;
@@ -77,7 +69,7 @@ namespace BookPainter.Tests
             Assert.Null(Game.Active<OptionsAgeVerifyingPopup>());
             AppModel.Instance.VerificationFailedNum = 3;
 
-            OpenHub(1);
+            Game.OpenParentsHub(1);
             Game.Click("_purchaseToggle");
             Assert.True(AppModel.Instance.PurchasesLocked);
             Assert.Equal(0, AppModel.Instance.VerificationFailedNum);
@@ -101,7 +93,7 @@ namespace BookPainter.Tests
             total.PaintedAreaByColor[5] = 100;
             AppModel.Instance.TodayStats.StrokesNum = 3;
 
-            OpenHub(0);
+            Game.OpenParentsHub(0);
             Assert.Equal("12", Text("_strokesTotal"));
             Assert.Equal("30", Text("_playedTotal"));
             Assert.Equal("1", Text("_paintedImagesNum"));
@@ -136,7 +128,7 @@ namespace BookPainter.Tests
             string documents = Game.Start();
             AddPainting("LocationFarm_27", Color.red, 8, new DateTime(2024, 3, 5));
             AddPainting("LocationFarm_28", Color.blue, 10, new DateTime(2024, 4, 7));
-            OpenHub(0);
+            Game.OpenParentsHub(0);
             Game.Click("_paintedImages0");
             Assert.Equal("Colored on 5/3/2024", Text("_dateText"));
 
@@ -166,7 +158,7 @@ namespace BookPainter.Tests
         public void TheMusicToggleIsKeptInTheModelAfterARestart()
         {
             string documents = Game.Start();
-            OpenHub(1);
+            Game.OpenParentsHub(1);
             Game.Click("_musicToggle");
             Assert.False(FMODWrapper.Instance.MusicOn);
             Assert.True(FMODWrapper.Instance.SoundOn);
@@ -176,7 +168,7 @@ namespace BookPainter.Tests
             Game.Start(documents);
             Assert.False(FMODWrapper.Instance.MusicOn);
             Assert.True(FMODWrapper.Instance.SoundOn);
-            OpenHub(1);
+            Game.OpenParentsHub(1);
             Assert.False(Game.Find("_musicToggle").GetComponent<CustomToggle>().IsOn);
             Assert.True(Game.Find("_soundToggle").GetComponent<CustomToggle>().IsOn);
         }
@@ -185,7 +177,7 @@ namespace BookPainter.Tests
         public void ConfirmInTheLanguagePopupSwitchesTheLanguageAndCloseChangesNothing()
         {
             Game.Start();
-            OpenHub(1);
+            Game.OpenParentsHub(1);
             Game.Click("_changeLanguageButton");
             Game.Wait(0.2f);
             Assert.Equal("English", Text("_languageLabel"));
@@ -220,7 +212,7 @@ namespace BookPainter.Tests
         public void TheMoreTabOpensItsPagesAndRestoresNothing()
         {
             Game.Start();
-            OpenHub(2);
+            Game.OpenParentsHub(2);
             Game.Click("_moreFun");
             Game.Click("_followUs");
             Assert.Equal(new[] { "https://play.google.com/store/apps/developer?id=Velterel", "https://www.facebook.com/velterelgames" },
@@ -236,7 +228,7 @@ namespace BookPainter.Tests
         public void AnInvalidEmailSendsNothingWhileAValidFormReachesTheMailStandIn()
         {
             Game.Start();
-            OpenHub(2);
+            Game.OpenParentsHub(2);
             Game.Click("_aboutUs");
             Assert.NotNull(Game.Active<AboutUsWide>());
             Game.Click("_emailButton");

@@ -55,13 +55,8 @@ namespace BookPainter.Tests
         [Fact]
         public void TheEighthStartShowsTheConfiguredFeaturedAppAndItsButtonOpensIt()
         {
-            string documents = Game.Start();
-            Game.Click("Skip");
-            AppModel.Instance.EnterCount = 7;
-            AppModel.Instance.Save();
             FeaturedAppPopup.wasShown = false;
-            Game.Start(documents);
-            Assert.Equal(1, AppModel.Instance.LastFeaturedAppShoved);
+            Game.Relaunch(Game.Start(), m => m.EnterCount = 7);
             Sprite cover = Game.Find("FeaturedAppPopup/_coverImage").GetComponent<Image>().sprite;
             Assert.Equal(64, cover.texture.width);
 

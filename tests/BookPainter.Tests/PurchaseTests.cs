@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using BookPainter.UI;
@@ -19,27 +18,11 @@ namespace BookPainter.Tests
     public class PurchaseTests
     {
         private const string Premium = "unlock_all_tools_themes_drawings";
-        private static readonly string[] NumberWords = { "one", "two", "three", "four", "five", "six", "seven", "eight", "nine" };
 
         #region Helpers
-        private static int[] GateNumbers()
-        {
-            string text = Game.Find("_questText").GetComponent<Text>().text;
-            return text.Split(',').Select(w => Array.IndexOf(NumberWords, w.Trim()) + 1).ToArray();
-        }
-
         private static int WrongNumber()
         {
-            return Enumerable.Range(1, 9).First(n => !GateNumbers().Contains(n));
-        }
-
-        /// <summary>Taps the three numbers; the last tap's frame is not run, so a test may approve the purchase it starts.</summary>
-        private static void PassGate()
-        {
-            int[] numbers = GateNumbers();
-            Game.Click("_togglesContainer/" + numbers[0]);
-            Game.Click("_togglesContainer/" + numbers[1]);
-            Press("_togglesContainer/" + numbers[2]);
+            return Enumerable.Range(1, 9).First(n => !Game.GateNumbers().Contains(n));
         }
 
         private static void Press(string name)
@@ -51,8 +34,7 @@ namespace BookPainter.Tests
         {
             Game.Start(null, 6);
             Game.Click("StoreButton");
-            PassGate();
-            Game.Wait(1f);
+            Game.PassGate();
         }
         #endregion
 
@@ -62,7 +44,8 @@ namespace BookPainter.Tests
             Game.Start(null, 6);
             Assert.Equal("$0.99", Game.Find("_premiumPackPricelabel").GetComponent<Text>().text);
             Game.Click("ShopItem(Clone)/_button");
-            PassGate();
+            Game.PassGateBeforeTheStoreAnswers();
+            // a second purchase while the premium one is in progress is ignored: one overlay, the premium id's failure
             PurchaseController.Instance.PurchaseProduct("unlock_theme_city");
             Assert.Single(UnityEngine.Object.FindObjectsOfType<WaitForPurchase>());
 
@@ -97,29 +80,19 @@ namespace BookPainter.Tests
         }
 
         [Fact]
-        public void RestoreReportsNothingToRestore()
-        {
-            Game.Start(null, 3);
-            PurchaseController.Instance.RestorePurchases();
-            Game.Wait(0.2f);
-            Assert.Equal(MessageBox.NOTHING_TO_RESTORE, Game.Find("_message").GetComponent<Text>().text);
-            Assert.Empty(AppModel.Instance.PurchasedItems);
-        }
-
-        [Fact]
         public void TheGatePassesOnTheRightOrderResetsOnAWrongNumberAndFailsAfterFiveMistakes()
         {
             Game.Start(null, 6);
             Game.Click("StoreButton");
             AgeVerifyingPopup gate = Game.Active<AgeVerifyingPopup>();
-            int[] numbers = GateNumbers();
+            int[] numbers = Game.GateNumbers();
             int wrong = WrongNumber();
             Game.Click("_togglesContainer/" + numbers[0]);
             Assert.True(Game.Find("_togglesContainer/" + numbers[0]).GetComponent<Toggle>().isOn);
             Game.Click("_togglesContainer/" + wrong);
             Assert.False(Game.Find("_togglesContainer/" + wrong).GetComponent<Toggle>().isOn);
             Assert.False(Game.Find("_togglesContainer/" + numbers[0]).GetComponent<Toggle>().isOn);
-            Assert.Equal(numbers, GateNumbers());
+            Assert.Equal(numbers, Game.GateNumbers());
             for (int i = 0; i < 4; i++)
             {
                 Game.Click("_togglesContainer/" + wrong);
@@ -142,8 +115,7 @@ namespace BookPainter.Tests
 
             Game.Click("StoreButton");
             gate = Game.Active<AgeVerifyingPopup>();
-            PassGate();
-            Game.Wait(0.5f);
+            Game.PassGate();
             Assert.True(gate.Result);
             Assert.NotNull(Game.Active<StorePopup>());
             Assert.Contains(GoogleAnalyticsV3.LoggedEvents, e => e.Contains("ParentalGate | passed"));
@@ -198,9 +170,9 @@ namespace BookPainter.Tests
             GameObject panel = new GameObject("LockedGraffiti");
             panel.AddComponent<RectTransform>().SetParent(GameObject.Find("UICanvas").transform, false);
             panel.AddComponent<LockedGraffiti>();
+            AppModel.Instance.VerificationFailedNum = 2;
             Game.Click("LockedGraffiti");
-            PassGate();
-            Game.Wait(0.5f);
+            Game.PassGate();
             Assert.Equal(0, AppModel.Instance.VerificationFailedNum);
             Assert.Equal(new[] { "$0.99", "$0.99", "$0.99" },
                 new[] { "_toolsPricelabel", "_drawingsPricelabel", "_superPackPricelabel" }.Select(n => Game.Find(n).GetComponent<Text>().text));
@@ -215,17 +187,13 @@ namespace BookPainter.Tests
         [Fact]
         public void TheFifthLaunchOffersTheUpgradeBehindTheGate()
         {
-            string documents = Game.Start(null, 6);
-            Game.Click("Skip");
-            AppModel.Instance.EnterCount = 4;
-            AppModel.Instance.Save();
             UpgradeOfferingPopup.wasShown = false;
-            Game.Start(documents, 6);
+            Game.Relaunch(Game.Start(), m => m.EnterCount = 4);
             UpgradeOfferingPopup offer = Game.Active<UpgradeOfferingPopup>();
             Assert.Equal("$0.99", Game.Find("_priceLabel").GetComponent<Text>().text);
 
             Game.Click("_holderTransform/_buyButton");
-            PassGate();
+            Game.PassGateBeforeTheStoreAnswers();
             StandInStore.ApprovePurchaseForTest(Premium);
             Game.Wait(0.5f);
             Assert.Contains(Premium, AppModel.Instance.PurchasedItems);

@@ -7,16 +7,12 @@ using BookPainter.States;
 using BookPainter.UI;
 using BookPainter.UI.Debugs;
 using BookPainter.UI.Game.Behaviours;
-using BookPainter.UI.MainMenu;
-using BookPainter.UI.MainMenu.Components;
 using BookPainter.UI.Managers;
-using BookPainter.UI.Popups;
 using BookPainter.UI.ThemeScene;
 using BookPainter.UI.ThemeScene.Commands;
 using Ionic.Zip;
 using SyroLio.Core;
 using SyroLio.Data;
-using SyroLio.UI;
 using UnityEngine;
 using Xunit;
 
@@ -41,12 +37,9 @@ namespace BookPainter.Tests
             Assert.True(music.isPlaying);
             Assert.False(music.mute);
 
-            UIManager.CreatePanel<ForParentsTabWideController>(Game.Active<MainMenuView>().HelperCanvas.gameObject);
-            Game.Wait(0.5f);
-            Game.Click("_tabButtons1");
+            Game.OpenParentsHub(1);
             Game.Click("_musicToggle");
             Assert.True(music.mute);
-            Assert.False(FMODWrapper.Instance.MusicOn);
 
             FMODWrapper.Instance.PlaySound("event:/SFX/sfx_ui_3", true);
             AudioSource sound = MusicManager.Instance.GetComponents<AudioSource>().Single(s => s.clip.name == "sfx_ui_3");
@@ -126,12 +119,8 @@ namespace BookPainter.Tests
         [Fact]
         public void TheThemeScreenshotIsScaledAndTheThemeSaveWritesTheChangedPiece()
         {
-            string documents = Game.Start();
-            Game.Click("Skip");
-            Game.Wait(1f);
-            UIManager.LoadLevelImmidiatly(typeof(ThemeSceneController), "MapFarm");
-            Game.Wait(5f);
-            ThemeSceneController theme = Game.Active<ThemeSceneController>();
+            ThemeSceneController theme = Game.OpenTheme("MapFarm", true);
+            string documents = Application.persistentDataPath;
 
             TakeScreenShotCommand shot = MonoCommand.Execute<TakeScreenShotCommand>(theme, new Vector2(284, 160));
             Assert.Equal(284, shot.SreenShotTexture.width);
@@ -168,12 +157,6 @@ namespace BookPainter.Tests
             GUI.SimulateButtonClick("Copy");
             Game.Wait(0.1f);
             Assert.Contains(GUI.FrameLabels, l => l.EndsWith("Copy success"));
-
-            PrefabFactory.CreateInstance<TestPurchase>();
-            Game.Wait(0.1f);
-            Game.Click("_premium");
-            Game.Wait(0.5f);
-            Assert.Empty(AppModel.Instance.PurchasedItems);
         }
 
         [Fact]

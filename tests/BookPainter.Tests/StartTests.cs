@@ -4,6 +4,7 @@ using BookPainter.UI;
 using BookPainter.UI.MainMenu;
 using BookPainter.UI.MainMenu.States;
 using SyroLio.UI;
+using UnityEngine.UI;
 using Xunit;
 
 namespace BookPainter.Tests
@@ -40,8 +41,28 @@ namespace BookPainter.Tests
         public void FirstLaunchSchedulesTheOfferAndRetentionNotifications()
         {
             Game.Start();
-            Assert.NotEmpty(AppModel.Instance.SendedNotifications);
-            Assert.True(LocalNotificationManager.Scheduled.Count >= AppModel.Instance.SendedNotifications.Length);
+            Assert.Equal(new[] { "UpgradeOffering", "SuperUpgradeOffering" }, AppModel.Instance.SendedNotifications.Take(2).Select(n => n.ExtraData));
+            Assert.Equal(AppModel.Instance.SendedNotifications.Length, LocalNotificationManager.Scheduled.Count);
+        }
+
+        [Fact]
+        public void TheLoadingCurtainShowsItsProgressAndCallsBackWhenItFades()
+        {
+            Game.Start();
+            bool covered = false;
+            bool uncovered = false;
+            ScreenFaderController.Instance.FadeOut(() => covered = true);
+            Game.Wait(2);
+            Assert.True(covered);
+
+            ScreenFaderController.Instance.SetLoadingPiecesCount(4);
+            ScreenFaderController.Instance.IncreaseLoadBar();
+            ScreenFaderController.Instance.IncreaseLoadBar();
+            Assert.Equal("50%", Game.Find("ProgressBar/Percent").GetComponent<Text>().text);
+
+            ScreenFaderController.Instance.FadeIn(() => uncovered = true);
+            Game.Wait(3);
+            Assert.True(uncovered);
         }
 
         [Fact]

@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using BookPainter.UI.Game;
@@ -12,7 +11,6 @@ using BookPainter.UI.ThemeScene.Domain;
 using BookPainter.UI.ThemeScene.States;
 using SyroLio.UI;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
@@ -33,19 +31,6 @@ namespace BookPainter.Tests
         private static readonly Vector2 Item = new Vector2(636, 300);
 
         #region Helpers
-        /// <summary>Starts the game, then opens the theme as a menu card does; a returning player has visited it before.</summary>
-        private static ThemeSceneController OpenTheme(string theme, bool returning, string documents = null)
-        {
-            Game.Start(documents);
-            if (returning)
-            {
-                AppModel.Instance.ActivatedThemes = new[] { theme };
-            }
-            UIManager.LoadLevelImmidiatly(typeof(ThemeSceneController), theme);
-            Game.Wait(3);
-            return Game.Active<ThemeSceneController>();
-        }
-
         private static void Tap(Vector2 point)
         {
             Game.Touch(point.x, point.y);
@@ -74,18 +59,14 @@ namespace BookPainter.Tests
         {
             Tap(new Vector2(568, 400));
             Game.Click("PremiumPopup/_buyButton");
-            string[] words = { "one", "two", "three", "four", "five", "six", "seven", "eight", "nine" };
-            int[] numbers = Game.Find("_questText").GetComponent<Text>().text.Split(',').Select(w => Array.IndexOf(words, w.Trim()) + 1).ToArray();
-            Game.Click("_togglesContainer/" + numbers[0]);
-            Game.Click("_togglesContainer/" + numbers[1]);
-            EventSystem.SimulateClick(Game.Find("_togglesContainer/" + numbers[2]));
+            Game.PassGateBeforeTheStoreAnswers();
         }
         #endregion
 
         [Fact]
         public void OpeningTheFarmLoadsItsMapAndTheFirstVisitScrollsItAndActivatesIt()
         {
-            ThemeSceneController scene = OpenTheme("MapFarm", false);
+            ThemeSceneController scene = Game.OpenTheme("MapFarm", false);
 
             Assert.Equal("MapFarm", scene.Model.Theme.ThemeName);
             Assert.Equal(new[] { "MapFarmGroup1", "MapFarmGroup2" }, scene.GroupControllers.Select(g => g.name));
@@ -107,7 +88,7 @@ namespace BookPainter.Tests
         [Fact]
         public void ATouchPaintsOnlyTheTouchedGroupAndItsSaveOpensTheCardAndLastsToTheNextVisit()
         {
-            ThemeSceneController scene = OpenTheme("MapFarm", true);
+            ThemeSceneController scene = Game.OpenTheme("MapFarm", true);
             Assert.Equal(0.5f, scene.View.NavigationScroll.value, 2);
 
             Stroke(TransparentCorner);
@@ -129,14 +110,14 @@ namespace BookPainter.Tests
             Assert.Equal(MainMenuItemState.Opened, AppModel.Instance.MainMenuItems.First(i => i.ThemeSceneName == "MapFarm").State);
             Assert.Contains("MapFarm1/MapFarmPiece1.png", File.ReadAllText(Game.ModelPath));
 
-            OpenTheme("MapFarm", true, Application.persistentDataPath);
+            Game.OpenTheme("MapFarm", true, Application.persistentDataPath);
             Assert.True(Painted(Piece("MapFarmPiece1").Texture) > 0);
         }
 
         [Fact]
         public void PaletteSwatchesSetTheGroupToolAndAPatternGroupPaintsItsPattern()
         {
-            ThemeSceneController scene = OpenTheme("MapFarm", true);
+            ThemeSceneController scene = Game.OpenTheme("MapFarm", true);
             ThemeGroupController solid = scene.GroupControllers[0];
 
             Game.Click("Pallet/_startDrawingButton");
@@ -161,7 +142,7 @@ namespace BookPainter.Tests
         [Fact]
         public void ASecondTapOnAnItemOpensItsListAndATileOpensThePaintingScene()
         {
-            ThemeSceneController scene = OpenTheme("MapFarm", true);
+            ThemeSceneController scene = Game.OpenTheme("MapFarm", true);
             ThemeSceneMenuItemController item = scene.View.MenuItems[0];
 
             Tap(Item);
@@ -215,7 +196,7 @@ namespace BookPainter.Tests
         [Fact]
         public void ALockedThemeOpensInTrialAndAnUnpaidPurchaseLeavesItLocked()
         {
-            ThemeSceneController scene = OpenTheme("MapBeach", false);
+            ThemeSceneController scene = Game.OpenTheme("MapBeach", false);
             Assert.NotNull(scene.GetComponent<TrialState>());
             Assert.NotNull(Game.Active<TrialStatePopup>());
             Assert.Single(scene.GroupControllers);
@@ -231,7 +212,7 @@ namespace BookPainter.Tests
         [Fact]
         public void AnApprovedPurchaseUnlocksTheTrialThemeAndReopensIt()
         {
-            ThemeSceneController scene = OpenTheme("MapBeach", false);
+            ThemeSceneController scene = Game.OpenTheme("MapBeach", false);
             OpenPremiumPopupAndPassGate();
             StandInStore.ApprovePurchaseForTest(Premium);
             Game.Wait(0.5f);
