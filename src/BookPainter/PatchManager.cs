@@ -1,30 +1,21 @@
 using System.Collections.Generic;
+using SyroLio.Core;
 using UnityEngine;
 
 namespace BookPainter
 {
     /// <summary>Low-memory handling: halves textures on small devices and frees the theme's border textures before a painting opens.</summary>
-    public class PatchManager : MonoBehaviour
+    public class PatchManager : MonoSingleton<PatchManager>
     {
         private const int LOW_MEMORY_MB = 1024;
 
         public static bool isLowLevelDevice = SystemInfo.systemMemorySize > 0 && SystemInfo.systemMemorySize < LOW_MEMORY_MB;
 
-        private static PatchManager _instance;
         private readonly List<Sprite> _spritesToUnload = new List<Sprite>();
 
         public static PatchManager instance
         {
-            get
-            {
-                if (_instance == null)
-                {
-                    GameObject holder = new GameObject("PatchManager");
-                    DontDestroyOnLoad(holder);
-                    _instance = holder.AddComponent<PatchManager>();
-                }
-                return _instance;
-            }
+            get { return Instance; }
         }
 
         public void AddTextureToUnload(Sprite sprite)

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 
 namespace SyroLio.UI
 {
@@ -11,7 +10,6 @@ namespace SyroLio.UI
     {
         #region Fields
         private object[] _startArgs;
-        private List<UIControllerTriggerAttribute> _triggers;
         private int _pendingTriggers;
         #endregion
 
@@ -33,19 +31,14 @@ namespace SyroLio.UI
 
         internal override void StartComponent()
         {
-            var attributes = Attribute.GetCustomAttributes(GetType(), typeof(UIControllerTriggerAttribute), true);
-            _triggers = new List<UIControllerTriggerAttribute>();
-            foreach (UIControllerTriggerAttribute trigger in attributes)
-            {
-                _triggers.Add(trigger);
-            }
-            _pendingTriggers = _triggers.Count;
+            var triggers = Attribute.GetCustomAttributes(GetType(), typeof(UIControllerTriggerAttribute), true);
+            _pendingTriggers = triggers.Length;
             if (_pendingTriggers == 0)
             {
                 StartController();
                 return;
             }
-            foreach (var trigger in _triggers)
+            foreach (UIControllerTriggerAttribute trigger in triggers)
             {
                 trigger.Begin(this, OnTriggerFinished);
             }

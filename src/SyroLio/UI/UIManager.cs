@@ -74,25 +74,22 @@ namespace SyroLio.UI
             return root;
         }
 
-        private static Type GetViewType(Type controllerType)
-        {
-            var field = controllerType.GetField(ViewMemberName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (field != null && typeof(Component).IsAssignableFrom(field.FieldType))
-            {
-                return field.FieldType;
-            }
-            var property = controllerType.GetProperty(ViewMemberName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (property != null && typeof(Component).IsAssignableFrom(property.PropertyType))
-            {
-                return property.PropertyType;
-            }
-            return null;
-        }
-
+        /// <summary>Adds the view component the controller names in its View field or property, and fills that member when empty.</summary>
         private static void AttachView(UIController controller)
         {
+            var flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
             var controllerType = controller.GetType();
-            var viewType = GetViewType(controllerType);
+            var field = controllerType.GetField(ViewMemberName, flags);
+            if (field != null && !typeof(Component).IsAssignableFrom(field.FieldType))
+            {
+                field = null;
+            }
+            var property = field == null ? controllerType.GetProperty(ViewMemberName, flags) : null;
+            if (property != null && !typeof(Component).IsAssignableFrom(property.PropertyType))
+            {
+                property = null;
+            }
+            var viewType = field != null ? field.FieldType : property != null ? property.PropertyType : null;
             if (viewType == null)
             {
                 return;
@@ -102,15 +99,11 @@ namespace SyroLio.UI
             {
                 view = controller.gameObject.AddComponent(viewType);
             }
-            var flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-            var field = controllerType.GetField(ViewMemberName, flags);
             if (field != null && (field.GetValue(controller) as Object) == null)
             {
                 field.SetValue(controller, view);
-                return;
             }
-            var property = controllerType.GetProperty(ViewMemberName, flags);
-            if (property != null && property.GetSetMethod(true) != null && (property.GetValue(controller, null) as Object) == null)
+            else if (property != null && property.GetSetMethod(true) != null && (property.GetValue(controller, null) as Object) == null)
             {
                 property.SetValue(controller, view, null);
             }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using SyroLio.Core;
 using UnityEngine;
 
 namespace BookPainter.UI.Managers
@@ -7,31 +8,15 @@ namespace BookPainter.UI.Managers
     /// Plays the game's music and sounds, named by their FMOD event paths ("event:/MUSIC/music_menu"), through AudioSources:
     /// the clip is Resources Sounds/Music or Sounds/Effects followed by the event's last part. The on/off settings are FMODWrapper's; the music switch is kept in the model's MusicOn.
     /// </summary>
-    public class MusicManager : MonoBehaviour
+    public class MusicManager : MonoSingleton<MusicManager>
     {
         private const string MUSIC_FOLDER = "Sounds/Music/";
         private const string EFFECTS_FOLDER = "Sounds/Effects/";
-
-        private static MusicManager _instance;
 
         private AudioSource _music;
         private string _musicEvent;
         private bool _soundMuted;
         private readonly Dictionary<string, AudioSource> _sounds = new Dictionary<string, AudioSource>();
-
-        public static MusicManager Instance
-        {
-            get
-            {
-                if (_instance == null)
-                {
-                    GameObject holder = new GameObject("MusicManager");
-                    DontDestroyOnLoad(holder);
-                    _instance = holder.AddComponent<MusicManager>();
-                }
-                return _instance;
-            }
-        }
 
         public bool MusicOn
         {
@@ -43,8 +28,9 @@ namespace BookPainter.UI.Managers
             }
         }
 
-        private void Awake()
+        protected override void Init()
         {
+            base.Init();
             _music = gameObject.AddComponent<AudioSource>();
             _music.loop = true;
             _music.mute = AppModel.Instance != null && !FMODWrapper.Instance.MusicOn;
