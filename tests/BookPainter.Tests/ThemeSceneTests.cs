@@ -57,6 +57,7 @@ namespace BookPainter.Tests
 
         private static void OpenPremiumPopupAndPassGate()
         {
+            Game.Click("_closePopupButton");
             Tap(new Vector2(568, 400));
             Game.Click("PremiumPopup/_buyButton");
             Game.PassGateBeforeTheStoreAnswers();
@@ -199,6 +200,7 @@ namespace BookPainter.Tests
             ThemeSceneController scene = Game.OpenTheme("MapBeach", false);
             Assert.NotNull(scene.GetComponent<TrialState>());
             Assert.NotNull(Game.Active<TrialStatePopup>());
+            Assert.NotNull(Game.Active<ThemeBuyPopupWide>());
             Assert.Single(scene.GroupControllers);
 
             OpenPremiumPopupAndPassGate();
@@ -228,12 +230,47 @@ namespace BookPainter.Tests
         }
 
         [Fact]
+        public void AThemePurchaseApprovedFromTheTrialBuyOfferUnlocksAndReopensTheTheme()
+        {
+            Game.OpenTheme("MapBeach", false);
+            Assert.Equal("$0.99", Game.Find("_singleThemePrice").GetComponent<Text>().text);
+            Game.Click("_buyThemeButton");
+            Game.PassGateBeforeTheStoreAnswers();
+            StandInStore.ApprovePurchaseForTest("unlock_theme_mapbeach");
+            Game.Wait(0.5f);
+            Game.Click("ThanksForPurchasePopup/_closeButton");
+            Game.Wait(4);
+
+            ThemeSceneController scene = Game.Active<ThemeSceneController>();
+            Assert.Contains("MapBeach", AppModel.Instance.ActivatedThemes);
+            Assert.Null(scene.GetComponent<TrialState>());
+            Assert.NotNull(scene.GetComponent<ThemeSceneReadyState>());
+            Assert.Null(Game.Active<ThemeBuyPopup>());
+            Assert.Null(Game.Active<TrialStatePopup>());
+        }
+
+        [Fact]
+        public void OnTheTrialMapEscapeClosesTheBuyOfferAndHomeLeavesForTheMenu()
+        {
+            ThemeSceneController scene = Game.OpenTheme("MapMuseum", false);
+            Game.Key(KeyCode.Escape);
+            Game.Wait(1);
+            Assert.Null(Game.Active<ThemeBuyPopup>());
+            Assert.NotNull(scene.GetComponent<TrialState>());
+
+            Game.Click("HomeButton");
+            Game.Wait(3);
+            Assert.NotNull(Game.Active<MainMenuController>());
+        }
+
+        [Fact]
         public void WhilePurchasesAreLockedTrialTapsShowTheBlockNoticeTwiceThenLeaveForTheMenu()
         {
             Game.Start();
             AppModel.Instance.PurchasesLocked = true;
             UIManager.LoadLevelImmidiatly(typeof(ThemeSceneController), "MapBeach");
             Game.Wait(3);
+            Game.Click("_closePopupButton");
 
             for (int i = 0; i < 2; i++)
             {

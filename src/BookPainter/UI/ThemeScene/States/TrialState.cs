@@ -46,6 +46,20 @@ namespace BookPainter.UI.ThemeScene.States
             var canvas = GameObject.Find(UICanvasName);
             _detectPress = MonoCommand.ExecuteOn<TrialDetectPress>(Controller.View.ContentHolderRect.gameObject, canvas.GetComponent<Canvas>(), Controller.View.ScrollRect, this);
             UIManager.CreatePanel<TrialStatePopup>(canvas).gameObject.name = TrialPopupName;
+            ThemeBuyPopup buyPopup = (float)Screen.width / Screen.height < 1.5f
+                ? UIManager.CreatePanel<ThemeBuyPopup>(canvas)
+                : UIManager.CreatePanel<ThemeBuyPopupWide>(canvas);
+            buyPopup.onBuyPressed += StopScrolling;
+            Controller.View.HomeButton.onClick.AddListener(Exit);
+        }
+
+        protected override void OnUpdate()
+        {
+            base.OnUpdate();
+            if (Input.GetKeyDown(KeyCode.Escape) && BackButtonManager.CanExit())
+            {
+                Exit();
+            }
         }
 
         protected override void OnReleaseResourcesWithModel()
@@ -53,6 +67,7 @@ namespace BookPainter.UI.ThemeScene.States
             base.OnReleaseResourcesWithModel();
             TerminateDetectPressState();
             StopScrolling();
+            Controller.View.HomeButton.onClick.RemoveListener(Exit);
             if (_loadingManager != null)
             {
                 _loadingManager.ZeroPriorityLoaded -= OnZeroPriorityLoaded;
@@ -65,8 +80,7 @@ namespace BookPainter.UI.ThemeScene.States
         /// <summary>Leaves the trial map for the main menu.</summary>
         public void Exit()
         {
-            ScreenFaderController.Instance.SetLoadingPiecesCount(8);
-            Controller.StateMachine.ApplyState<ThemeSceneReleaseResourcesState>(string.Empty);
+            ThemeSceneReadyState.ReturnToMainMenu(Controller);
         }
 
         public void TerminateDetectPressState()
