@@ -68,6 +68,10 @@ namespace BookPainter.Player
                 case "click":
                     Click(line.Substring(6).Trim());
                     break;
+                case "type":
+                    string[] typed = line.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+                    Type(typed[1], typed.Length > 2 ? typed[2].Trim() : string.Empty);
+                    break;
                 case "key":
                     Input.SimulateKeyDown((KeyCode)Enum.Parse(typeof(KeyCode), parts[1]));
                     EngineLoop.RunFrame();
@@ -105,6 +109,21 @@ namespace BookPainter.Player
             else
             {
                 Console.WriteLine("nothing active named " + name);
+            }
+            EngineLoop.RunFrame();
+        }
+
+        private static void Type(string name, string text)
+        {
+            GameObject target = FindActive(name);
+            UnityEngine.UI.InputField field = target == null ? null : target.GetComponent<UnityEngine.UI.InputField>();
+            if (field != null)
+            {
+                field.text = text;
+            }
+            else
+            {
+                Console.WriteLine("no input field active named " + name);
             }
             EngineLoop.RunFrame();
         }
