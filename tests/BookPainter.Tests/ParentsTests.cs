@@ -123,6 +123,38 @@ namespace BookPainter.Tests
         }
 
         [Fact]
+        public void SeeMoreShowsAgainForTotalAfterTodayHadFewerPicturesThanThumbnails()
+        {
+            string documents = Game.Start();
+            foreach (string scene in new[] { "LocationFarm_25", "LocationFarm_26", "LocationFarm_27" })
+            {
+                AddPainting(scene, Color.red, 8, new DateTime(2024, 3, 5));
+            }
+            Game.Relaunch(documents, model => model.TodayStats.Day = model.TodayStats.Day.AddDays(-1));
+            Game.Wait(1);
+            AddPainting("LocationFarm_28", Color.blue, 10, new DateTime(2024, 4, 7));
+            Game.OpenParentsHub(0);
+            Game.Click("_showTodayStats");
+            Assert.Null(Game.Find("_seeMoreButton"));
+            Game.Click("_showTotalStats");
+            Assert.NotNull(Game.Find("_seeMoreButton"));
+        }
+
+        [Fact]
+        public void ATodayThumbnailOpensThePictureTappedInTheGallery()
+        {
+            string documents = Game.Start();
+            AddPainting("LocationFarm_27", Color.red, 8, new DateTime(2024, 3, 5));
+            Game.Relaunch(documents, model => model.TodayStats.Day = model.TodayStats.Day.AddDays(-1));
+            Game.Wait(1);
+            AddPainting("LocationFarm_28", Color.blue, 10, new DateTime(2024, 4, 7));
+            Game.OpenParentsHub(0);
+            Game.Click("_showTodayStats");
+            Game.Click("_paintedImages0");
+            Assert.Equal("Colored on 7/4/2024", Text("_dateText"));
+        }
+
+        [Fact]
         public void TheGalleryPagesThroughTwoPaintingsAndDownloadLeavesThePngInTheGallery()
         {
             string documents = Game.Start();
@@ -140,7 +172,10 @@ namespace BookPainter.Tests
             Assert.Equal("Colored on 5/3/2024", Text("_dateText"));
             Game.Click("_prevButton");
 
+            string logged = string.Empty;
+            Application.RegisterLogCallback((condition, stackTrace, type) => logged += condition + "\n");
             Game.Click("_downloadButton");
+            Assert.Contains("saved image 'ColoringBook_LocationFarm_28' to the gallery", logged);
             string saved = Directory.GetFiles(documents, "ColoringBook_*.png").Single();
             string copy = Path.Combine(documents, "Gallery", Path.GetFileName(saved));
             var picture = new Texture2D(2, 2);

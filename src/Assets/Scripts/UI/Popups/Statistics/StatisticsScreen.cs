@@ -113,6 +113,7 @@ namespace BookPainter.UI.Popups
         private int _lesUsedColorIndex = -1;
 
         private List<Texture2D> _paintedImagesTextures;
+        private UserStats _shownStats;
 
         #region Lifecycle
         protected override void OnStart()
@@ -183,6 +184,7 @@ namespace BookPainter.UI.Popups
         private void Init(UserStats stats)
         {
             UpdateTexts(stats);
+            _shownStats = stats;
 
             _playedTotal.text = stats.MinutesInGame.ToString("N0");
             _strokesTotal.text = stats.StrokesNum.ToString();
@@ -212,8 +214,7 @@ namespace BookPainter.UI.Popups
                 }
             }
 
-            if( stats.PaintedImages.Length <= this._paintedImages.Count )
-                _seeMoreButton.gameObject.SetActive(false);
+            _seeMoreButton.gameObject.SetActive(stats.PaintedImages.Length > this._paintedImages.Count);
             InitColorStatistic(stats);
         }
 
@@ -293,7 +294,8 @@ namespace BookPainter.UI.Popups
 
         private void OnPaintedImageClick(PointerEventData eventArgs)
         {
-            SeeMore(_paintedImages.FindIndex(x => x.gameObject == eventArgs.pointerPress));
+            int index = _paintedImages.FindIndex(x => x.gameObject == eventArgs.pointerPress);
+            SeeMore(Array.FindIndex(AppModel.Instance.TotalStats.PaintedImages, x => x.ImageName == _shownStats.PaintedImages[index].ImageName));
         }
 
         private void OnSeeMoreClick()

@@ -248,7 +248,7 @@ namespace BookPainter.States
             var filePath = System.IO.Path.Combine(Application.persistentDataPath, ("ColoringBook_" + dateTimeText + ".png"));
             File.WriteAllBytes(filePath, data);
 
-            var result = Prime31.EtceteraAndroid.saveImageToGallery(filePath, "title");
+            var result = Prime31.EtceteraAndroid.saveImageToGallery(filePath, title);
 
             Prime31.EtceteraAndroid.showAlert("Picture saved to - " + filePath, string.Empty, "OK");
             return result;
