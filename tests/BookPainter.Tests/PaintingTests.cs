@@ -197,6 +197,19 @@ namespace BookPainter.Tests
         }
 
         [Fact]
+        public void TheSetButtonAfterTheEraserPaintsWithTheSetsFirstCrayon()
+        {
+            GameSceneController game = Open();
+            Tap(910, 530);
+            Tap(1108, 608);
+            Game.Wait(1);
+
+            Stroke(Piece0.x + 100, 320, Piece0.x + 120, 320);
+            Game.Wait(0.3f);
+            Assert.Equal(ToolColor(0, DrawToolPanelBehaviour.FirstToolIndex), Pixel(game, 0, 110, 120));
+        }
+
+        [Fact]
         public void PaintingMostOfTheAnimationPiecePlaysItsEffectsAndPulsesOk()
         {
             GameSceneController game = Open();
@@ -265,6 +278,26 @@ namespace BookPainter.Tests
             Game.Wait(5);
             Assert.Null(Game.Active<GameSceneController>());
             Assert.NotNull(Game.Active<ThemeSceneController>());
+        }
+
+        [Fact]
+        public void LeavingAReopenedPictureKeepsTheAreasItsStatisticMapsHold()
+        {
+            GameSceneController game = Open();
+            // piece 1 is painted, then the eraser drag wipes both pieces; only piece 0 is painted again
+            Stroke(Piece1.x + 40, 260, Piece1.x + 100, 300);
+            Stroke(910, 530, 910, 515, 910, 300, 910, 100);
+            Stroke(Piece0.x + 40, 300, Piece0.x + 80, 300);
+            Game.Wait(0.3f);
+            int area = game.Model.ImageControllers[0].GetColoredAreaBy(AppConfig.ColorConfig.ColorIndicators[DrawToolPanelBehaviour.FirstToolIndex]);
+            Game.Click("OkButton");
+            Game.Wait(6);
+
+            Open(false);
+            Game.Key(KeyCode.Escape);
+            Game.Wait(5);
+            Assert.Equal(area, AppModel.Instance.TotalStats.TotalPaintedArea);
+            Assert.Equal(area, AppModel.Instance.TotalStats.PaintedAreaByColor[DrawToolPanelBehaviour.FirstToolIndex]);
         }
     }
 }

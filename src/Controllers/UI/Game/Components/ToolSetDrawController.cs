@@ -36,6 +36,7 @@ namespace BookPainter.UI.Game.Components
         {
             if (_isApeared)
             {
+                if (_currentToolIndex < 0) { SelectTool(DrawToolPanelBehaviour.FirstToolIndex); }
                 return;
             }
 

@@ -92,6 +92,8 @@ namespace BookPainter.States
         }
         private void SaveModel()
         {
+            _model.SceneConfig.Scenes[0].AreaFilledByCollor = new int[AppConfig.ColorConfig.ColorIndicators.Length];
+            _model.ImageControllers.ForEach(CollectStatistic);
             if (!IsSceneChanged())
             {
                 ActionUtils.SafeInvoke(ModelSaved);
@@ -102,9 +104,9 @@ namespace BookPainter.States
             scene.SceneName = _model.CurrentSceneName;
             scene.Images = new ImageData[_model.SceneTextures.Count];
             SceneSpriteInfo sceneTexture = null;
-            _model.SceneConfig.Scenes[0].AreaFilledByCollor = new int[AppConfig.ColorConfig.ColorIndicators.Length];
             for (int i = 0; i < _model.ImageControllers.Count; i++)
             {
+                _model.ImageControllers[i].ApplyStatistic();
                 sceneTexture = _model.ImageControllers[i].Model;
                 if (sceneTexture.IsChanged && sceneTexture.StatisticTexture != null)
                 {
@@ -114,7 +116,6 @@ namespace BookPainter.States
                         sceneTexture.SpriteTexture);
                     _texturesToSave.Add(dirUrl + "/" + _model.CurrentSceneName + "_stat_" + i + ".png",
                         sceneTexture.StatisticTexture);
-                    CollectStatistic(_model.ImageControllers[i]);
                 }
                 else
                 {

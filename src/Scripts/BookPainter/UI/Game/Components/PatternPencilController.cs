@@ -49,6 +49,7 @@ namespace BookPainter.UI.Game.Components
         {
             if (_isApeared)
             {
+                if (_currentToolIndex < 0) { SelectTool(DrawToolPanelBehaviour.FirstToolIndex); }
                 return;
             }
 
