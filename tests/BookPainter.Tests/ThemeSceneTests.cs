@@ -18,7 +18,8 @@ using Xunit;
 namespace BookPainter.Tests
 {
     /// <summary>
-    /// J10-J13: the theme map opened as the menu opens it, painted with the palette, its pictures picked, a locked theme in trial.
+    /// J10-J13, J50: the theme map opened as the menu opens it, painted with the palette, left with its picture as the card background,
+    /// its pictures picked, a locked theme in trial.
     /// </summary>
     public class ThemeSceneTests
     {
@@ -72,7 +73,7 @@ namespace BookPainter.Tests
             Assert.Equal(new[] { "MapFarmGroup1", "MapFarmGroup2" }, scene.GroupControllers.Select(g => g.name));
             Assert.All(scene.GroupControllers, g => Assert.Single(g.GroupImages));
             Assert.Single(scene.View.BorderImages);
-            Assert.Equal("Tractor(Clone)", Assert.Single(scene.View.MenuItems).name);
+            Assert.Equal(new[] { "Tractor(Clone)", "Barn(Clone)", "Chickens(Clone)", "Farmer(Clone)", "Plane(Clone)" }, scene.View.MenuItems.Select(i => i.name));
             Assert.NotNull(scene.GetComponent<ThemeSceneReadyState>());
             Assert.Contains("MapFarm", AppModel.Instance.ActivatedThemes);
             Assert.Equal("MapFarm", AppModel.Instance.CachedThemeScene);
@@ -112,6 +113,23 @@ namespace BookPainter.Tests
 
             Game.OpenTheme("MapFarm", true, Application.persistentDataPath);
             Assert.True(Painted(Piece("MapFarmPiece1").Texture) > 0);
+        }
+
+        [Fact]
+        public void HomeFromAPaintedMapSavesItsPictureAsTheCardBackgroundAndTheCardShowsItsAnimations()
+        {
+            Game.OpenTheme("MapFarm", true);
+            Stroke(SolidPiece);
+            Game.Wait(1);
+            Game.Click("HomeButton");
+            Game.Wait(3);
+
+            Assert.Contains("MapFarm1/MapFarmBG.png</BGUrl>", File.ReadAllText(Game.ModelPath));
+            Texture2D card = Game.Find("FarmItem(Clone)/_backGround").GetComponent<SpriteRenderer>().sprite.texture;
+            Assert.Equal(new Vector2(560, 400), new Vector2(card.width, card.height));
+            Assert.NotNull(Game.Find("FarmItem(Clone)/_animationHolder"));
+            // its animations found on the map: the carousel goes on building the cards after it
+            Assert.NotNull(Game.Find("MuseumItem(Clone)"));
         }
 
         [Fact]

@@ -4,17 +4,21 @@ using BookPainter.UI.Game;
 using BookPainter.UI.MainMenu;
 using BookPainter.UI.ThemeScene.Commands;
 using SyroLio.Core;
+using SyroLio.Data;
 using SyroLio.UI;
+using UnityEngine;
 
 namespace BookPainter.UI.ThemeScene.States
 {
     /// <summary>
     /// Leaves the theme map: saves the painted pieces, fades out, then opens the painting scene (args[0] = its name,
     /// the theme stays cached for the way back), the main menu (args[0] empty) or this theme again (args[1] = true);
-    /// the last two clear the cached theme first.
+    /// the last two clear the cached theme first. Leaving an owned theme for the menu saves the map's picture as its card background.
     /// </summary>
     public sealed class ThemeSceneReleaseResourcesState : ThemeSceneState
     {
+        private static readonly Vector2 CardBackgroundSize = new Vector2(560f, 400f);
+
         private string _sceneName;
         private bool _reload;
         private string _themeName;
@@ -26,8 +30,26 @@ namespace BookPainter.UI.ThemeScene.States
             _reload = args.Length > 1 && (bool)args[1];
             _themeName = Controller.Model.Theme.ThemeName;
 
+            if (string.IsNullOrEmpty(_sceneName) && !_reload && IsOwned())
+            {
+                SaveCardBackground();
+            }
             SaveChangedPieces();
             ScreenFaderController.Instance.FadeOut(LoadNextScene);
+        }
+
+        private bool IsOwned()
+        {
+            return _themeName == "MapFarm" || AppModel.Instance.DownloadedThemes.Contains(_themeName);
+        }
+
+        private void SaveCardBackground()
+        {
+            var screenShot = Controller.StateMachine.Execute<TakeScreenShotCommand>(Controller, CardBackgroundSize).SreenShotTexture;
+            AppModel.Instance.MainMenuItems.First(x => x.Info.ThemeSceneName == _themeName).BGUrl =
+                SaveTexturesCommand.SaveTexture(screenShot, StorageType.Documents, _themeName + "1", _themeName + "BG");
+            Object.Destroy(screenShot);
+            AppModel.Instance.Save();
         }
 
         private void SaveChangedPieces()
