@@ -55,7 +55,6 @@ namespace BookPainter
         public bool KidsModePopupShown;
         public bool MenuInitialized;
         public bool AppRated;
-        public bool IsItemsAnimationPlayed;
         public int RateUsLastShownAppLaunch;
         public int LastFeaturedAppShoved;
         public int LastSuperOfferPopupShownDate;
@@ -66,6 +65,7 @@ namespace BookPainter
 
         #region Run-time caches
         [XmlIgnore] public string CachedThemeScene;
+        [XmlIgnore] public bool IsItemsAnimationPlayed;
         [XmlIgnore] public readonly Dictionary<string, Texture2D> AtlasesDictionary = new Dictionary<string, Texture2D>();
         [XmlIgnore] public readonly Dictionary<Texture2D, byte[]> ByteMatrices = new Dictionary<Texture2D, byte[]>();
         [XmlIgnore] public readonly List<Sprite> ThemeBorderImages = new List<Sprite>();

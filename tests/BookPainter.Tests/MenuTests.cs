@@ -3,6 +3,7 @@ using System.Linq;
 using BookPainter.Domain.Configs;
 using BookPainter.UI.MainMenu;
 using BookPainter.UI.MainMenu.Components;
+using BookPainter.UI.Managers;
 using BookPainter.UI.Popups;
 using BookPainter.UI.ThemeScene;
 using UnityEngine;
@@ -116,9 +117,34 @@ namespace BookPainter.Tests
             Assert.NotNull(Game.Active<SuperUpgradeOfferingPopup>());
             Assert.Equal(DateTime.Now.DayOfYear, AppModel.Instance.LastSuperOfferPopupShownDate);
 
-            Game.Relaunch(documents, m => m.IsItemsAnimationPlayed = false);
+            // the start animation is once a session: the last session's flag does not stop it
+            Game.Relaunch(documents, m => m.IsItemsAnimationPlayed = true);
             Assert.Null(Game.Active<PopUpWindowController>());
-            Assert.True(AppModel.Instance.IsItemsAnimationPlayed);
+            Assert.Contains(MusicManager.Instance.GetComponents<AudioSource>(), s => s.clip.name == "map_page_spin");
+        }
+
+        [Fact]
+        public void TheRedCrayonPulsesAgainOnceItHasSpunAndWobbledTheCard()
+        {
+            StartPastTutorial();
+            Game.Click("RedCrayon");
+            Game.Wait(3);
+            Assert.True(Game.Find("RedCrayon").GetComponent<ButtonPulsar>().enableScaling);
+        }
+
+        [Fact]
+        public void ATouchOnTheCentredShopCardsBuyButtonOpensTheGate()
+        {
+            StartPastTutorial();
+            // the Shop card, left of the farm, to the centre
+            Game.Touch(400, 300);
+            Game.Move(500, 300);
+            Game.Move(700, 300);
+            Game.Release();
+            Game.Wait(1);
+            Game.Touch(568, 160);
+            Game.Release();
+            Assert.NotNull(Game.Active<AgeVerifyingPopup>());
         }
 
         [Fact]

@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using BookPainter.UI;
 using BookPainter.UI.Game.Components;
+using BookPainter.UI.Managers;
 using BookPainter.UI.Popups;
 using BookPainter.UI.ThemeScene;
 using UnityEngine;
@@ -145,6 +146,7 @@ namespace BookPainter.Tests
             Game.Release();
             Game.Wait(3f);
             Assert.Equal("MapFarm", Game.Active<ThemeSceneController>().Model.Theme.ThemeName);
+            Assert.DoesNotContain(MusicManager.Instance.GetComponents<AudioSource>(), s => s.mute);
         }
 
         [Fact]

@@ -199,11 +199,12 @@ namespace UnityEngine
                 && !(type.Namespace ?? string.Empty).StartsWith("System");
         }
 
-        /// <summary>A class Unity cannot serialize by value: not an Object, string, array, List or game [Serializable] class (e.g. a plain model).</summary>
+        /// <summary>A class Unity cannot serialize by value: not an Object, string, array, List, AnimationCurve or game [Serializable] class (e.g. a plain model).</summary>
         private static bool IsUnserializedClass(Type type)
         {
             return type.IsClass && !typeof(Object).IsAssignableFrom(type) && type != typeof(string) && !type.IsArray
-                && !(type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) && !IsGameSerializable(type) && !IsEventType(type);
+                && !(type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) && !IsGameSerializable(type) && !IsEventType(type)
+                && type != typeof(AnimationCurve);
         }
 
         private static object CopyValue(object value, Dictionary<Object, Object> map, int depth)
@@ -235,7 +236,7 @@ namespace UnityEngine
                 }
                 return copy;
             }
-            if (depth < 7 && IsGameSerializable(type))
+            if (depth < 7 && (IsGameSerializable(type) || type == typeof(AnimationCurve)))
             {
                 object copy = RuntimeHelpers.GetUninitializedObject(type);
                 for (Type t = type; t != null && t != typeof(object); t = t.BaseType)

@@ -162,6 +162,7 @@ namespace BookPainter.UI.Popups
 
         private void OnFadeEnd()
         {
+            transform.parent.GetComponentInChildren<StorePopup>().Close();
             UIManager.LoadLevelImmidiatly(typeof(ThemeSceneController), _clickedTheme);
         }
 
