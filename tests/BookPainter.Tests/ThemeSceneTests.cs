@@ -265,6 +265,12 @@ namespace BookPainter.Tests
             Assert.NotNull(scene.GetComponent<ThemeSceneReadyState>());
             Assert.Null(Game.Active<ThemeBuyPopup>());
             Assert.Null(Game.Active<TrialStatePopup>());
+
+            // now owned, its map becomes its card's background, and the card finds its animations on the map
+            Game.Click("HomeButton");
+            Game.Wait(3);
+            Assert.NotNull(Game.Find("BeachItem(Clone)/_animationHolder"));
+            Assert.NotNull(Game.Find("ShopItem(Clone)"));
         }
 
         [Fact]
