@@ -199,12 +199,17 @@ namespace UnityEngine
                 && !(type.Namespace ?? string.Empty).StartsWith("System");
         }
 
-        /// <summary>A class Unity cannot serialize by value: not an Object, string, array, List, AnimationCurve or game [Serializable] class (e.g. a plain model).</summary>
+        /// <summary>A class Instantiate copies by value: a game [Serializable] class, or Unity's AnimationCurve.</summary>
+        private static bool IsCopiedByValue(Type type)
+        {
+            return IsGameSerializable(type) || type == typeof(AnimationCurve);
+        }
+
+        /// <summary>A class Unity cannot serialize by value: not an Object, string, array, List, or class copied by value (e.g. a plain model).</summary>
         private static bool IsUnserializedClass(Type type)
         {
             return type.IsClass && !typeof(Object).IsAssignableFrom(type) && type != typeof(string) && !type.IsArray
-                && !(type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) && !IsGameSerializable(type) && !IsEventType(type)
-                && type != typeof(AnimationCurve);
+                && !(type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) && !IsCopiedByValue(type) && !IsEventType(type);
         }
 
         private static object CopyValue(object value, Dictionary<Object, Object> map, int depth)
@@ -236,7 +241,7 @@ namespace UnityEngine
                 }
                 return copy;
             }
-            if (depth < 7 && (IsGameSerializable(type) || type == typeof(AnimationCurve)))
+            if (depth < 7 && IsCopiedByValue(type))
             {
                 object copy = RuntimeHelpers.GetUninitializedObject(type);
                 for (Type t = type; t != null && t != typeof(object); t = t.BaseType)

@@ -30,17 +30,12 @@ namespace BookPainter.UI.ThemeScene.States
             _reload = args.Length > 1 && (bool)args[1];
             _themeName = Controller.Model.Theme.ThemeName;
 
-            if (string.IsNullOrEmpty(_sceneName) && !_reload && IsOwned())
+            if (string.IsNullOrEmpty(_sceneName) && !_reload && !ThemeSceneInitState.IsTrial(_themeName))
             {
                 SaveCardBackground();
             }
             SaveChangedPieces();
             ScreenFaderController.Instance.FadeOut(LoadNextScene);
-        }
-
-        private bool IsOwned()
-        {
-            return _themeName == "MapFarm" || AppModel.Instance.DownloadedThemes.Contains(_themeName);
         }
 
         private void SaveCardBackground()

@@ -55,7 +55,7 @@ namespace BookPainter.UI.ThemeScene.States
 
         }
 
-        private bool IsTrial(string themeName)
+        internal static bool IsTrial(string themeName)
         {
             if (themeName.Equals("MapFarm"))
             {
