@@ -294,7 +294,8 @@ namespace BookPainter.Tests
             AppModel.Instance.PurchasesLocked = true;
             UIManager.LoadLevelImmidiatly(typeof(ThemeSceneController), "MapBeach");
             Game.Wait(3);
-            Game.Click("_closePopupButton");
+            Assert.NotNull(Game.Active<TrialStatePopup>());
+            Assert.Null(Game.Active<ThemeBuyPopup>());
 
             for (int i = 0; i < 2; i++)
             {

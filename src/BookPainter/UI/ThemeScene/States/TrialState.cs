@@ -46,10 +46,13 @@ namespace BookPainter.UI.ThemeScene.States
             var canvas = GameObject.Find(UICanvasName);
             _detectPress = MonoCommand.ExecuteOn<TrialDetectPress>(Controller.View.ContentHolderRect.gameObject, canvas.GetComponent<Canvas>(), Controller.View.ScrollRect, this);
             UIManager.CreatePanel<TrialStatePopup>(canvas).gameObject.name = TrialPopupName;
-            ThemeBuyPopup buyPopup = (float)Screen.width / Screen.height < 1.5f
-                ? UIManager.CreatePanel<ThemeBuyPopup>(canvas)
-                : UIManager.CreatePanel<ThemeBuyPopupWide>(canvas);
-            buyPopup.onBuyPressed += StopScrolling;
+            if (!AppModel.Instance.PurchasesLocked)
+            {
+                ThemeBuyPopup buyPopup = (float)Screen.width / Screen.height < 1.5f
+                    ? UIManager.CreatePanel<ThemeBuyPopup>(canvas)
+                    : UIManager.CreatePanel<ThemeBuyPopupWide>(canvas);
+                buyPopup.onBuyPressed += StopScrolling;
+            }
             Controller.View.HomeButton.onClick.AddListener(Exit);
         }
 
