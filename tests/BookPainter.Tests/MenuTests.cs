@@ -1,11 +1,13 @@
 using System;
 using System.Linq;
 using BookPainter.Domain.Configs;
+using BookPainter.UI.HelperScene;
 using BookPainter.UI.MainMenu;
 using BookPainter.UI.MainMenu.Components;
 using BookPainter.UI.Managers;
 using BookPainter.UI.Popups;
 using BookPainter.UI.ThemeScene;
+using SyroLio.UI;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -69,6 +71,29 @@ namespace BookPainter.Tests
             Game.Wait(3);
             Assert.Equal(5, Menu().MenuListController.CurrentItemIndex);
             Assert.Equal("House", Menu().MenuListController.ActiveItem.Model.ThemeSceneName);
+
+            // the dot of the page already shown leaves the carousel where it is
+            Game.Click("Dot5");
+            Game.Wait(3);
+            Assert.Equal(5, Menu().MenuListController.CurrentItemIndex);
+        }
+
+        [Fact]
+        public void ATapOnEmptySpaceOpensNoCardPressedBeforeTheStartSpin()
+        {
+            string documents = StartPastTutorial();
+            Game.Prepare(documents);
+            UIManager.Load(typeof(Helper));
+            // the curtain has lifted off the farm card; the start spin turns input off while the finger is down, so its release is lost
+            Game.Wait(3.1f);
+            Game.Touch(568, 300);
+            Game.Wait(4);
+            Game.Release();
+            Game.Touch(150, 300);
+            Game.Release();
+            Game.Wait(3);
+            Assert.Null(Game.Active<ThemeSceneController>());
+            Assert.NotNull(Game.Active<MainMenuController>());
         }
 
         [Fact]
@@ -156,7 +181,8 @@ namespace BookPainter.Tests
             Game.Move(600, 40);
             Game.Move(700, 40);
             Texture2D mask = Game.Find("MaskImage").GetComponent<Image>().sprite.texture;
-            Assert.True(mask.GetPixel(550, 40).a > 0.5f);
+            // the stroke's circles overlap there: the pixel stays fully revealed
+            Assert.Equal(1f, mask.GetPixel(550, 40).a);
             Assert.Equal(0f, mask.GetPixel(550, 300).a);
             Assert.Null(Game.Find("SaveRect1"));
 

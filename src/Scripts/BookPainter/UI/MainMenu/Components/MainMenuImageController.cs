@@ -183,7 +183,7 @@ namespace BookPainter.UI.MainMenu.Components
                 {
                     val = gradients[startOffsetX + j, p];
 
-                    _texBites[index] = (byte)(_texBites[index] + Mathf.CeilToInt(val) * 255);
+                    _texBites[index] = (byte)Mathf.Min(255, _texBites[index] + Mathf.CeilToInt(val) * 255);
                     index = index + 4;
                 }
             }

@@ -86,6 +86,7 @@ namespace BookPainter.UI.MainMenu.Components
         public void OnPointerDown(PointerEventData eventData)
         {
             _touchId = eventData.pointerId;
+            _pressedController = null;
             var ray = _sceneController.View.HelperCam.ScreenPointToRay (eventData.position);
             var hit = Physics2D.Raycast(ray.origin, ray.direction);
             if (hit.collider != null)

@@ -104,7 +104,7 @@ namespace BookPainter.UI.MainMenu.Components
       {
         MoveLeft();
       }
-      else
+      else if (dirr < 0)
       {
         MoveRight();
       }
