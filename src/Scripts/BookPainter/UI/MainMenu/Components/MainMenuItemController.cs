@@ -107,6 +107,7 @@ namespace BookPainter.UI.MainMenu.Components
         private void AssignTextures()
         {
             var paintingScene = "";
+            _animsToPlay.Clear();
             for (int j = 0; j < Model.Info.AssociatedThemeSceneItems.Length; j++)
             {
                       paintingScene = AppModel.Instance.Themes.First(t => t.ThemeName.Equals(Model.ThemeSceneName)).ThemeMenuItems.First(it => it.AttachedAnimation.Equals(Model.Info.AssociatedThemeSceneItems[j])).PaintingScenes[0];
@@ -157,6 +158,10 @@ namespace BookPainter.UI.MainMenu.Components
 
             if (model.State != MainMenuItemState.FirtstUsed && !string.IsNullOrEmpty(model.BGUrl))
             {
+                if (_bgTexture != null)
+                {
+                    UnityEngine.Object.Destroy(_bgTexture);
+                }
                 SaveTexturesCommand.LoadTexture(StorageType.Documents, model.BGUrl, FilterMode.Bilinear, out _bgTexture);
                 _backGround.sprite = UnityUIUtil.CreateSprite(_bgTexture, Vector2.one * 0.5f);
             }
