@@ -42,6 +42,10 @@ namespace BookPainter.UI.MainMenu.Commands
                         UpgradeOfferingPopup.wasShown = true;
                         popup.Closed += PlayMenuAnimation;
                     }
+                    else
+                    {
+                        PlayStartAnimation();
+                    }
                 }
                 else if (AppModel.Instance.EnterCount % 8 == 0 && AppModel.Instance.EnterCount > 0 && !FeaturedAppPopup.wasShown)
                 {

@@ -77,6 +77,11 @@ namespace BookPainter.UI.MainMenu.Components
 
         public void OnPointerUp(PointerEventData eventData)
         {
+            if(EraserTexture == null)
+            {
+                return;
+            }
+
 			ShowSaveRect(true);
 			_paintBehaviour.ReleaseTouch();
         }

@@ -83,7 +83,7 @@ namespace BookPainter.UI.MainMenu.Components
       foreach (var tweener in _tweeners)
       {
         tweener.Pause();
-        DOTween.Kill(tweener);
+        tweener.Kill();
       }
 
       var pageDiff = Mathf.Abs(page - CurrentItemIndex);
@@ -262,7 +262,7 @@ namespace BookPainter.UI.MainMenu.Components
       foreach (var tweener in _tweeners)
       {
         tweener.Pause();
-        DOTween.Kill(tweener);
+        tweener.Kill();
       }
 
       _tweeners.Clear();
@@ -283,7 +283,7 @@ namespace BookPainter.UI.MainMenu.Components
       foreach (var tweener in _tweeners)
       {
         tweener.Pause();
-        DOTween.Kill(tweener);
+        tweener.Kill();
       }
 
       _tweeners.Clear();
@@ -306,7 +306,7 @@ namespace BookPainter.UI.MainMenu.Components
       foreach (var tweener in _tweeners)
       {
         tweener.Pause();
-        DOTween.Kill(tweener);
+        tweener.Kill();
       }
 
       _tweeners.Clear();
@@ -337,7 +337,7 @@ namespace BookPainter.UI.MainMenu.Components
       foreach (var tweener in _tweeners)
       {
         tweener.Pause();
-        DOTween.Kill(tweener);
+        tweener.Kill();
       }
 
       _tweeners.Clear();

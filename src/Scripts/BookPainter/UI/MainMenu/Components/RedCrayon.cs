@@ -75,7 +75,7 @@ namespace BookPainter.UI.MainMenu.Components
 				}
 
 				var transform = _listController.CurrentController.transform;
-				transform.rotation = Quaternion.Euler(transform.rotation.x, 180, angle);
+				transform.rotation = Quaternion.Euler(transform.rotation.eulerAngles.x, 180, angle);
 			}
 		}
 

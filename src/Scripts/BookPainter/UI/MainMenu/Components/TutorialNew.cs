@@ -224,6 +224,7 @@ namespace BookPainter.UI.MainMenu.Components
 		{
 			if (_step == _screens.Count - 1 && step == 1)
 			{
+				_canClickAndSwipe = false;
 				AnalyticsConrtoller.Instance.LogEvent("TutorialScreenOpened", "Finished");
 				FinishTutorial();
 				return;

@@ -33,7 +33,7 @@ namespace BookPainter.UI.MainMenu.Components
         
         private Vector2 _touchStartPosition;
 
-        private int _currentPage = 2;
+        private int _currentPage = 0;
        
         protected override void OnStart()
         {

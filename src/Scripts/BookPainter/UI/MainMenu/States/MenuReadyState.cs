@@ -156,7 +156,7 @@ namespace BookPainter.UI.MainMenu.States
             if (Input.GetKeyDown(KeyCode.Escape))
             {
                 if (!_isRateUsShown && 
-                    Mathf.Abs(DateTime.Now.DayOfYear - AppModel.Instance.InstallDate.DayOfYear) >= 1 &&           
+                    Mathf.Abs((DateTime.Now.Date - AppModel.Instance.InstallDate.Date).Days) >= 1 &&           
                     !AppModel.Instance.AppRated && 
                     AppModel.Instance.RateUsLastShownAppLaunch != AppModel.Instance.EnterCount &&
                     AppModel.Instance.EnterCount >= ExitsBeforeRateUs)
