@@ -117,6 +117,23 @@ namespace BookPainter.Tests
         }
 
         [Fact]
+        public void TwoFingersLandingTogetherOnAGroupBothPaint()
+        {
+            Game.OpenTheme("MapFarm", true);
+            // the piece's opaque top-left and bottom-right corners, far apart for the brush
+            Input.SimulateTouchDown(new Vector2(138, 262), 0);
+            Input.SimulateTouchDown(new Vector2(198, 202), 1);
+            Game.Wait(0.2f);
+            Input.SimulateTouchUp(0);
+            Input.SimulateTouchUp(1);
+            Game.Wait(0.5f);
+
+            Texture2D piece = Piece("MapFarmPiece1").Texture;
+            Assert.NotEqual(Color.white, piece.GetPixel(62, 2));
+            Assert.NotEqual(Color.white, piece.GetPixel(2, 62));
+        }
+
+        [Fact]
         public void HomeFromAPaintedMapSavesItsPictureAsTheCardBackgroundAndTheCardShowsItsAnimations()
         {
             Game.OpenTheme("MapFarm", true);

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.EventSystems.EventSystem with its touch input module (engine not available here): pointer dispatch from Input's finger.
+// Stand-in for Unity's UnityEngine.EventSystems.EventSystem with its touch input module (engine not available here): pointer dispatch from Input's fingers, one pointer a finger.
 using System;
 using System.Collections.Generic;
 using UnityEngine.UI;
@@ -10,14 +10,14 @@ namespace UnityEngine.EventSystems
         private const float DragThreshold = 10f;
 
         private static EventSystem _current;
-        private static PointerEventData _pointer;
+        private static readonly Dictionary<int, PointerEventData> _pointers = new Dictionary<int, PointerEventData>();
 
         static EventSystem()
         {
             EngineLoop.OnReset += () =>
             {
                 _current = null;
-                _pointer = null;
+                _pointers.Clear();
             };
         }
 
@@ -41,25 +41,29 @@ namespace UnityEngine.EventSystems
         {
             if ((_current != null && !_current.isActiveAndEnabled) || Input.touchCount == 0)
             {
-                _pointer = null;
+                _pointers.Clear();
                 return;
             }
-            Touch touch = Input.GetTouch(0);
-            if (touch.phase == TouchPhase.Began)
+            foreach (Touch touch in Input.touches)
             {
-                Press(touch);
-            }
-            else if (_pointer == null)
-            {
-                return;
-            }
-            else if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
-            {
-                Release(touch.position);
-            }
-            else
-            {
-                Move(touch.position);
+                PointerEventData pointer;
+                _pointers.TryGetValue(touch.fingerId, out pointer);
+                if (touch.phase == TouchPhase.Began)
+                {
+                    Press(touch);
+                }
+                else if (pointer == null)
+                {
+                    continue;
+                }
+                else if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
+                {
+                    Release(pointer, touch.position);
+                }
+                else
+                {
+                    Move(pointer, touch.position);
+                }
             }
         }
 
@@ -73,7 +77,7 @@ namespace UnityEngine.EventSystems
                 delta = Vector2.zero,
                 eligibleForClick = true
             };
-            _pointer = data;
+            _pointers[touch.fingerId] = data;
             GameObject over = Raycast(touch.position);
             data.rawPointerPress = over;
             GameObject pressed = ExecuteHierarchy<IPointerDownHandler>(over, h => h.OnPointerDown(data));
@@ -85,9 +89,8 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        private static void Move(Vector2 position)
+        private static void Move(PointerEventData data, Vector2 position)
         {
-            PointerEventData data = _pointer;
             data.delta = position - data.position;
             data.position = position;
             if (data.delta.sqrMagnitude <= 0f || data.pointerDrag == null)
@@ -113,10 +116,9 @@ namespace UnityEngine.EventSystems
             Execute<IDragHandler>(data.pointerDrag, h => h.OnDrag(data));
         }
 
-        private static void Release(Vector2 position)
+        private static void Release(PointerEventData data, Vector2 position)
         {
-            PointerEventData data = _pointer;
-            _pointer = null;
+            _pointers.Remove(data.pointerId);
             data.delta = position - data.position;
             data.position = position;
             GameObject over = Raycast(position);

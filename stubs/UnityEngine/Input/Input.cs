@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Input (engine not available here): one finger and the keys, set by the player and the tests.
+// Stand-in for Unity's UnityEngine.Input (engine not available here): the fingers and the keys, set by the player and the tests.
 using System;
 using System.Collections.Generic;
 
@@ -13,11 +13,10 @@ namespace UnityEngine
             Up
         }
 
-        private static readonly Queue<KeyValuePair<PendingKind, Vector2>> _pending = new Queue<KeyValuePair<PendingKind, Vector2>>();
+        private static readonly Queue<KeyValuePair<PendingKind, Touch>> _pending = new Queue<KeyValuePair<PendingKind, Touch>>();
         private static readonly HashSet<KeyCode> _pendingKeys = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> _keysDown = new HashSet<KeyCode>();
-        private static bool _hasTouch;
-        private static Touch _touch;
+        private static readonly List<Touch> _touches = new List<Touch>();
         private static Touch? _clickTouch;
         private static Vector2 _lastPosition;
 
@@ -28,8 +27,7 @@ namespace UnityEngine
                 _pending.Clear();
                 _pendingKeys.Clear();
                 _keysDown.Clear();
-                _hasTouch = false;
-                _touch = default(Touch);
+                _touches.Clear();
                 _clickTouch = null;
                 _lastPosition = Vector2.zero;
             };
@@ -39,9 +37,9 @@ namespace UnityEngine
 
         public static bool touchPressureSupported => false;
 
-        public static int touchCount => _clickTouch.HasValue || _hasTouch ? 1 : 0;
+        public static int touchCount => _clickTouch.HasValue ? 1 : _touches.Count;
 
-        public static Touch[] touches => touchCount == 0 ? new Touch[0] : new[] { CurrentTouch };
+        public static Touch[] touches => _clickTouch.HasValue ? new[] { _clickTouch.Value } : _touches.ToArray();
 
         public static Touch GetTouch(int index)
         {
@@ -49,7 +47,7 @@ namespace UnityEngine
             {
                 throw new ArgumentException("Index out of bounds.");
             }
-            return CurrentTouch;
+            return _clickTouch ?? _touches[index];
         }
 
         public static Vector3 mousePosition => _clickTouch.HasValue ? _clickTouch.Value.position : _lastPosition;
@@ -64,27 +62,27 @@ namespace UnityEngine
             return _keysDown.Contains(key);
         }
 
-        private static Touch CurrentTouch => _clickTouch ?? _touch;
+        private static Touch CurrentTouch => GetTouch(0);
 
         #endregion
 
         #region Driver (player and tests)
 
-        // Each simulated change shows in one frame, in the order given: Began the frame after the touch, then Stationary;
-        // Moved for one frame after a move; Ended for one frame after the release, then no touch.
-        public static void SimulateTouchDown(Vector2 screenPos)
+        // Each simulated change shows in one frame, in the order given, one change a finger a frame: Began the frame after
+        // the touch, then Stationary; Moved for one frame after a move; Ended for one frame after the release, then no touch.
+        public static void SimulateTouchDown(Vector2 screenPos, int finger = 0)
         {
-            _pending.Enqueue(new KeyValuePair<PendingKind, Vector2>(PendingKind.Down, screenPos));
+            _pending.Enqueue(new KeyValuePair<PendingKind, Touch>(PendingKind.Down, NewTouch(screenPos, TouchPhase.Began, finger)));
         }
 
-        public static void SimulateTouchMove(Vector2 screenPos)
+        public static void SimulateTouchMove(Vector2 screenPos, int finger = 0)
         {
-            _pending.Enqueue(new KeyValuePair<PendingKind, Vector2>(PendingKind.Move, screenPos));
+            _pending.Enqueue(new KeyValuePair<PendingKind, Touch>(PendingKind.Move, NewTouch(screenPos, TouchPhase.Moved, finger)));
         }
 
-        public static void SimulateTouchUp()
+        public static void SimulateTouchUp(int finger = 0)
         {
-            _pending.Enqueue(new KeyValuePair<PendingKind, Vector2>(PendingKind.Up, Vector2.zero));
+            _pending.Enqueue(new KeyValuePair<PendingKind, Touch>(PendingKind.Up, NewTouch(Vector2.zero, TouchPhase.Ended, finger)));
         }
 
         // The key is down for the next frame.
@@ -102,30 +100,42 @@ namespace UnityEngine
             _keysDown.Clear();
             _keysDown.UnionWith(_pendingKeys);
             _pendingKeys.Clear();
-            if (_pending.Count == 0)
+            var changed = new HashSet<int>();
+            while (_pending.Count > 0 && !changed.Contains(_pending.Peek().Value.fingerId))
             {
-                Advance();
-                return;
+                KeyValuePair<PendingKind, Touch> change = _pending.Dequeue();
+                int index = _touches.FindIndex(t => t.fingerId == change.Value.fingerId);
+                if (change.Key == PendingKind.Down)
+                {
+                    _touches.RemoveAll(t => t.fingerId == change.Value.fingerId);
+                    _touches.Insert(index < 0 ? _touches.Count : index, change.Value);
+                }
+                else if (index < 0 || _touches[index].phase == TouchPhase.Ended)
+                {
+                    // A move or release with no finger down: the frame only advances that finger.
+                    if (index >= 0)
+                    {
+                        Advance(index);
+                    }
+                }
+                else
+                {
+                    Vector2 position = change.Key == PendingKind.Move ? change.Value.position : _touches[index].position;
+                    _touches[index] = NewTouch(position, change.Value.phase, change.Value.fingerId);
+                }
+                changed.Add(change.Value.fingerId);
             }
-            KeyValuePair<PendingKind, Vector2> change = _pending.Dequeue();
-            if (change.Key == PendingKind.Down)
+            for (int i = _touches.Count - 1; i >= 0; i--)
             {
-                _hasTouch = true;
-                _touch = NewTouch(change.Value, TouchPhase.Began);
+                if (!changed.Contains(_touches[i].fingerId))
+                {
+                    Advance(i);
+                }
             }
-            else if (!_hasTouch || _touch.phase == TouchPhase.Ended)
+            if (_touches.Count > 0)
             {
-                Advance();
+                _lastPosition = _touches[0].position;
             }
-            else if (change.Key == PendingKind.Move)
-            {
-                _touch = NewTouch(change.Value, TouchPhase.Moved);
-            }
-            else
-            {
-                _touch = NewTouch(_touch.position, TouchPhase.Ended);
-            }
-            _lastPosition = _touch.position;
         }
 
         internal static void EndFrameInternal()
@@ -133,28 +143,23 @@ namespace UnityEngine
             _keysDown.Clear();
         }
 
-        private static void Advance()
+        private static void Advance(int index)
         {
-            if (!_hasTouch)
+            if (_touches[index].phase == TouchPhase.Ended)
             {
-                return;
-            }
-            if (_touch.phase == TouchPhase.Ended)
-            {
-                _hasTouch = false;
-                _touch = default(Touch);
+                _touches.RemoveAt(index);
             }
             else
             {
-                _touch = NewTouch(_touch.position, TouchPhase.Stationary);
+                _touches[index] = NewTouch(_touches[index].position, TouchPhase.Stationary, _touches[index].fingerId);
             }
         }
 
-        private static Touch NewTouch(Vector2 position, TouchPhase phase)
+        private static Touch NewTouch(Vector2 position, TouchPhase phase, int finger = 0)
         {
             return new Touch
             {
-                fingerId = 0,
+                fingerId = finger,
                 position = position,
                 phase = phase,
                 pressure = 1f,

@@ -141,7 +141,7 @@ namespace BookPainter.UI.ThemeScene.Behaviours
 			List<int> uniqIds = new List<int>();
 			foreach (int id in touchController.TouchesID)
 			{
-				uniqIds.Add(touchId);
+				uniqIds.Add(id);
 			}
 
 			ProfilerUtils.Log("uniqId - " + uniqIds.Count, 0);
