@@ -87,6 +87,22 @@ namespace BookPainter.Tests
             Assert.Null(scene.GetComponent<ScrollThemeCommand>());
         }
 
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void AThemeWithNoMapItemsStillFinishesLoading(bool returning)
+        {
+            Game.Start();
+            AppModel.Instance.ActivatedThemes = returning ? new[] { "MapFarm" } : new string[0];
+            AppModel.Instance.ThemeSceneMenuItems = AppModel.Instance.ThemeSceneMenuItems.Where(i => i.ThemeName != "MapFarm").ToArray();
+            UIManager.LoadLevelImmidiatly(typeof(ThemeSceneController), "MapFarm");
+            Game.Wait(3);
+
+            ThemeSceneController scene = Game.Active<ThemeSceneController>();
+            Assert.Empty(scene.View.MenuItems);
+            Assert.NotNull(scene.GetComponent<ThemeSceneReadyState>());
+        }
+
         [Fact]
         public void ATouchPaintsOnlyTheTouchedGroupAndItsSaveOpensTheCardAndLastsToTheNextVisit()
         {

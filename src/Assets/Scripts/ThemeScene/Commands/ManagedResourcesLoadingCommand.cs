@@ -205,11 +205,14 @@ namespace BookPainter.UI.ThemeScene.Commands
 
         private void LoadItems()
         {
-            do
+            if (_menuItems.Count != 0)
             {
-                LoadAndPlaceItem(_menuItems.Dequeue());
+                do
+                {
+                    LoadAndPlaceItem(_menuItems.Dequeue());
 
-            } while (_menuItems.GetNextPriority() == 0 && _menuItems.Count != 0);
+                } while (_menuItems.GetNextPriority() == 0 && _menuItems.Count != 0);
+            }
             ScreenFaderController.Instance.IncreaseLoadBar();
             DelayCallManager.Instance.DelayMethodCall(ZeroPriorityLoaded, 0);
         }
