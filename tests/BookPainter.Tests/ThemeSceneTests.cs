@@ -133,6 +133,19 @@ namespace BookPainter.Tests
         }
 
         [Fact]
+        public void ATapWhileTheMapIsSavingStillOpensTheCardAndSavesTheModel()
+        {
+            Game.OpenTheme("MapFarm", true);
+            Stroke(SolidPiece);
+            Game.Wait(0.3f);
+            Tap(TransparentCorner);
+            Game.Wait(1);
+
+            Assert.Equal(MainMenuItemState.Opened, AppModel.Instance.MainMenuItems.First(i => i.ThemeSceneName == "MapFarm").State);
+            Assert.Contains("MapFarm1/MapFarmPiece1.png", File.ReadAllText(Game.ModelPath));
+        }
+
+        [Fact]
         public void TwoFingersLandingTogetherOnAGroupBothPaint()
         {
             Game.OpenTheme("MapFarm", true);

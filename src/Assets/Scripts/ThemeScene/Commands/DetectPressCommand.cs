@@ -23,6 +23,7 @@ namespace BookPainter.UI.ThemeScene.Commands
 
         private ThemeGroupController _currentGroup;
         private ThemeSceneMenuItemController _clickedImage, _prevActiveItem;
+        private bool _shouldSave;
 
         public event Action<ThemeSceneMenuItemController> ThemeSceneMenuItemClick;
 
@@ -125,7 +126,6 @@ namespace BookPainter.UI.ThemeScene.Commands
         private IEnumerator SaveChangedTextures()
         {
             yield return new WaitForSeconds(0.2f);
-            bool shouldSave = false;
             for (int i = 0; i < _sceneContrroller.GroupControllers.Count; i++)
             {
                 ThemeGroupController controller = _sceneContrroller.GroupControllers[i];
@@ -142,7 +142,7 @@ namespace BookPainter.UI.ThemeScene.Commands
                             _sceneContrroller.Model.Theme.ThemeName + 1, image.SpriteInfo.Texture.name);
                         image.SpriteInfo.Info.IsSaved = true;
                         image.SpriteInfo.Commit();
-                        shouldSave = true;
+                        _shouldSave = true;
 
                         yield return new WaitForSeconds(0.2f);
                     }
@@ -152,8 +152,9 @@ namespace BookPainter.UI.ThemeScene.Commands
             }
 
             //activate theme in main menu
-            if (shouldSave)
+            if (_shouldSave)
             {
+                _shouldSave = false;
                 var menu = AppModel.Instance.MainMenuItems.First(x => x.Info.ThemeSceneName == _sceneContrroller.Model.Theme.ThemeName);
                 menu.State = MainMenuItemState.Opened;
                 AppModel.Instance.Save();
