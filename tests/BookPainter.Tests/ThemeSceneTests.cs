@@ -205,6 +205,24 @@ namespace BookPainter.Tests
         }
 
         [Fact]
+        public void AGroupWithMoreColoursThanSwatchesReopensItsPalette()
+        {
+            ThemeSceneController scene = Game.OpenTheme("MapFarm", true);
+            ThemeGroup group = scene.GroupControllers[0].Model.Info;
+            group.BrushColors = Enumerable.Repeat(group.BrushColors[0], 12).ToArray();
+            Stroke(SolidPiece);
+            Game.Click("Pallet/_startDrawingButton");
+            Assert.Null(Game.Find("Pallet/_palletItems0"));
+
+            Game.Click("Pallet/_startDrawingButton");
+            Assert.NotNull(Game.Find("Pallet/_palletItems9"));
+            Assert.NotNull(Game.Find("Pallet/_bgImage"));
+            Game.Wait(1);
+            Game.Click("Pallet/_startDrawingButton");
+            Assert.Null(Game.Find("Pallet/_palletItems0"));
+        }
+
+        [Fact]
         public void ASecondTapOnAnItemOpensItsListAndATileOpensThePaintingScene()
         {
             ThemeSceneController scene = Game.OpenTheme("MapFarm", true);

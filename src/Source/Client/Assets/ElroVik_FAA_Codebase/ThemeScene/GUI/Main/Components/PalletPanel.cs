@@ -197,7 +197,7 @@ namespace BookPainter.UI.ThemeScene.Components
         private void Show()
         {
             isOpened = true;
-            for(int i = 0; i < colorsCount; i++)
+            for(int i = 0; i < _palletItems.Count; i++)
             {
                 var needShow = i < colorsCount ? true : false;
                 _palletItems[i].gameObject.SetActive(needShow);
