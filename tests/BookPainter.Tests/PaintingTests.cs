@@ -281,6 +281,18 @@ namespace BookPainter.Tests
         }
 
         [Fact]
+        public void EscapeTwiceLeavesThePictureOnce()
+        {
+            Open();
+            Game.Key(KeyCode.Escape);
+            Game.Key(KeyCode.Escape);
+            Game.Wait(5);
+
+            Assert.Single(GoogleAnalyticsV3.LoggedEvents, e => e.StartsWith("event ImagePaintedPercentage"));
+            Assert.NotNull(Game.Active<ThemeSceneController>());
+        }
+
+        [Fact]
         public void LeavingAReopenedPictureKeepsTheAreasItsStatisticMapsHold()
         {
             GameSceneController game = Open();

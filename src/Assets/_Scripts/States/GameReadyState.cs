@@ -17,6 +17,7 @@ namespace BookPainter.UI.Game.States
         DetectPressCommand _pressCommand;
         PlayEffectsCommand _effectsCommand;
         PaintedPicturesChecker _pictureChecker;
+        bool _isFinishing;
 
         protected override void OnStart(object[] args)
         {
@@ -31,7 +32,7 @@ namespace BookPainter.UI.Game.States
         protected override void OnUpdate()
         {
             base.OnUpdate();
-            if (Input.GetKeyDown(KeyCode.Escape))
+            if (Input.GetKeyDown(KeyCode.Escape) && !_isFinishing)
             {
 				ProfilerUtils.Log("On Escape", 0);
                 OnOkButtonClick();	
@@ -40,6 +41,7 @@ namespace BookPainter.UI.Game.States
 
         private void OnOkButtonClick()
         {
+            _isFinishing = true;
             MonoSingleton<AnalyticsConrtoller>.Instance.LogEvent("ImagePaintedPercentage", Controller.Model.CurrentSceneName+" "+(_pictureChecker.ImageProcessValue*100).ToString()+"%");
             Controller.View.OkButton.onClick.RemoveListener(OnOkButtonClick);
             _pressCommand.Terminate(true);
