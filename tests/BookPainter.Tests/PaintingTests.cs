@@ -293,6 +293,26 @@ namespace BookPainter.Tests
         }
 
         [Fact]
+        public void SavingAWipedPictureOverItsPaintedFileLeavesNoStaleBytes()
+        {
+            Open();
+            Stroke(Piece0.x + 20, 240, Piece0.x + 150, 280, Piece0.x + 20, 320, Piece0.x + 150, 360, Piece0.x + 20, 400);
+            Game.Click("OkButton");
+            Game.Wait(6);
+            string file = Path.Combine(Application.persistentDataPath, Scene, Scene + "_0.png");
+            long painted = new FileInfo(file).Length;
+
+            Open(false);
+            Stroke(910, 530, 910, 515, 910, 300, 910, 100);
+            Game.Click("OkButton");
+            Game.Wait(6);
+
+            byte[] png = File.ReadAllBytes(file);
+            Assert.True(png.Length < painted);
+            Assert.Equal("IEND", System.Text.Encoding.ASCII.GetString(png, png.Length - 8, 4));
+        }
+
+        [Fact]
         public void LeavingAReopenedPictureKeepsTheAreasItsStatisticMapsHold()
         {
             GameSceneController game = Open();

@@ -214,7 +214,7 @@ namespace BookPainter.States
             Dictionary<string, byte[]> bytesDict = bytes as Dictionary<string, byte[]>;
             foreach (var texSave in bytesDict)
             {
-                using (FileStream fs = File.OpenWrite(texSave.Key))
+                using (FileStream fs = File.Create(texSave.Key))
                 {
                     fs.Write(texSave.Value, 0, texSave.Value.Length);
                 }
