@@ -77,6 +77,8 @@ namespace BookPainter.UI.Components
         {
             _pixels = null;
             _texBites = null;
+            _isByteArrayCalculated = false;
+            _opaquePixelsCount = 0;
 
             if (_colorMap != null)
             {

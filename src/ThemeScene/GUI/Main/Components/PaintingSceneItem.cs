@@ -44,8 +44,8 @@ namespace BookPainter.UI.ThemeScene.Components
       {
         if(_isFirstUse)
           Resources.UnloadAsset(_iconSprite.texture);
-        else
-          Destroy(_iconTexture);
+        Destroy(_iconTexture);
+        Destroy(_iconSprite);
       }
       
 
@@ -64,7 +64,7 @@ namespace BookPainter.UI.ThemeScene.Components
             _iconTexture.width / 2,
             _iconTexture.height / 2);
         }
-        _sceneImage.sprite = UnityUIUtil.CreateSprite(_iconTexture);
+        _sceneImage.sprite = _iconSprite = UnityUIUtil.CreateSprite(_iconTexture);
         _sceneImage.color = Color.black;
       }
       else
