@@ -12,21 +12,21 @@ namespace BookPainter.UI.Game.Behaviours
 		// Use this for initialization
 		void Start()
 		{
-			this.timeA = Time.timeSinceLevelLoad;
+			this.timeA = Time.time;
 			UnityEngine.Object.DontDestroyOnLoad(this);
 		}
 
 		// Update is called once per frame
 		private void Update()
 		{
-			if ((Time.timeSinceLevelLoad - this.timeA) <= 1f)
+			if ((Time.time - this.timeA) <= 1f)
 			{
 				this.fps++;
 			}
 			else
 			{
 				this.lastFPS = this.fps + 1;
-				this.timeA = Time.timeSinceLevelLoad;
+				this.timeA = Time.time;
 				this.fps = 0;
 			}
 		}

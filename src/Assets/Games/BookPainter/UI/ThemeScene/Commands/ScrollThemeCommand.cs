@@ -50,8 +50,11 @@ namespace BookPainter.UI.ThemeScene.Commands
 
         private void OnDestroy()
         {
-            sequence.OnComplete(null);
-            sequence.Kill();
+            if (sequence != null)
+            {
+                sequence.OnComplete(null);
+                sequence.Kill();
+            }
         }
 
         private void OnComplete()

@@ -161,6 +161,7 @@ namespace BookPainter.UI.Game.Components
 			SceneController.SetCurrentDrawToolControllerIndex(index);
 			foreach (var view in SceneController.CurrentDrawController.Tools)
 			{
+				view.ToolPointerClick -= OnToolPointerClick;
 				view.ToolPointerClick += OnToolPointerClick;
 			}
 			ProfilerUtils.Log("SetCurrentDrawToolControllerIndex", 0);

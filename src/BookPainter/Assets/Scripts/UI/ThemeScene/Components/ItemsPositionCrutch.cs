@@ -36,7 +36,7 @@ namespace BookPainter.UI.ThemeScene.Components
         _endPos = _startPos + PosDelta;
         
         Debug.Log((_prevScale.x - _startScale.x) / (_endScale.x - _startScale.x));
-        _trackedTransform.localPosition = Vector3.Lerp(_startPos, _endPos, (_prevScale.x - _startScale.x) / (_endScale.x - _startScale.x));
+        _trackedTransform.localPosition = Vector3.Lerp(_startPos, _endPos, (_trackedTransform.localScale.x - _startScale.x) / (_endScale.x - _startScale.x));
 
         _prevScale = _trackedTransform.localScale;
       }
