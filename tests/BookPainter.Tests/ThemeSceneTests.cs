@@ -87,6 +87,22 @@ namespace BookPainter.Tests
             Assert.Null(scene.GetComponent<ScrollThemeCommand>());
         }
 
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void AThemeWithNoMapItemsStillFinishesLoading(bool returning)
+        {
+            Game.Start();
+            AppModel.Instance.ActivatedThemes = returning ? new[] { "MapFarm" } : new string[0];
+            AppModel.Instance.ThemeSceneMenuItems = AppModel.Instance.ThemeSceneMenuItems.Where(i => i.ThemeName != "MapFarm").ToArray();
+            UIManager.LoadLevelImmidiatly(typeof(ThemeSceneController), "MapFarm");
+            Game.Wait(3);
+
+            ThemeSceneController scene = Game.Active<ThemeSceneController>();
+            Assert.Empty(scene.View.MenuItems);
+            Assert.NotNull(scene.GetComponent<ThemeSceneReadyState>());
+        }
+
         [Fact]
         public void ATouchPaintsOnlyTheTouchedGroupAndItsSaveOpensTheCardAndLastsToTheNextVisit()
         {
@@ -114,6 +130,36 @@ namespace BookPainter.Tests
 
             Game.OpenTheme("MapFarm", true, Application.persistentDataPath);
             Assert.True(Painted(Piece("MapFarmPiece1").Texture) > 0);
+        }
+
+        [Fact]
+        public void ATapWhileTheMapIsSavingStillOpensTheCardAndSavesTheModel()
+        {
+            Game.OpenTheme("MapFarm", true);
+            Stroke(SolidPiece);
+            Game.Wait(0.3f);
+            Tap(TransparentCorner);
+            Game.Wait(1);
+
+            Assert.Equal(MainMenuItemState.Opened, AppModel.Instance.MainMenuItems.First(i => i.ThemeSceneName == "MapFarm").State);
+            Assert.Contains("MapFarm1/MapFarmPiece1.png", File.ReadAllText(Game.ModelPath));
+        }
+
+        [Fact]
+        public void TwoFingersLandingTogetherOnAGroupBothPaint()
+        {
+            Game.OpenTheme("MapFarm", true);
+            // the piece's opaque top-left and bottom-right corners, far apart for the brush
+            Input.SimulateTouchDown(new Vector2(138, 262), 0);
+            Input.SimulateTouchDown(new Vector2(198, 202), 1);
+            Game.Wait(0.2f);
+            Input.SimulateTouchUp(0);
+            Input.SimulateTouchUp(1);
+            Game.Wait(0.5f);
+
+            Texture2D piece = Piece("MapFarmPiece1").Texture;
+            Assert.NotEqual(Color.white, piece.GetPixel(62, 2));
+            Assert.NotEqual(Color.white, piece.GetPixel(2, 62));
         }
 
         [Fact]
@@ -156,6 +202,24 @@ namespace BookPainter.Tests
             Color32[] pattern = Piece("MapFarmPiece2").Texture.GetPixels32();
             Assert.Contains(pattern, c => c.r == 0x5e && c.g == 0xc0 && c.b == 0xff);
             Assert.Contains(pattern, c => c.r == 0x36 && c.g == 0x9c && c.b == 0x74);
+        }
+
+        [Fact]
+        public void AGroupWithMoreColoursThanSwatchesReopensItsPalette()
+        {
+            ThemeSceneController scene = Game.OpenTheme("MapFarm", true);
+            ThemeGroup group = scene.GroupControllers[0].Model.Info;
+            group.BrushColors = Enumerable.Repeat(group.BrushColors[0], 12).ToArray();
+            Stroke(SolidPiece);
+            Game.Click("Pallet/_startDrawingButton");
+            Assert.Null(Game.Find("Pallet/_palletItems0"));
+
+            Game.Click("Pallet/_startDrawingButton");
+            Assert.NotNull(Game.Find("Pallet/_palletItems9"));
+            Assert.NotNull(Game.Find("Pallet/_bgImage"));
+            Game.Wait(1);
+            Game.Click("Pallet/_startDrawingButton");
+            Assert.Null(Game.Find("Pallet/_palletItems0"));
         }
 
         [Fact]
