@@ -215,11 +215,11 @@ namespace BookPainter.Tests
             GameSceneController game = Open();
 
             Game.Touch(Piece1.x, Piece1.y);
-            for (int row = 0; row <= 6; row++)
+            for (int row = 0; row <= 8; row++)
             {
                 for (int step = 0; step <= 4; step++)
                 {
-                    Game.Move(Piece1.x + (row % 2 == 0 ? step : 4 - step) * 40, Piece1.y + row * 40);
+                    Game.Move(Piece1.x + (row % 2 == 0 ? step : 4 - step) * 40, Piece1.y + row * 30);
                 }
             }
             Game.Release();

@@ -72,7 +72,7 @@ namespace BookPainter.UI
         protected void CalcBrushRad(Vector2 from, Vector2 to, float pressureVal = 0f)
         {
             int lDistance = Mathf.RoundToInt(Vector2.Distance(from, to));
-            float speed = Mathf.Clamp(lDistance / Time.fixedDeltaTime, 0, _maxSpeed);
+            float speed = Mathf.Clamp(lDistance / Time.deltaTime, 0, _maxSpeed);
             float speedNormalized = speed / _maxSpeed;
             speedNormalized = Mathf.Max(speedNormalized, pressureVal);
 
