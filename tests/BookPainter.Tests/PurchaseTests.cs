@@ -5,6 +5,7 @@ using BookPainter.UI.Game.Components;
 using BookPainter.UI.Managers;
 using BookPainter.UI.Popups;
 using BookPainter.UI.ThemeScene;
+using Scripts.BookPainter.UI.MainMenu.Commands;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Purchasing;
@@ -174,12 +175,15 @@ namespace BookPainter.Tests
             panel.AddComponent<LockedGraffiti>();
             AppModel.Instance.VerificationFailedNum = 2;
             Game.Click("LockedGraffiti");
+            ShowStoreCommand command = Game.Active<ShowStoreCommand>();
             Game.PassGate();
+            Assert.False(command == null);
             Assert.Equal(0, AppModel.Instance.VerificationFailedNum);
             Assert.Equal(new[] { "$0.99", "$0.99", "$0.99" },
                 new[] { "_toolsPricelabel", "_drawingsPricelabel", "_superPackPricelabel" }.Select(n => Game.Find(n).GetComponent<Text>().text));
             Game.Click("Store/_close");
             Assert.Null(Game.Active<Store>());
+            Assert.True(command == null);
 
             AppModel.Instance.PurchasesLocked = true;
             Game.Click("LockedGraffiti");

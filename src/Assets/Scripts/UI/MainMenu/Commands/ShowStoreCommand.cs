@@ -45,9 +45,11 @@ namespace Scripts.BookPainter.UI.MainMenu.Commands
                     AppModel.Instance.VerificationFailedNum = 0;
                     _store.Closed += OnPopUpClose;
                 }
-
-                ProfilerUtils.Log("VerificationFail");
-                FinishCommand(true);
+                else
+                {
+                    ProfilerUtils.Log("VerificationFail");
+                    FinishCommand(true);
+                }
             }
 
             if (popup is Store)
