@@ -100,8 +100,10 @@ namespace BookPainter.Tests
             Assert.Equal("complete drawing:", Text("_paintedImagesNumberText"));
             Assert.Equal("Red", Text("_mostUsedColorName"));
             Assert.Equal("Blue", Text("_lessUsedColorName"));
+            Sprite thumbnail = Game.Find("_paintedImages0").GetComponent<Image>().sprite;
             Game.Click("_showTodayStats");
             Assert.Equal("3", Text("_strokesTotal"));
+            Assert.True(thumbnail == null && thumbnail.texture == null);
 
             Game.Click("_resetStatsButton");
             Game.Click("_noButton");

@@ -192,6 +192,11 @@ namespace BookPainter.UI.Popups
 
             _paintedImagesNum.text = stats.PaintedImages.Length.ToString();
 
+            for (int i = 0; this._paintedImagesTextures != null && i < this._paintedImagesTextures.Count; i++)
+            {
+                Destroy((this._paintedImages[i].targetGraphic as Image).sprite);
+                Destroy(this._paintedImagesTextures[i]);
+            }
             this._paintedImagesTextures = new List<Texture2D>(this._paintedImages.Count);
 
             for (int i = 0; i < this._paintedImages.Count; i++)
