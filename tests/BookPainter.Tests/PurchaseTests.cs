@@ -151,6 +151,18 @@ namespace BookPainter.Tests
         }
 
         [Fact]
+        public void AfterTheSingleThemesStoreIsClosedByItsButtonTheBackKeyClosesTheStore()
+        {
+            OpenStore();
+            Game.Click("_buySingleButton");
+            Game.Wait(0.6f);
+            Game.Click("StoreSingleTheme/_closeButton");
+            Assert.Null(Game.Active<StoreSingleTheme>());
+            Game.Key(KeyCode.Escape);
+            Assert.Null(Game.Active<StorePopup>());
+        }
+
+        [Fact]
         public void LockedPurchasesGiveTheBlockPopup()
         {
             Game.Start(null, 6);

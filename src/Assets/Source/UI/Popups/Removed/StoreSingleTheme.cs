@@ -51,6 +51,7 @@ namespace BookPainter.UI.Popups
         {
             ShowStore(false);
             BackButtonManager.RemoveOpenedPopup(this);
+            ActionUtils.SafeInvoke(_onStoreClosed);
         }
 
         public override void Init(params object[] args)
@@ -69,7 +70,7 @@ namespace BookPainter.UI.Popups
 
         private void OnCloseButtonClick()
         {
-            ShowStore(false);
+            Close();
         }
 
         protected override bool ShouldAddPopupToBackManager()
