@@ -84,7 +84,6 @@ namespace BookPainter.UI.Popups
                 {
                     _result = true;
                     ClosePopup();
-                    AnalyticsConrtoller.Instance.LogParentalGatePassResult(_result);
                 }
             }
             else
