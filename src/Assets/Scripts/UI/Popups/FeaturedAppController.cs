@@ -131,6 +131,10 @@ namespace BookPainter.UI.Popups
             }
 
             _currentRedirectLink = _config.FeaturedApps[CurrentFeaturedAppIndex].RedirectUrl;
+            if(_prevTexture != null)
+            {
+                Destroy(_coverImage.sprite);
+            }
             _coverImage.sprite = UnityUIUtil.CreateSprite(_currentTexture);
             _indicator.TotalPages = _config.FeaturedApps.Length;
             _indicator.CurrentPage = CurrentFeaturedAppIndex;
@@ -217,6 +221,7 @@ namespace BookPainter.UI.Popups
                     tmpModel = new FeaturedAppModel(webConfig.FeaturedApps[i].RedirectUrl,
                         webConfig.FeaturedApps[i].RedirectIOSUrl,
                         SaveTexturesCommand.SaveTexture(cover, StorageType.Documents, "Covers", cover.GetHashCode().ToString()), false);
+                    Destroy(cover);
                 }
 
                 featuredApp.Add(tmpModel);
@@ -226,6 +231,7 @@ namespace BookPainter.UI.Popups
             }
 
             newConfig.Version = webConfig.Version;
+            newConfig.Save(StorageType.Documents, "FeaturedAppConfig.xml");
             _config = newConfig;
         }
     }
