@@ -55,7 +55,7 @@ namespace BookPainter.UI.Popups
             {
                 tab.PointerClick.RemoveAllListeners();
             }
-            _storeButton.onClick.AddListener(OnStoreButtonClick);
+            _storeButton.onClick.RemoveListener(OnStoreButtonClick);
             _close.onClick.RemoveListener(Close);
         }
 

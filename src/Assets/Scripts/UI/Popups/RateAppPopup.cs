@@ -41,7 +41,7 @@ namespace BookPainter.UI.Popups
 
 			foreach (var button in _starButtons)
 			{
-				button.onClick.RemoveAllListeners();
+				button.PointerClick.RemoveListener(OnStarClick);
 			}
 		}
 

@@ -23,8 +23,10 @@ namespace BookPainter.UI.Popups
 
         protected override void Unsubscribe()
         {
+            base.Unsubscribe();
             _yesButton.onClick.RemoveListener(ResetStats);
             _noButton.onClick.RemoveListener(Close);
+            _background.onClick.RemoveListener(Close);
         }
 
         private void ResetStats()
