@@ -59,6 +59,7 @@ namespace BookPainter.UI.Controls
             base.OnReleaseResources();
             if (_texture != null)
             {
+                Destroy(_chart.sprite);
                 Destroy(_texture);
             }
         }

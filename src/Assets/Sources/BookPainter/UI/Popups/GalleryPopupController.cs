@@ -123,6 +123,7 @@ namespace BookPainter.UI.Popups
             _prevTexture = _currentTexture;
             _currentTexture = _nextTexture;
             SaveTexturesCommand.LoadTexture(SyroLio.Data.StorageType.Documents, AppModel.Instance.TotalStats.PaintedImages[NextIndex].PreviewUrl, FilterMode.Bilinear, out _nextTexture);
+            Destroy(_paintedImage.sprite);
             _paintedImage.sprite = Sprite.Create(_currentTexture, new Rect(0, 0, _currentTexture.width, _currentTexture.height), Vector2.zero);
             ShowDate(AppModel.Instance.TotalStats.PaintedImages[_currentIndex].Date);
         }
@@ -138,6 +139,7 @@ namespace BookPainter.UI.Popups
             _nextTexture = _currentTexture;
             _currentTexture = _prevTexture;
             SaveTexturesCommand.LoadTexture(SyroLio.Data.StorageType.Documents, AppModel.Instance.TotalStats.PaintedImages[PrevIndex].PreviewUrl, FilterMode.Bilinear, out _prevTexture);
+            Destroy(_paintedImage.sprite);
             _paintedImage.sprite = Sprite.Create(_currentTexture, new Rect(0, 0, _currentTexture.width, _currentTexture.height), Vector2.zero);
             ShowDate(AppModel.Instance.TotalStats.PaintedImages[_currentIndex].Date);
         }
