@@ -77,6 +77,8 @@ namespace BookPainter.UI.Popups
             shown = false;
             onBuyPressed = null;
             MonoSingleton<PurchaseController>.Instance.OnInventoryRecieved -= OnInventoryRecieved;
+            MonoSingleton<PurchaseController>.Instance.PurchaseSucced -= onPurchaseSuccess;
+            MonoSingleton<PurchaseController>.Instance.PurchaseFinished -= onPurchaseFaild;
             base.Unsubscribe();
         }
 
