@@ -39,7 +39,7 @@ namespace BookPainter.UI.Popups
 
         private void Save()
         {
-            var imageTitle = "PaintingBook_" + DateTime.Today.ToFileTime();
+            var imageTitle = "PaintingBook_" + DateTime.Now.ToFileTime();
             SaveTexturesCommand.SaveTextureToGalery(_screenTexture, imageTitle);
         }
 
