@@ -5,6 +5,7 @@ using BookPainter.UI.Game.Components;
 using BookPainter.UI.Managers;
 using BookPainter.UI.Popups;
 using BookPainter.UI.ThemeScene;
+using Scripts.BookPainter.UI.MainMenu.Commands;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Purchasing;
@@ -150,6 +151,18 @@ namespace BookPainter.Tests
         }
 
         [Fact]
+        public void AfterTheSingleThemesStoreIsClosedByItsButtonTheBackKeyClosesTheStore()
+        {
+            OpenStore();
+            Game.Click("_buySingleButton");
+            Game.Wait(0.6f);
+            Game.Click("StoreSingleTheme/_closeButton");
+            Assert.Null(Game.Active<StoreSingleTheme>());
+            Game.Key(KeyCode.Escape);
+            Assert.Null(Game.Active<StorePopup>());
+        }
+
+        [Fact]
         public void LockedPurchasesGiveTheBlockPopup()
         {
             Game.Start(null, 6);
@@ -174,12 +187,15 @@ namespace BookPainter.Tests
             panel.AddComponent<LockedGraffiti>();
             AppModel.Instance.VerificationFailedNum = 2;
             Game.Click("LockedGraffiti");
+            ShowStoreCommand command = Game.Active<ShowStoreCommand>();
             Game.PassGate();
+            Assert.False(command == null);
             Assert.Equal(0, AppModel.Instance.VerificationFailedNum);
             Assert.Equal(new[] { "$0.99", "$0.99", "$0.99" },
                 new[] { "_toolsPricelabel", "_drawingsPricelabel", "_superPackPricelabel" }.Select(n => Game.Find(n).GetComponent<Text>().text));
             Game.Click("Store/_close");
             Assert.Null(Game.Active<Store>());
+            Assert.True(command == null);
 
             AppModel.Instance.PurchasesLocked = true;
             Game.Click("LockedGraffiti");
