@@ -130,7 +130,8 @@ namespace BookPainter.Tests
             FeaturedAppPopup.wasShown = false;
             string documents = Game.Start();
 
-            Game.Relaunch(documents, m => m.EnterCount = 4);
+            // no offer notification falls due today, whatever the day the first launch scheduled them for
+            Game.Relaunch(documents, m => { m.EnterCount = 4; m.SendedNotifications = new Notification[0]; });
             Assert.NotNull(Game.Active<UpgradeOfferingPopup>());
 
             Game.Relaunch(documents, m => m.EnterCount = 7);

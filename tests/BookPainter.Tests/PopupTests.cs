@@ -56,7 +56,7 @@ namespace BookPainter.Tests
         public void TheEighthStartShowsTheConfiguredFeaturedAppAndItsButtonOpensIt()
         {
             FeaturedAppPopup.wasShown = false;
-            Game.Relaunch(Game.Start(), m => m.EnterCount = 7);
+            Game.Relaunch(Game.Start(), m => { m.EnterCount = 7; m.SendedNotifications = new Notification[0]; });
             Sprite cover = Game.Find("FeaturedAppPopup/_coverImage").GetComponent<Image>().sprite;
             Assert.Equal(64, cover.texture.width);
 

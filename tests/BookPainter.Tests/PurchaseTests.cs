@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using BookPainter.Domain.Configs;
 using BookPainter.UI;
 using BookPainter.UI.Game.Components;
 using BookPainter.UI.Managers;
@@ -206,7 +207,7 @@ namespace BookPainter.Tests
         public void TheFifthLaunchOffersTheUpgradeBehindTheGate()
         {
             UpgradeOfferingPopup.wasShown = false;
-            Game.Relaunch(Game.Start(), m => m.EnterCount = 4);
+            Game.Relaunch(Game.Start(), m => { m.EnterCount = 4; m.SendedNotifications = new Notification[0]; });
             UpgradeOfferingPopup offer = Game.Active<UpgradeOfferingPopup>();
             Assert.Equal("$0.99", Game.Find("_priceLabel").GetComponent<Text>().text);
 
