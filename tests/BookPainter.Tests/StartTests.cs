@@ -38,6 +38,19 @@ namespace BookPainter.Tests
         }
 
         [Fact]
+        public void TwoDelayedCallsMadeTogetherEachRunOnce()
+        {
+            Game.Prepare();
+            int first = 0;
+            int second = 0;
+            DelayCallManager.Instance.DelayMethodCall(() => first++, 0.5f);
+            DelayCallManager.Instance.DelayMethodCall(() => second++);
+            Game.Wait(1f);
+            Assert.Equal(1, first);
+            Assert.Equal(1, second);
+        }
+
+        [Fact]
         public void FirstLaunchSchedulesTheOfferAndRetentionNotifications()
         {
             Game.Start();

@@ -41,10 +41,12 @@ public class DelayCallManager : MonoBehaviour
 
     IEnumerator DelayMethodCallCoroutine()
     {
-        if (_waitSeconds > 0)
-            yield return new WaitForSeconds(_waitSeconds);
+        var func = _func;
+        var waitSeconds = _waitSeconds;
+        if (waitSeconds > 0)
+            yield return new WaitForSeconds(waitSeconds);
         else
             yield return new WaitForEndOfFrame();
-        _func();
+        func();
     }
 }
