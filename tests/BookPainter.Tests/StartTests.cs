@@ -1,8 +1,12 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using BookPainter.UI;
 using BookPainter.UI.MainMenu;
 using BookPainter.UI.MainMenu.States;
+using SyroLio.Data;
+using SyroLio.Data.Serialization;
 using SyroLio.UI;
 using UnityEngine.UI;
 using Xunit;
@@ -48,6 +52,37 @@ namespace BookPainter.Tests
             Game.Wait(1f);
             Assert.Equal(1, first);
             Assert.Equal(1, second);
+        }
+
+        [Fact]
+        public void TheSaveFormatKeepsListsNullablesFlagsAndDecimals()
+        {
+            Game.Prepare();
+            new Saved { Names = new List<string> { "farm" }, Count = 3, Sides = Side.Left | Side.Right, Price = 1.5m }.Save();
+            Saved loaded = Saved.Load(StorageType.Documents, "saved.xml");
+            Assert.Equal(new[] { "farm" }, loaded.Names);
+            Assert.Equal(3, loaded.Count);
+            Assert.Equal(Side.Left | Side.Right, loaded.Sides);
+            Assert.Equal(1.5m, loaded.Price);
+        }
+
+        [Flags]
+        private enum Side
+        {
+            Left = 1,
+            Right = 2
+        }
+
+        private sealed class Saved : Config<Saved, XmlSerializationPolicy>
+        {
+            public List<string> Names;
+            public int? Count;
+            public Side Sides;
+            public decimal Price;
+
+            public Saved() : base("saved.xml")
+            {
+            }
         }
 
         [Fact]

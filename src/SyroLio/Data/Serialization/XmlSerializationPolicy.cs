@@ -55,7 +55,7 @@ namespace SyroLio.Data.Serialization
             var list = value as IList;
             if (list != null)
             {
-                var itemType = type.GetElementType();
+                var itemType = type.GetElementType() ?? type.GetGenericArguments()[0];
                 foreach (var item in list)
                 {
                     var child = new XElement(ItemName(itemType));
@@ -127,6 +127,7 @@ namespace SyroLio.Data.Serialization
             {
                 return null;
             }
+            type = Nullable.GetUnderlyingType(type) ?? type;
             if (IsSimple(type))
             {
                 return ParseSimple(element.Value, type);
@@ -143,6 +144,15 @@ namespace SyroLio.Data.Serialization
                 return array;
             }
             var value = Activator.CreateInstance(type, true);
+            var list = value as IList;
+            if (list != null)
+            {
+                foreach (var child in element.Elements())
+                {
+                    list.Add(ReadValue(child, type.GetGenericArguments()[0]));
+                }
+                return list;
+            }
             var members = GetMembers(type);
             foreach (var child in element.Elements())
             {
@@ -163,7 +173,7 @@ namespace SyroLio.Data.Serialization
             }
             if (type.IsEnum)
             {
-                return Enum.Parse(type, text.Trim().Replace(' ', ','), true);
+                return Enum.Parse(type, text.Trim().Replace(", ", " ").Replace(' ', ','), true);
             }
             if (type == typeof(bool))
             {
@@ -188,7 +198,7 @@ namespace SyroLio.Data.Serialization
         #region Types
         private static bool IsSimple(Type type)
         {
-            return type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(DateTime);
+            return type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(DateTime) || type == typeof(decimal);
         }
 
         private static List<Member> GetMembers(Type type)
