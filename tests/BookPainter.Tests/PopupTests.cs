@@ -120,6 +120,26 @@ namespace BookPainter.Tests
         }
 
         [Fact]
+        public void APanelMadeWithoutArgsGetsThePlainStart()
+        {
+            Game.Prepare();
+            PlainPanel panel = UIManager.CreatePanel<PlainPanel>(null);
+            Game.Wait(0.1f);
+            Assert.True(panel.Started);
+        }
+
+        private sealed class PlainPanel : UIController
+        {
+            public bool Started;
+
+            protected override void OnStart()
+            {
+                base.OnStart();
+                Started = true;
+            }
+        }
+
+        [Fact]
         public void TheUpdatePromptsUpgradeOpensTheStore()
         {
             GameObject anchor = StartGame();

@@ -137,7 +137,10 @@ namespace SyroLio.UI
                 return;
             }
             _blocker = new GameObject(BlockerName);
-            _blocker.AddComponent<RectTransform>();
+            var rect = _blocker.AddComponent<RectTransform>();
+            rect.anchorMin = Vector2.zero;
+            rect.anchorMax = Vector2.one;
+            rect.sizeDelta = Vector2.zero;
             _blocker.transform.SetParent(GetCanvas().transform, false);
             _blocker.AddComponent<Image>().color = Color.clear;
         }
@@ -158,9 +161,9 @@ namespace SyroLio.UI
             var panel = PrefabFactory.Create<T>(PanelFolders);
             panel.transform.SetParent((parent != null ? parent : GetCanvas()).transform, false);
             var controller = panel as UIController;
-            if (controller != null)
+            if (controller != null && args != null && args.Length > 0)
             {
-                controller.SetStartArgs(args ?? new object[0]);
+                controller.SetStartArgs(args);
             }
             return panel;
         }
