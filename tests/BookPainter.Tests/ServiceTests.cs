@@ -117,6 +117,58 @@ namespace BookPainter.Tests
         }
 
         [Fact]
+        public void AFaultBesideAnotherDownloadIsReportedAndTheRetryAndALaterRunWork()
+        {
+            string documents = Game.Start(null, 3f);
+            string source = Game.NewDocuments();
+            try
+            {
+                AppConfig.ThemesUrl["Missing"] = "file://" + Path.Combine(source, "Missing.zip");
+                AppConfig.ThemesUrl["ExtraTheme"] = "file://" + Zip(source, "ExtraTheme");
+                int faults = 0;
+                DownloadContentManager.Instance.DownloadingFault += () => faults++;
+                DownloadContentManager.Instance.DownloadContent();
+                WaitForTheme("ExtraTheme");
+                Assert.Equal("piece", File.ReadAllText(Path.Combine(documents, "ExtraTheme", "piece.txt")));
+                Assert.False(DownloadContentManager.Instance.DownloadSucceed);
+
+                Zip(source, "Missing");
+                DownloadContentManager.Instance.DownloadContent();
+                WaitForTheme("Missing");
+                Assert.True(DownloadContentManager.Instance.DownloadSucceed);
+
+                AppConfig.ThemesUrl["Gone"] = "file://" + Path.Combine(source, "Gone.zip");
+                DownloadContentManager.Instance.DownloadContent();
+                Game.Wait(0.5f);
+                Assert.Equal(2, faults);
+            }
+            finally
+            {
+                AppConfig.ThemesUrl.Clear();
+            }
+        }
+
+        private static string Zip(string folder, string theme)
+        {
+            string zip = Path.Combine(folder, theme + ".zip");
+            using (ZipFile file = new ZipFile())
+            {
+                file.AddEntry(theme + "/piece.txt", "piece");
+                file.Save(zip);
+            }
+            return zip;
+        }
+
+        private static void WaitForTheme(string theme)
+        {
+            for (int i = 0; i < 100 && !AppModel.Instance.DownloadedThemes.Contains(theme); i++)
+            {
+                Thread.Sleep(10);
+                Game.Wait(1f);
+            }
+        }
+
+        [Fact]
         public void TheThemeScreenshotIsScaledAndTheThemeSaveWritesTheChangedPiece()
         {
             ThemeSceneController theme = Game.OpenTheme("MapFarm", true);

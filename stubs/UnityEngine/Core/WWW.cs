@@ -1,4 +1,5 @@
-// Stand-in for Unity's UnityEngine.WWW (engine not available here): file paths and file:// finish at once; http(s) via HttpClient, failures in error.
+// Stand-in for Unity's UnityEngine.WWW (engine not available here): file paths and file:// finish at once; http(s) via HttpClient, failures in error;
+// as in Unity, a coroutine that yields one resumes on a later frame.
 using System;
 using System.IO;
 using System.Net.Http;
@@ -9,6 +10,7 @@ namespace UnityEngine
     {
         private static readonly HttpClient _http = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         private readonly byte[] _bytes = new byte[0];
+        private readonly int _frame = Time._frameCount;
 
         public WWW(string url)
         {
@@ -59,7 +61,7 @@ namespace UnityEngine
 
         public override bool keepWaiting
         {
-            get { return false; }
+            get { return Time._frameCount == _frame; }
         }
 
         public byte[] bytes

@@ -40,9 +40,12 @@ namespace BookPainter.UI
 			if(_isLoading)
 				return;
 			
+			DownloadManager.Complete -= OnFileDownloaded;
+			DownloadManager.Fault -= OnDownloadFault;
 			DownloadManager.Complete += OnFileDownloaded;
 			DownloadManager.Fault += OnDownloadFault;
 			_isLoading=true;
+			_downloadSucceed=true;
 			foreach(var item in AppConfig.ThemesUrl)
 			{
 				if(AppModel.Instance.DownloadedThemes.Any(x=>x.Equals(item.Key)))
@@ -64,9 +67,13 @@ namespace BookPainter.UI
 		{
 			ActionUtils.SafeInvoke(DownloadingFault);
 			_downloadSucceed = false;
-			
-			ThreadPool.QueueUserWorkItem(Retreive, _retreiveQueue);
-			ScheduleUpdate(1f, true);
+			_downloadQueue.Remove((archive as ThemeContent).ThemeName);
+			if(_downloadQueue.Count==0)
+			{
+				_isLoading=false;
+				ThreadPool.QueueUserWorkItem(Retreive, _retreiveQueue);
+				ScheduleUpdate(1f, true);
+			}
 		}
 
 		void OnFileDownloaded(SyroLio.Core.DynamicFile archive)
@@ -88,7 +95,7 @@ namespace BookPainter.UI
 			base.OnScheduledUpdate();
 			if(_retreivingCompleted)
 			{
-				_downloadSucceed=true;
+				_retreivingCompleted=false;
 				foreach(var item in _retreiveQueue.Keys)
 				{
 					AppModel.Instance.AddDownloadedScene(Path.GetFileNameWithoutExtension(item)); 
