@@ -39,6 +39,7 @@ namespace SyroLio.Core
                 DownloadManager.RaiseFault(Target);
                 FinishCommand(false);
             }
+            www.Dispose();
         }
     }
 }
