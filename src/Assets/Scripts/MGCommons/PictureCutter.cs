@@ -117,7 +117,7 @@ namespace BookPainter.UI {
         private static bool HaveFreeArea(ImagePoint[,] texMap, List<ImagePoint> border, Vector2 texSize, out ImagePoint point) {
             point = new ImagePoint();
             foreach (ImagePoint borderPoint in border) {
-                if (borderPoint.X - 1 > 0 && texMap[borderPoint.X - 1, borderPoint.Y].Flag == PointFlags.Empty) {
+                if (borderPoint.X - 1 >= 0 && texMap[borderPoint.X - 1, borderPoint.Y].Flag == PointFlags.Empty) {
                     point.X = borderPoint.X - 1;
                     point.Y = borderPoint.Y;
                     return true;
@@ -127,7 +127,7 @@ namespace BookPainter.UI {
                     point.Y = borderPoint.Y;
                     return true;
                 }
-                if (borderPoint.Y - 1 > 0 && texMap[borderPoint.X, borderPoint.Y - 1].Flag == PointFlags.Empty) {
+                if (borderPoint.Y - 1 >= 0 && texMap[borderPoint.X, borderPoint.Y - 1].Flag == PointFlags.Empty) {
                     point.X = borderPoint.X;
                     point.Y = borderPoint.Y - 1;
                     return true;
@@ -203,8 +203,10 @@ namespace BookPainter.UI {
 
         private static void MarkImages(Texture tex, List<ImageData> images) {
             var info = Config<ImageMarkerConfig, XmlSerializationPolicy>.Load(StorageType.Documents, "MarkersConfig.xml", false);
-            ImageInfo imageInfo = info.Images.First(img => img != null && img.ImageName == tex.name);
-
+            ImageInfo imageInfo = info.Images.FirstOrDefault(img => img != null && img.ImageName == tex.name);
+            if (imageInfo == null) {
+                return;
+            }
             foreach (ImageMarker imageMarker in imageInfo.Markers) {
                 ImagePoint point = new ImagePoint(imageMarker.X, imageMarker.Y);
                 foreach (ImageData imageData in images) {
