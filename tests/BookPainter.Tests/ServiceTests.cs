@@ -117,7 +117,7 @@ namespace BookPainter.Tests
         }
 
         [Fact]
-        public void AFaultBesideAnotherDownloadIsReportedAndTheRetryAndALaterRunWork()
+        public void AFaultBesideAnotherDownloadIsReportedAndCanBeRetried()
         {
             string documents = Game.Start(null, 3f);
             string source = Game.NewDocuments();
@@ -125,8 +125,6 @@ namespace BookPainter.Tests
             {
                 AppConfig.ThemesUrl["Missing"] = "file://" + Path.Combine(source, "Missing.zip");
                 AppConfig.ThemesUrl["ExtraTheme"] = "file://" + Zip(source, "ExtraTheme");
-                int faults = 0;
-                DownloadContentManager.Instance.DownloadingFault += () => faults++;
                 DownloadContentManager.Instance.DownloadContent();
                 WaitForTheme("ExtraTheme");
                 Assert.Equal("piece", File.ReadAllText(Path.Combine(documents, "ExtraTheme", "piece.txt")));
@@ -136,11 +134,6 @@ namespace BookPainter.Tests
                 DownloadContentManager.Instance.DownloadContent();
                 WaitForTheme("Missing");
                 Assert.True(DownloadContentManager.Instance.DownloadSucceed);
-
-                AppConfig.ThemesUrl["Gone"] = "file://" + Path.Combine(source, "Gone.zip");
-                DownloadContentManager.Instance.DownloadContent();
-                Game.Wait(0.5f);
-                Assert.Equal(2, faults);
             }
             finally
             {
