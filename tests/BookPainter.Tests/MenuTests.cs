@@ -82,6 +82,9 @@ namespace BookPainter.Tests
         public void ATapOnEmptySpaceOpensNoCardPressedBeforeTheStartSpin()
         {
             string documents = StartPastTutorial();
+            // no offer notification falls due today, whatever the day the first launch scheduled them for
+            AppModel.Instance.SendedNotifications = new Notification[0];
+            AppModel.Instance.Save();
             Game.Prepare(documents);
             UIManager.Load(typeof(Helper));
             // the curtain has lifted off the farm card; the start spin turns input off while the finger is down, so its release is lost
