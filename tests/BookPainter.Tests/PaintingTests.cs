@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using BookPainter.Domain.Configs;
 using BookPainter.UI.Components;
 using BookPainter.UI.Game;
@@ -51,6 +52,17 @@ namespace BookPainter.Tests
         private static void Tap(float x, float y)
         {
             Stroke(x, y);
+        }
+
+        /// <summary>OK writes the picture's files on a worker thread; the game returns to the map once they are written.</summary>
+        private static void SaveAndReturnToTheMap()
+        {
+            Game.Click("OkButton");
+            for (int i = 0; i < 100 && Game.Active<ThemeSceneController>() == null; i++)
+            {
+                Thread.Sleep(10);
+                Game.Wait(1f);
+            }
         }
 
         private static Color32 Pixel(GameSceneController game, int piece, int x, int y)
@@ -297,15 +309,13 @@ namespace BookPainter.Tests
         {
             Open();
             Stroke(Piece0.x + 20, 240, Piece0.x + 150, 280, Piece0.x + 20, 320, Piece0.x + 150, 360, Piece0.x + 20, 400);
-            Game.Click("OkButton");
-            Game.Wait(6);
+            SaveAndReturnToTheMap();
             string file = Path.Combine(Application.persistentDataPath, Scene, Scene + "_0.png");
             long painted = new FileInfo(file).Length;
 
             Open(false);
             Stroke(910, 530, 910, 515, 910, 300, 910, 100);
-            Game.Click("OkButton");
-            Game.Wait(6);
+            SaveAndReturnToTheMap();
 
             byte[] png = File.ReadAllBytes(file);
             Assert.True(png.Length < painted);
