@@ -92,11 +92,7 @@ namespace BookPainter.Tests
             {
                 AppConfig.ThemesUrl["ExtraTheme"] = "file://" + zip;
                 DownloadContentManager.Instance.DownloadContent();
-                for (int i = 0; i < 100 && !AppModel.Instance.DownloadedThemes.Contains("ExtraTheme"); i++)
-                {
-                    Thread.Sleep(10);
-                    Game.Wait(1f);
-                }
+                WaitForTheme("ExtraTheme");
                 Assert.True(File.Exists(Path.Combine(documents, "ExtraTheme.zip")));
                 Assert.Equal("piece", File.ReadAllText(Path.Combine(documents, "ExtraTheme", "piece.txt")));
                 Assert.Contains("ExtraTheme", File.ReadAllText(Game.ModelPath));
