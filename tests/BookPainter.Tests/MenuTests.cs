@@ -15,7 +15,7 @@ using Xunit;
 namespace BookPainter.Tests
 {
     /// <summary>
-    /// J5-J9: the carousel, the first-run tutorial, the start-up offers, the background eraser, the back key.
+    /// The carousel, the first-run tutorial, the start-up offers, the background eraser, the back key.
     /// </summary>
     public class MenuTests
     {

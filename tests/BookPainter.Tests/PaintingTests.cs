@@ -16,7 +16,7 @@ using Xunit;
 namespace BookPainter.Tests
 {
     /// <summary>
-    /// J14-J22, J24, J25: the painting scene "Game" with LocationFarm_27 (a 320x240 picture centred in the 880x640 paint
+    /// The painting scene "Game" with LocationFarm_27 (a 320x240 picture centred in the 880x640 paint
     /// area: piece 0 at screen 280,200 is 176x240 with its last 16 columns transparent, piece 1 at 440,200 is 160x240).
     /// </summary>
     public class PaintingTests

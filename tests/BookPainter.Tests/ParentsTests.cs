@@ -16,7 +16,7 @@ using Xunit;
 namespace BookPainter.Tests
 {
     /// <summary>
-    /// J34-J40: the parents' area behind the gate: hub and tabs, statistics and reset, gallery, options, language, More, feedback form.
+    /// The parents' area behind the gate: hub and tabs, statistics and reset, gallery, options, language, More, feedback form.
     /// </summary>
     public class ParentsTests
     {

@@ -12,7 +12,7 @@ using Xunit;
 namespace BookPainter.Tests
 {
     /// <summary>
-    /// J41-J46: the rate flow, the featured app popup and carousel, share, the update prompt, the message box.
+    /// The rate flow, the featured app popup and carousel, share, the update prompt, the message box.
     /// </summary>
     public class PopupTests
     {

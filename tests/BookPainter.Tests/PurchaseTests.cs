@@ -16,7 +16,7 @@ using Xunit;
 namespace BookPainter.Tests
 {
     /// <summary>
-    /// J23, J26-J33: purchases on the billing stand-in, the parental gate, the store popups, the purchases-locked notice.
+    /// Purchases on the billing stand-in, the parental gate, the store popups, the purchases-locked notice.
     /// </summary>
     public class PurchaseTests
     {

@@ -19,7 +19,7 @@ using Xunit;
 namespace BookPainter.Tests
 {
     /// <summary>
-    /// J47-J52: sound and music, analytics, theme content download, theme-scene screenshot and save, debug panel, PictureCutter.
+    /// Sound and music, analytics, theme content download, theme-scene screenshot and save, debug panel, PictureCutter.
     /// </summary>
     public class ServiceTests
     {

@@ -14,7 +14,7 @@ using Xunit;
 namespace BookPainter.Tests
 {
     /// <summary>
-    /// J1-J4, J53: the start, the saved model, the notifications, the menu reached.
+    /// The start, the saved model, the notifications, the menu reached.
     /// </summary>
     public class StartTests
     {

@@ -18,7 +18,7 @@ using Xunit;
 namespace BookPainter.Tests
 {
     /// <summary>
-    /// J10-J13, J50: the theme map opened as the menu opens it, painted with the palette, left with its picture as the card background,
+    /// The theme map opened as the menu opens it, painted with the palette, left with its picture as the card background,
     /// its pictures picked, a locked theme in trial.
     /// </summary>
     public class ThemeSceneTests
