@@ -56,9 +56,9 @@ namespace BookPainter.States
 			#endregion
 		}
 
-	    private void OnApplicationFocus(bool pauseStatus)
+	    private void OnApplicationFocus(bool hasFocus)
 	    {
-	        if (!pauseStatus)
+	        if (!hasFocus)
 	        {
 	        }
 	    }
