@@ -30,11 +30,11 @@ namespace BookPainter.UI.Managers
             }
         }
 
-        public void SetSoundMuted(bool flag)
+        public void SetSoundMuted(bool muted)
         {
             if (MusicManager.Instance != null)
             {
-                MusicManager.Instance.SetSoundMuted(flag);
+                MusicManager.Instance.SetSoundMuted(muted);
             }
         }
 

@@ -77,12 +77,12 @@ namespace BookPainter.UI.Managers
             }
         }
 
-        public void SetSoundMuted(bool flag)
+        public void SetSoundMuted(bool muted)
         {
-            _soundMuted = flag;
+            _soundMuted = muted;
             foreach (AudioSource source in _sounds.Values)
             {
-                source.mute = flag;
+                source.mute = muted;
             }
         }
 
