@@ -53,7 +53,7 @@ namespace BookPainter.UI
         {
             base.Init();
             InitAnalyticsData();
-            GameObject analyticObject = Instantiate(Resources.Load<GameObject>(prefabName)) as GameObject;
+            GameObject analyticObject = Instantiate(Resources.Load<GameObject>(prefabName));
             analyticObject.transform.SetParent(transform);
             _analytic = analyticObject.GetComponent<GoogleAnalyticsV3>();
 
