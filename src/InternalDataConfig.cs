@@ -182,8 +182,7 @@ public class InternalDataConfig {
 			"Represents steadfastness, simplicity, friendliness, dependability, and health."
 		};
 
-		ColorConfig colorData = new ColorConfig(colors, colorNames, colorDescriptions);
-		return colorData;
+		return new ColorConfig(colors, colorNames, colorDescriptions);
 	}
 	#endregion
 

@@ -51,8 +51,7 @@ namespace BookPainter.UI
 				if(AppModel.Instance.DownloadedThemes.Any(x=>x.Equals(item.Key)))
 					continue;
 				_downloadQueue.Add(item.Key);
-				var t  = new ThemeContent(item.Key);
-				DownloadManager.Instance.Download(t);
+				DownloadManager.Instance.Download(new ThemeContent(item.Key));
 
 			}
 		}

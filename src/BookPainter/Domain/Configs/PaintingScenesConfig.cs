@@ -47,8 +47,7 @@ namespace BookPainter.Domain.Configs {
 				var path = Path.Combine(GetPath(storage), PaintingScenesConfig.FILE_NAME);
 
 				using (var reader = File.OpenRead(path)) {
-					var xmlRoot = new XmlSerializer(typeof (PaintingScenesConfig));
-					xmlSerialization = (PaintingScenesConfig) xmlRoot.Deserialize(reader);
+					xmlSerialization = (PaintingScenesConfig) new XmlSerializer(typeof (PaintingScenesConfig)).Deserialize(reader);
 				}
 			}
 

@@ -286,8 +286,7 @@ namespace BookPainter.UI.Debugs
 
             if (GUI.Button(new Rect(width - 160F, height - 70F, buttonSize.width, buttonSize.height), "Copy"))
             {
-                var gui = typeof(GUIUtility);
-                var systemCopyBuffer = gui.GetProperty("systemCopyBuffer", BindingFlags.Static | BindingFlags.NonPublic);
+                var systemCopyBuffer = typeof(GUIUtility).GetProperty("systemCopyBuffer", BindingFlags.Static | BindingFlags.NonPublic);
                 systemCopyBuffer.SetValue(null, _debugLog, null);
 
                 SaveLogs();
