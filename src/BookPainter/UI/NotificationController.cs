@@ -167,14 +167,14 @@ namespace BookPainter.UI
 
         public void CancelNotification(int notificationID, string extraData = "")
         {
-            var ids = AppModel.Instance.SendedNotifications;
-            for (int i = 0; i < ids.Length; i++)
+            var notifications = AppModel.Instance.SendedNotifications;
+            for (int i = 0; i < notifications.Length; i++)
             {
-                if (ids[i].NotificationId == notificationID)
+                if (notifications[i].NotificationId == notificationID)
                 {
-                    List<Notification> newIds = new List<Notification>(ids);
-                    newIds.RemoveAt(i);
-                    AppModel.Instance.SendedNotifications = newIds.ToArray();
+                    List<Notification> newNotifications = new List<Notification>(notifications);
+                    newNotifications.RemoveAt(i);
+                    AppModel.Instance.SendedNotifications = newNotifications.ToArray();
                 }
             }
 
@@ -203,9 +203,9 @@ namespace BookPainter.UI
         public void CancelAllNotification()
         {
 			ProfilerUtils.Log("CancelAllNotification - " + AppModel.Instance.SendedNotifications.Length);
-            foreach (Notification id in AppModel.Instance.SendedNotifications)
+            foreach (Notification notification in AppModel.Instance.SendedNotifications)
             {
-                LocalNotificationManager.Instance.CancelNotification(id.NotificationId);
+                LocalNotificationManager.Instance.CancelNotification(notification.NotificationId);
             }
 
             LocalNotificationManager.Instance.CancelAllNotifications();
