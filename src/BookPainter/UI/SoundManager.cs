@@ -125,10 +125,10 @@ namespace BookPainter.UI
 
         private void SetMutedAllSounds(bool value)
         {
-            foreach (SoundChannel sc in _effectSoundPool.Keys)
-                foreach (AudioSource s in _effectSoundPool[sc])
-                    if (null != s)
-                        s.mute = value;
+            foreach (SoundChannel channel in _effectSoundPool.Keys)
+                foreach (AudioSource source in _effectSoundPool[channel])
+                    if (null != source)
+                        source.mute = value;
         }
 
         protected override void Init()
