@@ -36,7 +36,7 @@ namespace UnityEngine
             foreach (EventBinding b in list)
             {
                 Object target = b.Target != null && map.TryGetValue(b.Target, out Object mapped) ? mapped : b.Target;
-                GameObject argObject = b.ArgObject != null && map.TryGetValue(b.ArgObject, out Object a) ? (GameObject)a : b.ArgObject;
+                GameObject argObject = b.ArgObject != null && map.TryGetValue(b.ArgObject, out Object mappedArgObject) ? (GameObject)mappedArgObject : b.ArgObject;
                 Add(clone, new EventBinding { EventMember = b.EventMember, Target = target, MethodName = b.MethodName, Arg = b.Arg, ArgObject = argObject });
             }
         }
