@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using BookPainter.Domain.Configs;
-using LinqTools;
+using System.Linq;
 using Scripts.BookPainter.Domain.Configs;
 using SyroLio.Data;
 using UnityEngine;

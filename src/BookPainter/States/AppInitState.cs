@@ -6,7 +6,7 @@ using BookPainter.UI;
 using BookPainter.UI.ThemeScene;
 using BookPainter.UI.MainMenu.Domain;
 using BookPainter.UI.ThemeScene.Domain;
-using LinqTools;
+using System.Linq;
 using SyroLio.Core;
 using SyroLio.Data;
 using SyroLio.Data.Serialization;

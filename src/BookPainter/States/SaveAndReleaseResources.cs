@@ -5,7 +5,7 @@ namespace BookPainter.States
     using SyroLio.Data;
     using System;
     using System.Collections.Generic;
-    using LinqTools;
+    using System.Linq;
     using UI;
     using UI.Game;
     using UI.Game.Domain;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading;
-using LinqTools;
+using System.Linq;
 using SyroLio.Core;
 using BookPainter.States;
 using SyroLio.UI;

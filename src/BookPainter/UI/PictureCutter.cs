@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using BookPainter.Domain.Configs;
 using BookPainter.UI.Game.Domain;
 using BookPainter.UI.ThemeScene.Domain;
-using LinqTools;
+using System.Linq;
 using SyroLio.Data;
 using SyroLio.Data.Serialization;
 using UnityEngine;

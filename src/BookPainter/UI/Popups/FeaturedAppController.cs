@@ -2,7 +2,7 @@ using BookPainter.Domain.Configs;
 using BookPainter.States;
 using BookPainter.UI.Components;
 using BookPainter.UI.Controls;
-using LinqTools;
+using System.Linq;
 using SyroLio.Core;
 using SyroLio.Data;
 using SyroLio.Data.Serialization;

@@ -5,7 +5,7 @@ using BookPainter.States;
 using BookPainter.UI.Components;
 using BookPainter.UI.Controls;
 using BookPainter.UI.Game.Components;
-using LinqTools;
+using System.Linq;
 using SyroLio.Core;
 using SyroLio.Data;
 using SyroLio.UI;

@@ -5,7 +5,7 @@ using BookPainter.UI.MainMenu.Components;
 using SyroLio.Core;
 using SyroLio.UI;
 using BookPainter.UI.ThemeScene;
-using LinqTools;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 

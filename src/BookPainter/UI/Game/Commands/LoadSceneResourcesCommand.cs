@@ -3,7 +3,7 @@ using BookPainter.Domain.Configs;
 using BookPainter.UI.Components;
 using BookPainter.UI.Game.Domain;
 using BookPainter.States;
-using LinqTools;
+using System.Linq;
 using SyroLio.Core;
 using SyroLio.Data;
 using UnityEngine;

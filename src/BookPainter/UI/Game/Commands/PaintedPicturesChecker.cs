@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using LinqTools;
+using System.Linq;
 using BookPainter.UI.Components;
 
 namespace BookPainter.UI.Game.Commands

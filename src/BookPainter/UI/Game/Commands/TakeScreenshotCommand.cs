@@ -1,5 +1,5 @@
 using System.Collections;
-using LinqTools;
+using System.Linq;
 using BookPainter.Domain.Configs;
 using BookPainter.UI.Components;
 using BookPainter.UI.ThemeScene.Domain;

@@ -1,5 +1,5 @@
 using System;
-using LinqTools;
+using System.Linq;
 using DG.Tweening;
 using SyroLio.UI;
 using SyroLio.UI.Atlas;

@@ -9,7 +9,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using SyroLio.UI;
 using System.Collections.Generic;
-using LinqTools;
+using System.Linq;
 using System;
 
 namespace BookPainter.UI.MainMenu.Components

@@ -1,6 +1,6 @@
 using System.Xml.Serialization;
 using BookPainter.Domain.Configs;
-using LinqTools;
+using System.Linq;
 using SyroLio.Domain;
 
 namespace BookPainter.UI.MainMenu.Domain

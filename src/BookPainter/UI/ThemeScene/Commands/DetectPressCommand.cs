@@ -6,7 +6,7 @@ using BookPainter.UI.MainMenu.Domain;
 using BookPainter.UI.ThemeScene.Behaviours;
 using BookPainter.UI.ThemeScene.Components;
 using BookPainter.UI.ThemeScene.Services;
-using LinqTools;
+using System.Linq;
 using SyroLio.Core;
 using UnityEngine;
 using UnityEngine.EventSystems;

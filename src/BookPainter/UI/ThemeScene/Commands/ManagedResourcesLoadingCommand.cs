@@ -11,7 +11,7 @@ using System.Collections;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using LinqTools;
+using System.Linq;
 using BookPainter.States;
 using BookPainter.UI.ThemeScene.Services;
 using SyroLio.Data;

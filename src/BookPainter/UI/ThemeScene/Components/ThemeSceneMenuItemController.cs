@@ -5,7 +5,7 @@ using BookPainter.UI.MenuScene.Components;
 using BookPainter.UI.Popups;
 using BookPainter.UI.ThemeScene.Domain;
 using DG.Tweening;
-using LinqTools;
+using System.Linq;
 using SyroLio.UI;
 using UnityEngine;
 
