@@ -41,9 +41,9 @@ namespace BookPainter.UI.Popups
             _aboutUs.onClick.RemoveListener(OnAboutUsClick);
         }
 
-        void OnApplicationFocus(bool pauseStatus)
+        void OnApplicationFocus(bool hasFocus)
         {
-            if(pauseStatus == false)
+            if(hasFocus == false)
                 AnalyticsConrtoller.Instance.LogAppExit("MoreTab");
         }  
 

@@ -99,9 +99,9 @@ namespace BookPainter.UI.Popups
             MonoSingleton<Localizator>.Instance.LanguageChanched -= OnLocaleChanged;
         }
 
-        void OnApplicationFocus(bool pauseStatus)
+        void OnApplicationFocus(bool hasFocus)
         {
-            if (pauseStatus == false)
+            if (hasFocus == false)
                 AnalyticsConrtoller.Instance.LogAppExit("Options");
         }   
 

@@ -140,9 +140,9 @@ namespace BookPainter.UI.Popups
             base.OnEnable();
             Init(AppModel.Instance.TotalStats);
         }
-        private void OnApplicationFocus(bool pauseStatus)
+        private void OnApplicationFocus(bool hasFocus)
         {
-            if(!pauseStatus)
+            if(!hasFocus)
             AnalyticsConrtoller.Instance.LogAppExit("Statistic");
         }
 
