@@ -259,15 +259,15 @@ namespace BookPainter.UI.Popups
                 if (percantage > Mathf.Epsilon)
                     colorPaintedAreaPercentage.Add(AppConfig.ColorConfig.ColorIndicators[i], percantage);
             }
-            List<KeyValuePair<Color, float>> stats1 = colorPaintedAreaPercentage.OrderBy(pair => pair.Value).ToList();
+            List<KeyValuePair<Color, float>> sortedPercentages = colorPaintedAreaPercentage.OrderBy(pair => pair.Value).ToList();
 
-            float[] chartValues = new float[stats1.Count];
-            Color[] chartcolors = new Color[stats1.Count];
+            float[] chartValues = new float[sortedPercentages.Count];
+            Color[] chartcolors = new Color[sortedPercentages.Count];
 
-            for (int i = 0; i < stats1.Count; i++)
+            for (int i = 0; i < sortedPercentages.Count; i++)
             {
-                chartValues[i] = stats1[i].Value;
-                chartcolors[i] = stats1[i].Key;
+                chartValues[i] = sortedPercentages[i].Value;
+                chartcolors[i] = sortedPercentages[i].Key;
             }
 
             _pieChartManager.Init(chartValues, chartcolors);
