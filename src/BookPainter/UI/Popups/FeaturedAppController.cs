@@ -202,13 +202,13 @@ namespace BookPainter.UI.Popups
         private IEnumerator LoadAppCovers(FeaturedAppConfig webConfig)
         {
             var newConfig = new FeaturedAppConfig();
-            var featuredApp = new System.Collections.Generic.List<FeaturedAppModel>();
+            var featuredApps = new System.Collections.Generic.List<FeaturedAppModel>();
 
             for (int i = 0; i < webConfig.FeaturedApps.Length; i++)
             {
-                FeaturedAppModel tmpModel = _config.FeaturedApps.FirstOrDefault(app => app.RedirectUrl.Equals(webConfig.FeaturedApps[i].RedirectUrl));
+                FeaturedAppModel appModel = _config.FeaturedApps.FirstOrDefault(app => app.RedirectUrl.Equals(webConfig.FeaturedApps[i].RedirectUrl));
 
-                if(tmpModel == null)
+                if(appModel == null)
                 {
                     var cover = new Texture2D(256, 256);
 
@@ -218,14 +218,14 @@ namespace BookPainter.UI.Popups
                         www.LoadImageIntoTexture(cover);
                     }
 
-                    tmpModel = new FeaturedAppModel(webConfig.FeaturedApps[i].RedirectUrl,
+                    appModel = new FeaturedAppModel(webConfig.FeaturedApps[i].RedirectUrl,
                         webConfig.FeaturedApps[i].RedirectIOSUrl,
                         SaveTexturesCommand.SaveTexture(cover, StorageType.Documents, "Covers", cover.GetHashCode().ToString()), false);
                     Destroy(cover);
                 }
 
-                featuredApp.Add(tmpModel);
-                newConfig.FeaturedApps = featuredApp.ToArray();
+                featuredApps.Add(appModel);
+                newConfig.FeaturedApps = featuredApps.ToArray();
                 newConfig.Save(StorageType.Documents, "FeaturedAppConfig.xml");
                 yield return new WaitForSeconds(1f);
             }
