@@ -21,9 +21,9 @@ namespace BookPainter.UI.Popups
         {
             base.OnStart(args);
             
-            int start = (int)(args[0]);     
+            int rating = (int)(args[0]);     
             
-            for (var i = 0; i <= start; i++)
+            for (var i = 0; i <= rating; i++)
             {
                 _stars[i].SetSprite("StarOn");
             }
