@@ -55,15 +55,15 @@ namespace BookPainter.UI.Popups
             string name = languageItemModel.LanguageName;
             name = LocalizeableText.StripXML(name);
             _languageLabel.text = MonoSingleton<Localizator>.Instance.Translate(name);
-            int num = Mathf.Min(currentPageIndex, 2);
+            int activeRowIndex = Mathf.Min(currentPageIndex, 2);
             for (int i = 0; i < _itemsList.RowList.Count; i++)
             {
-                if (i != num)
+                if (i != activeRowIndex)
                 {
                     _itemsList.RowList[i].transform.DOScale(1f, 0.2f);
                 }
             }
-            _itemsList.RowList[num].transform.DOScale(1.2f, 0.2f);
+            _itemsList.RowList[activeRowIndex].transform.DOScale(1.2f, 0.2f);
         }
 
         private void Confirm()
