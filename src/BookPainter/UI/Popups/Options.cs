@@ -147,9 +147,9 @@ namespace BookPainter.UI.Popups
             UpdateMusicIcons(isOn);
         }
 
-        private void SetIconActive(Image icon, bool flag)
+        private void SetIconActive(Image icon, bool active)
         {
-            icon.material = flag ? (Material)null : AppConfig.GetGreyScaleMaterial();
+            icon.material = active ? (Material)null : AppConfig.GetGreyScaleMaterial();
         }
 
         private void UpdateMusicIcons(bool isOn)

@@ -78,11 +78,11 @@ namespace BookPainter.UI.Popups
             return false;
         }
 
-        public void ShowStore(bool flag)
+        public void ShowStore(bool show)
         {
-            gameObject.SetActive(flag);
+            gameObject.SetActive(show);
 
-            if (flag)
+            if (show)
             {
                 if (!_firstShow)
                 {
