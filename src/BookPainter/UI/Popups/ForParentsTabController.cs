@@ -75,7 +75,7 @@ namespace BookPainter.UI.Popups
                 return;
             }
             AnalyticsConrtoller.Instance.LogUserToStore(string.Empty);
-            popup = (PopUpWindowController)UIManager.CreatePanel<StorePopup>(gameObject);
+            popup = UIManager.CreatePanel<StorePopup>(gameObject);
             popup.Init(new object[] { false });
             popup.Closed += Store_Closed;
         }

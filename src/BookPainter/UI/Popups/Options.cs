@@ -149,7 +149,7 @@ namespace BookPainter.UI.Popups
 
         private void SetIconActive(Image icon, bool active)
         {
-            icon.material = active ? (Material)null : AppConfig.GetGreyScaleMaterial();
+            icon.material = active ? null : AppConfig.GetGreyScaleMaterial();
         }
 
         private void UpdateMusicIcons(bool isOn)
