@@ -55,8 +55,8 @@ namespace BookPainter.UI.Popups
 			UpdatePremiumPrice();
 			UpdateSinglePrice();
 
-			GameObject g = GameObject.Find("Controller");
-			mainMenuController = g.GetComponent<MainMenuController>();
+			GameObject controllerObject = GameObject.Find("Controller");
+			mainMenuController = controllerObject.GetComponent<MainMenuController>();
 
 			helperCanvas = this.gameObject.transform.parent.GetComponent<Canvas>();
 

@@ -271,8 +271,8 @@ namespace BookPainter.UI.Popups
                 Destroy(child.gameObject);
             }
 
-            var obj2 = GameObject.Find("TrialStatePopup");
-            Destroy(obj2);
+            var trialStatePopup = GameObject.Find("TrialStatePopup");
+            Destroy(trialStatePopup);
 
             controller.ApplySceneInitState(new string[] { themeName });
 
