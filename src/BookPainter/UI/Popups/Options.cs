@@ -99,9 +99,9 @@ namespace BookPainter.UI.Popups
             MonoSingleton<Localizator>.Instance.LanguageChanched -= OnLocaleChanged;
         }
 
-        void OnApplicationFocus(bool pauseStatus)
+        void OnApplicationFocus(bool hasFocus)
         {
-            if (pauseStatus == false)
+            if (hasFocus == false)
                 AnalyticsConrtoller.Instance.LogAppExit("Options");
         }   
 
@@ -147,9 +147,9 @@ namespace BookPainter.UI.Popups
             UpdateMusicIcons(isOn);
         }
 
-        private void SetIconActive(Image icon, bool flag)
+        private void SetIconActive(Image icon, bool active)
         {
-            icon.material = flag ? (Material)null : AppConfig.GetGreyScaleMaterial();
+            icon.material = active ? null : AppConfig.GetGreyScaleMaterial();
         }
 
         private void UpdateMusicIcons(bool isOn)
