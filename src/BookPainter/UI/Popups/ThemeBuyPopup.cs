@@ -94,10 +94,10 @@ namespace BookPainter.UI.Popups
             UpdateSingleThemePrice();
         }
 
-        private void OnApplicationPause(bool pauseStatus)
+        private void OnApplicationPause(bool flag)
         {
-            ProfilerUtils.Log("OnApplicationPause - " + pauseStatus);
-            if (pauseStatus == false && !MonoSingleton<PurchaseController>.Instance.inventoryLoaded)
+            ProfilerUtils.Log("OnApplicationPause - " + flag);
+            if (flag == false && !MonoSingleton<PurchaseController>.Instance.inventoryLoaded)
             {
                 MonoSingleton<PurchaseController>.Instance.CheckPurchases();
             }
