@@ -93,9 +93,9 @@ namespace BookPainter.UI.Game
             }
 		}
 
-		void OnApplicationFocus(bool pauseStatus)
+		void OnApplicationFocus(bool hasFocus)
 		{
-			if (!pauseStatus) {
+			if (!hasFocus) {
 				MonoSingleton<AnalyticsConrtoller>.Instance.LogAppExit ("PaintingScene " + Model.ThemeSceneName);
 			}
 		}
