@@ -130,7 +130,7 @@ namespace BookPainter.UI.Game.Components
 				return;
 			}
 
-			_colors[toolIndex] = GenerateSolidColorMatrix(_model.ToolColors[toolIndex], (int)_model.MaxRadius * 2);
+			_colors[toolIndex] = GenerateSolidColorMatrix(_model.ToolColors[toolIndex], _model.MaxRadius * 2);
 		}
 
 
