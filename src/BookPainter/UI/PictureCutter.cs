@@ -190,8 +190,7 @@ namespace BookPainter.UI {
         #region Markup Sprite
 
         private static Color GetThemeGroupColor(ImageData image, ImageInfo markers) {
-            ImageInfo imageInfo = markers;
-            foreach (ImageMarker imageMarker in imageInfo.Markers) {
+            foreach (ImageMarker imageMarker in markers.Markers) {
                 ImagePoint point = new ImagePoint(imageMarker.X, imageMarker.Y);
                 if (image.ContainsPoint(point)) {
                     image.ZoneColor = imageMarker.Col;

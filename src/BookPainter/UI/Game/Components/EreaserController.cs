@@ -85,8 +85,7 @@ namespace BookPainter.UI.Game.Components
 
 		private void OnEreaserPositionChanged(Vector3 pos)
 		{
-			var imgController = SceneController.Model.ImageControllers;
-			foreach (var controller in imgController)
+			foreach (var controller in SceneController.Model.ImageControllers)
 			{
 				for (float i = 0; i < Mathf.CeilToInt(_prevY - pos.y); i += .5f)
 				{

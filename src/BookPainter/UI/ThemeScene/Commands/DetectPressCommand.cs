@@ -182,8 +182,7 @@ namespace BookPainter.UI.ThemeScene.Commands
                 return null;
             }
             GameObject itemGO = hit.collider.gameObject;
-            ThemeSceneMenuItemController itemController = itemGO.GetComponentInParent<ThemeSceneMenuItemController>();
-            return itemController;
+            return itemGO.GetComponentInParent<ThemeSceneMenuItemController>();
         }
 
         private ThemeGroupController GetClickedGroup(Vector3 position)
