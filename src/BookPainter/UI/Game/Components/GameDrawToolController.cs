@@ -168,11 +168,11 @@ namespace BookPainter.UI.Game.Components
 			{
 				if (toolIndex < _currentToolIndex)
 				{
-					yItemOffset -= -10;
+					yItemOffset -= MiddleYOffset;
 				}
 				else
 				{
-					yItemOffset += -10;
+					yItemOffset += MiddleYOffset;
 				}
 			}
 			if (holderPos.y + yItemOffset > 0 || holderPos.y + yItemOffset > BorderOffset)
