@@ -46,10 +46,10 @@ namespace BookPainter.States
         public static Sprite LoadSpriteFromStreaming(string folder, string name)
         {
             name = name + ".png";
-            Texture2D tmpTexture;
-            SaveTexturesCommand.LoadTexture(StorageType.StreamingAssets, folder + name, FilterMode.Bilinear, out tmpTexture);
+            Texture2D texture;
+            SaveTexturesCommand.LoadTexture(StorageType.StreamingAssets, folder + name, FilterMode.Bilinear, out texture);
 
-            var sprite = Sprite.Create(tmpTexture, new Rect(0, 0, tmpTexture.width, tmpTexture.height), Vector2.zero);
+            var sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
             return sprite;
         }
 

@@ -111,8 +111,8 @@ namespace BookPainter.UI
         {
             float[,] res = new float[width, width];
 
-			Color v;
-			v = new Color();
+			Color pixel;
+			pixel = new Color();
 
             for (int i = 0; i < width; ++i)
             {
@@ -121,8 +121,8 @@ namespace BookPainter.UI
                 {
 					if (i < tex.width)
 					{
-						v = tex.GetPixel(i, j); 
-						res[i, j] = v.a;
+						pixel = tex.GetPixel(i, j); 
+						res[i, j] = pixel.a;
 					}
 					else
 					{

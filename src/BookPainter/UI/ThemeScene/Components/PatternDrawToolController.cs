@@ -38,17 +38,17 @@ namespace BookPainter.UI.ThemeScene.Components
 
       int doubleRadius = radius * 2;
       var colors = _colors[_currentToolIndex];
-      var array = new Color32[doubleRadius, doubleRadius];
+      var pixels = new Color32[doubleRadius, doubleRadius];
       var width = _brushPatterns[_currentToolIndex].width;
       var height = _brushPatterns[_currentToolIndex].height;
 
       for(int i = 0, x = startx; i < doubleRadius; i++, x++)
       {
         for(int j = 0, y = starty; j < doubleRadius; j++, y++)
-          array[i, j] = colors[x % width, y % height];
+          pixels[i, j] = colors[x % width, y % height];
       }
 
-      return array;
+      return pixels;
     }
 
     public override float[,] GetGradients(int radius)
