@@ -86,17 +86,17 @@ namespace BookPainter.States
         }
         public static void LoadTextureOutline(StorageType storageType, string path, FilterMode mode, out Texture2D tex)
         {
-            bool forExcludeAlphaChanalsORenger = false;
+            bool isExcludedItem = false;
 
             if (path != null && path.Length > 1)
             {
                 for (int i = 0; i < ItemsToExclude.Length; i++)
                 {
-                    if (forExcludeAlphaChanalsORenger == false)
+                    if (isExcludedItem == false)
                     {
                         if (ItemsToExclude[i] != null && ItemsToExclude[i].Length > 1 && path.IndexOf(ItemsToExclude[i]) >= 0)
                         {
-                            forExcludeAlphaChanalsORenger = true;
+                            isExcludedItem = true;
                         }
                     }
                 }
@@ -128,7 +128,7 @@ namespace BookPainter.States
             }
 
 
-            if (!forExcludeAlphaChanalsORenger)
+            if (!isExcludedItem)
             {
                 Color32[] c32s = tex.GetPixels32();
                 byte[] alpChanals = new byte[tex.width * tex.height];
