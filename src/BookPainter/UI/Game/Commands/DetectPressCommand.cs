@@ -80,20 +80,20 @@ namespace BookPainter.UI.Game.Commands
             {
                 var pos = ( Vector3 ) _touchController.GetTouchById(t).position;
                 var currentImageController = GetClickedImage(pos);
-                var buildBehaviour = gameObject.AddComponent<GamePaintBehaviour>();
-                buildBehaviour.TouchId = t;
-                buildBehaviour.Tool = _controller.CurrentDrawController; 
-                buildBehaviour.TouchController = _touchController;
-                buildBehaviour.Images.Add(currentImageController);
-                buildBehaviour.GroupIndex = currentImageController.Model.GroupIndex;
+                var paintBehaviour = gameObject.AddComponent<GamePaintBehaviour>();
+                paintBehaviour.TouchId = t;
+                paintBehaviour.Tool = _controller.CurrentDrawController; 
+                paintBehaviour.TouchController = _touchController;
+                paintBehaviour.Images.Add(currentImageController);
+                paintBehaviour.GroupIndex = currentImageController.Model.GroupIndex;
                 foreach (var imageContr in _controller.Model.ImageControllers)
                 {
                     if (imageContr != currentImageController && imageContr.Model.GroupIndex == currentImageController.Model.GroupIndex)
                     {
-                        buildBehaviour.Images.Add(imageContr);
+                        paintBehaviour.Images.Add(imageContr);
                     }
                 }
-                _paintBehaviours.Add(buildBehaviour);
+                _paintBehaviours.Add(paintBehaviour);
             }
         }
 

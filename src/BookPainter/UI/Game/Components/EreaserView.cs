@@ -29,9 +29,9 @@ namespace BookPainter.UI.Game.Components
 
 		public void OnDrag(PointerEventData eventData)
 		{
-			Vector3 offset = SceneController.View.Canvas.worldCamera.ScreenToWorldPoint(eventData.position);
+			Vector3 worldPosition = SceneController.View.Canvas.worldCamera.ScreenToWorldPoint(eventData.position);
 
-			_coloredImage.rectTransform.position = new Vector3(_coloredImage.rectTransform.position.x, offset.y, _coloredImage.rectTransform.position.z);
+			_coloredImage.rectTransform.position = new Vector3(_coloredImage.rectTransform.position.x, worldPosition.y, _coloredImage.rectTransform.position.z);
 
 			if (eventData.position.y < Screen.height * .03f)
 			{

@@ -352,17 +352,17 @@ namespace BookPainter.UI.ThemeScene.Commands
                 AppModel.Instance.ThemeSpritePieces.Add(info);
             }
 
-            Image pieceGameObject = UnityUIUtil.CreateImage(_controller.View.SpritesHolderRect, info.Texture.name);
-            pieceGameObject.sprite = info.Sprite;
+            Image pieceImage = UnityUIUtil.CreateImage(_controller.View.SpritesHolderRect, info.Texture.name);
+            pieceImage.sprite = info.Sprite;
             if (PatchManager.isLowLevelDevice)
-                pieceGameObject.transform.localScale = new Vector3(2.0025f, 2.0f, 2.0f);
-            pieceGameObject.name = item.Name;
-            UnityUIUtil.SetZeroPivot(pieceGameObject.rectTransform);
-            UnityUIUtil.SetZeroAnchors(pieceGameObject.rectTransform);
-            UnityUIUtil.SetMultipliedNativeSize(pieceGameObject, _scale);
-            pieceGameObject.rectTransform.anchoredPosition = info.Position * _scale;
+                pieceImage.transform.localScale = new Vector3(2.0025f, 2.0f, 2.0f);
+            pieceImage.name = item.Name;
+            UnityUIUtil.SetZeroPivot(pieceImage.rectTransform);
+            UnityUIUtil.SetZeroAnchors(pieceImage.rectTransform);
+            UnityUIUtil.SetMultipliedNativeSize(pieceImage, _scale);
+            pieceImage.rectTransform.anchoredPosition = info.Position * _scale;
 
-            ThemeImageController pieceController = pieceGameObject.gameObject.AddComponent<ThemeImageController>();
+            ThemeImageController pieceController = pieceImage.gameObject.AddComponent<ThemeImageController>();
             pieceController.SpriteInfo = info;
             pieceController.CalculatePosition(_controller);
 
