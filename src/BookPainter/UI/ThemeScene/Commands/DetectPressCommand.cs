@@ -22,7 +22,7 @@ namespace BookPainter.UI.ThemeScene.Commands
         private TouchController _touchController;
 
         private ThemeGroupController _currentGroup;
-        private ThemeSceneMenuItemController _clickedImage, _prevActiveItem;
+        private ThemeSceneMenuItemController _pressedMenuItem, _prevActiveItem;
         private bool _shouldSave;
 
         public event Action<ThemeSceneMenuItemController> ThemeSceneMenuItemClick;
@@ -70,7 +70,7 @@ namespace BookPainter.UI.ThemeScene.Commands
             ThemeSceneMenuItemController clickedMenuItem = GetClickedMenuItem(touchPosition);
             if (clickedMenuItem != null)
             {
-                _clickedImage = clickedMenuItem;
+                _pressedMenuItem = clickedMenuItem;
                 return;
             }
             ThemeGroupController clickedGroupController = GetClickedGroup(touchPosition);
@@ -97,7 +97,7 @@ namespace BookPainter.UI.ThemeScene.Commands
             }
             Vector3 touchPosition = _touchController.LastTouchPosition;
             ThemeSceneMenuItemController clickedMenuItem = GetClickedMenuItem(touchPosition);
-            if (clickedMenuItem != null && _clickedImage == clickedMenuItem)
+            if (clickedMenuItem != null && _pressedMenuItem == clickedMenuItem)
             {
                 if (clickedMenuItem.IsActive)
                 {
