@@ -41,8 +41,8 @@ namespace BookPainter.UI.Game.Commands
                     continue;
                 x = (int)pos.x;
                 y = (int)pos.y;
-                var c = imageController.GetPixel(x, y);
-                if (System.Math.Abs(c.a - 1) < Mathf.Epsilon)
+                var pixel = imageController.GetPixel(x, y);
+                if (System.Math.Abs(pixel.a - 1) < Mathf.Epsilon)
                 {
                     return imageController;
                 }
