@@ -46,10 +46,10 @@ namespace BookPainter.States
         public static Sprite LoadSpriteFromStreaming(string folder, string name)
         {
             name = name + ".png";
-            Texture2D tmpTexture;
-            SaveTexturesCommand.LoadTexture(StorageType.StreamingAssets, folder + name, FilterMode.Bilinear, out tmpTexture);
+            Texture2D texture;
+            SaveTexturesCommand.LoadTexture(StorageType.StreamingAssets, folder + name, FilterMode.Bilinear, out texture);
 
-            var sprite = Sprite.Create(tmpTexture, new Rect(0, 0, tmpTexture.width, tmpTexture.height), Vector2.zero);
+            var sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
             return sprite;
         }
 
@@ -86,17 +86,17 @@ namespace BookPainter.States
         }
         public static void LoadTextureOutline(StorageType storageType, string path, FilterMode mode, out Texture2D tex)
         {
-            bool forExcludeAlphaChanalsORenger = false;
+            bool isExcludedItem = false;
 
             if (path != null && path.Length > 1)
             {
                 for (int i = 0; i < ItemsToExclude.Length; i++)
                 {
-                    if (forExcludeAlphaChanalsORenger == false)
+                    if (isExcludedItem == false)
                     {
                         if (ItemsToExclude[i] != null && ItemsToExclude[i].Length > 1 && path.IndexOf(ItemsToExclude[i]) >= 0)
                         {
-                            forExcludeAlphaChanalsORenger = true;
+                            isExcludedItem = true;
                         }
                     }
                 }
@@ -128,7 +128,7 @@ namespace BookPainter.States
             }
 
 
-            if (!forExcludeAlphaChanalsORenger)
+            if (!isExcludedItem)
             {
                 Color32[] c32s = tex.GetPixels32();
                 byte[] alpChanals = new byte[tex.width * tex.height];
