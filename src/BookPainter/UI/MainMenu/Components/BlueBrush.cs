@@ -55,7 +55,7 @@ namespace BookPainter.UI.MainMenu.Components
 			if (!_isPressed)
 			{
 				_timer += Time.deltaTime;
-				if (_timer >= 5f)
+				if (_timer >= ResetTime)
 				{
 					_timer = ResetTime + 1;
 					Reset();
