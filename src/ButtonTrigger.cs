@@ -20,8 +20,7 @@ public class ButtonTrigger : MGComponent, IPointerDownHandler, IPointerUpHandler
 	public void OnPointerDown(PointerEventData eventData)
 	{
 		Tweener t = _scaledTransform.DOScale(_scaleFactor, _pulsationTime);
-		TweenCallback action = ScaleDown;
-		t.OnComplete(action);
+		t.OnComplete(ScaleDown);
 	}
 
 	private void ScaleDown()

@@ -105,11 +105,10 @@ namespace BookPainter.UI.MainMenu.Components
 		private void Bounce()
 		{
 			Tweener t = _rigidbody.transform.DOScale(1.1f, 0.2f);
-			TweenCallback action = delegate
+			t.OnComplete(delegate
 			{
 				_rigidbody.transform.DOScale(1f, 0.2f);
-			};
-			t.OnComplete(action);
+			});
 		}
 
 		private void Reset()

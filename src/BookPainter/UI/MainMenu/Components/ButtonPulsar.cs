@@ -28,8 +28,7 @@ namespace BookPainter.UI.MainMenu.Components
             if(enableScaling)
 		    {
 		        Tweener t = _scaledTransform.DOScale(_scaleFactor, _pulsationTime);
-		        TweenCallback action = ScaleDown;
-		        t.OnComplete(action);
+		        t.OnComplete(ScaleDown);
             }
 		}
 
