@@ -182,7 +182,7 @@ namespace BookPainter.UI.MainMenu.Components
 		{
 			yield return new WaitForEndOfFrame();
 
-			var t = DOTween.To(() => farmer.anchoredPosition, x => farmer.anchoredPosition = x,
+			DOTween.To(() => farmer.anchoredPosition, x => farmer.anchoredPosition = x,
 							   new Vector2(farmerXPos, farmerHideY), MOVE_TIME);
 		}
 
@@ -205,7 +205,7 @@ namespace BookPainter.UI.MainMenu.Components
 			var _image = _gameObject.GetComponent<Image>();
 			var _col = _image.color;
 			Color _cl = new Color(_col.r, _col.g, _col.b, 1);
-			var t = _image.DOColor(_cl, time);
+			_image.DOColor(_cl, time);
 		}
 
 		private void OnCurtainsClosed()
