@@ -350,8 +350,7 @@ namespace BookPainter.UI.MainMenu.Components
         position.x = (DistanceBetweenenuItems) * (i - ItemsFromLeft);
         position.y = i == ItemsFromLeft ? _activeIconYPos : _iconsYPosition;
         position.z = i == ItemsFromLeft ? ActiveItemZPosition : ItemsZPosition;
-        var tweener = _items[i].transform.DOLocalMove(position, _transitionTime).SetEase(Ease.Linear);
-        _tweeners.Add(tweener);
+        _tweeners.Add(_items[i].transform.DOLocalMove(position, _transitionTime).SetEase(Ease.Linear));
       }
       ActionUtils.SafeInvoke(ActiveItemChanged, _items[ItemsFromLeft]);
       ActionUtils.SafeInvoke(ChangeBgCallback, _items[ItemsFromLeft]);
