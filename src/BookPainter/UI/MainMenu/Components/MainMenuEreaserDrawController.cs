@@ -127,11 +127,11 @@ namespace BookPainter.UI.MainMenu.Components
             protected set { } 
         }
 
-		private void ShowSaveRect(bool flag)
+		private void ShowSaveRect(bool visible)
 		{
 			for (int i = 0; i <= 3; i++)
 			{
-				saveRects[i].SetActive(flag);
+				saveRects[i].SetActive(visible);
 			}
 		}
 	}

@@ -169,9 +169,9 @@ namespace BookPainter.UI.MainMenu.Components
             _pageIndicator.CurrentPage = _menuListController.CurrentItemIndex;
         }
 
-        public void ShowIndicator(bool flag)
+        public void ShowIndicator(bool visible)
         {
-            _pageIndicator.gameObject.SetActive(flag);
+            _pageIndicator.gameObject.SetActive(visible);
         }
     }
 }

@@ -279,9 +279,9 @@ namespace BookPainter.UI.MainMenu.Components
 			barX = bar.rectTransform.anchoredPosition.x - barWidth / 2;
 		}
 
-		public void SetVisible(bool flag)
+		public void SetVisible(bool visible)
 		{
-			gameObject.SetActive(flag);
+			gameObject.SetActive(visible);
             return;
 		}
 	}
