@@ -48,10 +48,10 @@ public class PremiumBundleController : MGComponent
     base.OnReleaseResources();
   }
 
-  private void OnApplicationPause(bool flag)
+  private void OnApplicationPause(bool pauseStatus)
   {
-    ProfilerUtils.Log("OnApplicationPause - " + flag);
-    if (!flag)
+    ProfilerUtils.Log("OnApplicationPause - " + pauseStatus);
+    if (!pauseStatus)
     {
       if (!PurchaseController.Instance.inventoryLoaded)
       {
