@@ -77,9 +77,9 @@ namespace BookPainter.UI.MainMenu.Components
       popup.Closed += OnRateUsPopupClosed;
     }
 
-    private void OnRateUsPopupClosed(PopUpWindowController obj)
+    private void OnRateUsPopupClosed(PopUpWindowController popup)
     {
-      obj.Closed -= OnRateUsPopupClosed;
+      popup.Closed -= OnRateUsPopupClosed;
       AppModel.Instance.Save();
     }
   }

@@ -181,9 +181,9 @@ namespace BookPainter.UI.MainMenu.States
             popController.Closed += OnRateUsPopupClosed;
         }
 
-        private void OnRateUsPopupClosed(PopUpWindowController obj)
+        private void OnRateUsPopupClosed(PopUpWindowController popup)
         {
-            obj.Closed -= OnRateUsPopupClosed;
+            popup.Closed -= OnRateUsPopupClosed;
 
             AppModel.Instance.Save();
             Application.Quit();
