@@ -60,10 +60,10 @@ namespace BookPainter.UI.MainMenu.Components
 
         public void SetEraserPosition(Vector2 pos)
         {
-            var tmp = Vector3.zero;
+            var worldPosition = Vector3.zero;
 
-            RectTransformUtility.ScreenPointToWorldPointInRectangle(_canvas.transform as RectTransform, pos, _canvas.worldCamera, out tmp);
-            _eraserHolder.transform.position = tmp;
+            RectTransformUtility.ScreenPointToWorldPointInRectangle(_canvas.transform as RectTransform, pos, _canvas.worldCamera, out worldPosition);
+            _eraserHolder.transform.position = worldPosition;
         }
 
         public void SetEraserWorkingPosition()
