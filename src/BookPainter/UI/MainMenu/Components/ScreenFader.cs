@@ -68,9 +68,9 @@ namespace BookPainter.UI.MainMenu.Components
 		{
 			hideCallback = callback;
 
-			var a = DOTween.To(() => farmer.anchoredPosition, x => farmer.anchoredPosition = x, new Vector2(farmer.anchoredPosition.x, farmerShowY), MOVE_TIME);
+			var farmerTween = DOTween.To(() => farmer.anchoredPosition, x => farmer.anchoredPosition = x, new Vector2(farmer.anchoredPosition.x, farmerShowY), MOVE_TIME);
 			farmerScript.PlayAnimation();
-			a.OnComplete(OnFarmerShown);
+			farmerTween.OnComplete(OnFarmerShown);
 		}
 
 		public void FadeOut(Action callback = null)
@@ -256,10 +256,10 @@ namespace BookPainter.UI.MainMenu.Components
 			bar.rectTransform.sizeDelta = _size;
 			bar.rectTransform.anchoredPosition = _pos;
 
-			int val = (int)(((float)_piecesLoaded / (float)_piecesTotal) * 100);
-			SetLoadedText(val);
+			int percents = (int)(((float)_piecesLoaded / (float)_piecesTotal) * 100);
+			SetLoadedText(percents);
 
-			ProfilerUtils.Log("OnPieceLoaded - " + _piecesLoaded + " | " + _piecesTotal + " = " + val + "%", 1);
+			ProfilerUtils.Log("OnPieceLoaded - " + _piecesLoaded + " | " + _piecesTotal + " = " + percents + "%", 1);
 		}
 
 		private void SetLoadedText(int percents)
