@@ -50,16 +50,16 @@ namespace BookPainter.UI.MainMenu.Components
 
 		private void SetFlag()
 		{
-			flag = true;
+			isSpinning = true;
 		}
 
-		private bool flag = false;
+		private bool isSpinning = false;
 		private float angle = 0f;
 
 		protected override void OnUpdate()
 		{
 			base.OnUpdate();
-			if (flag)
+			if (isSpinning)
 			{
 				elapsedTime += Time.deltaTime;
 				angle = 360f * (elapsedTime / spinTime);
@@ -67,7 +67,7 @@ namespace BookPainter.UI.MainMenu.Components
 				if (angle >= 360)
 				{
 					angle = 0;
-					flag = false;
+					isSpinning = false;
 					if (!_isActive)
 					{
 						StartCoroutine(Anim());
