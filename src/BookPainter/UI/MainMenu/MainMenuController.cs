@@ -30,9 +30,9 @@ namespace BookPainter.UI.MainMenu
         }
         
 
-        private void OnApplicationFocus(bool pauseStatus)
+        private void OnApplicationFocus(bool hasFocus)
         {
-            if (!pauseStatus)
+            if (!hasFocus)
             {
                 AnalyticsConrtoller.Instance.LogAppExit("MainMenu");
             }
