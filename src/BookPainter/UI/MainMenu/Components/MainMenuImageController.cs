@@ -46,7 +46,7 @@ namespace BookPainter.UI.MainMenu.Components
             Image = _image;
             TexWidth = Mathf.FloorToInt(Image.sprite.rect.width);
             TexHeight = Mathf.FloorToInt(Image.sprite.rect.height);
-            ScaledHeight = Mathf.FloorToInt(Image.rectTransform.rect.height / 640f * _canvas.pixelRect.height);
+            ScaledHeight = Mathf.FloorToInt(Image.rectTransform.rect.height / OriginalResolution.y * _canvas.pixelRect.height);
             ScaledWidth = Mathf.FloorToInt((float)TexWidth / TexHeight * ScaledHeight);
             ScaleX = (float)ScaledWidth / TexWidth;
             ScaleY = (float)ScaledHeight / TexHeight;
