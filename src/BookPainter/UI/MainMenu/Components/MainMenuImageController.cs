@@ -46,7 +46,7 @@ namespace BookPainter.UI.MainMenu.Components
             Image = _image;
             TexWidth = Mathf.FloorToInt(Image.sprite.rect.width);
             TexHeight = Mathf.FloorToInt(Image.sprite.rect.height);
-            ScaledHeight = Mathf.FloorToInt(Image.rectTransform.rect.height / 640f * _canvas.pixelRect.height);
+            ScaledHeight = Mathf.FloorToInt(Image.rectTransform.rect.height / OriginalResolution.y * _canvas.pixelRect.height);
             ScaledWidth = Mathf.FloorToInt((float)TexWidth / TexHeight * ScaledHeight);
             ScaleX = (float)ScaledWidth / TexWidth;
             ScaleY = (float)ScaledHeight / TexHeight;
@@ -60,10 +60,10 @@ namespace BookPainter.UI.MainMenu.Components
 
         public void SetEraserPosition(Vector2 pos)
         {
-            var tmp = Vector3.zero;
+            var worldPosition = Vector3.zero;
 
-            RectTransformUtility.ScreenPointToWorldPointInRectangle(_canvas.transform as RectTransform, pos, _canvas.worldCamera, out tmp);
-            _eraserHolder.transform.position = tmp;
+            RectTransformUtility.ScreenPointToWorldPointInRectangle(_canvas.transform as RectTransform, pos, _canvas.worldCamera, out worldPosition);
+            _eraserHolder.transform.position = worldPosition;
         }
 
         public void SetEraserWorkingPosition()

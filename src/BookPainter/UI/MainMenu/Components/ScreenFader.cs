@@ -68,9 +68,9 @@ namespace BookPainter.UI.MainMenu.Components
 		{
 			hideCallback = callback;
 
-			var a = DOTween.To(() => farmer.anchoredPosition, x => farmer.anchoredPosition = x, new Vector2(farmer.anchoredPosition.x, farmerShowY), MOVE_TIME);
+			var farmerTween = DOTween.To(() => farmer.anchoredPosition, x => farmer.anchoredPosition = x, new Vector2(farmer.anchoredPosition.x, farmerShowY), MOVE_TIME);
 			farmerScript.PlayAnimation();
-			a.OnComplete(OnFarmerShown);
+			farmerTween.OnComplete(OnFarmerShown);
 		}
 
 		public void FadeOut(Action callback = null)
@@ -182,7 +182,7 @@ namespace BookPainter.UI.MainMenu.Components
 		{
 			yield return new WaitForEndOfFrame();
 
-			var t = DOTween.To(() => farmer.anchoredPosition, x => farmer.anchoredPosition = x,
+			DOTween.To(() => farmer.anchoredPosition, x => farmer.anchoredPosition = x,
 							   new Vector2(farmerXPos, farmerHideY), MOVE_TIME);
 		}
 
@@ -205,7 +205,7 @@ namespace BookPainter.UI.MainMenu.Components
 			var _image = _gameObject.GetComponent<Image>();
 			var _col = _image.color;
 			Color _cl = new Color(_col.r, _col.g, _col.b, 1);
-			var t = _image.DOColor(_cl, time);
+			_image.DOColor(_cl, time);
 		}
 
 		private void OnCurtainsClosed()
@@ -256,10 +256,10 @@ namespace BookPainter.UI.MainMenu.Components
 			bar.rectTransform.sizeDelta = _size;
 			bar.rectTransform.anchoredPosition = _pos;
 
-			int val = (int)(((float)_piecesLoaded / (float)_piecesTotal) * 100);
-			SetLoadedText(val);
+			int percents = (int)(((float)_piecesLoaded / (float)_piecesTotal) * 100);
+			SetLoadedText(percents);
 
-			ProfilerUtils.Log("OnPieceLoaded - " + _piecesLoaded + " | " + _piecesTotal + " = " + val + "%", 1);
+			ProfilerUtils.Log("OnPieceLoaded - " + _piecesLoaded + " | " + _piecesTotal + " = " + percents + "%", 1);
 		}
 
 		private void SetLoadedText(int percents)
@@ -279,9 +279,9 @@ namespace BookPainter.UI.MainMenu.Components
 			barX = bar.rectTransform.anchoredPosition.x - barWidth / 2;
 		}
 
-		public void SetVisible(bool flag)
+		public void SetVisible(bool visible)
 		{
-			gameObject.SetActive(flag);
+			gameObject.SetActive(visible);
             return;
 		}
 	}
