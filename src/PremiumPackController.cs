@@ -48,10 +48,10 @@ public class PremiumBundleController : MGComponent
     base.OnReleaseResources();
   }
 
-  private void OnApplicationPause(bool pauseStatus)
+  private void OnApplicationPause(bool flag)
   {
-    ProfilerUtils.Log("OnApplicationPause - " + pauseStatus);
-    if (!pauseStatus)
+    ProfilerUtils.Log("OnApplicationPause - " + flag);
+    if (!flag)
     {
       if (!PurchaseController.Instance.inventoryLoaded)
       {
