@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using BookPainter.UI.HelperScene;
 using BookPainter.UI.ThemeScene;
 using SyroLio.UI;
@@ -53,6 +54,16 @@ namespace BookPainter.Tests
         public static void Wait(float seconds)
         {
             EngineLoop.RunSeconds(seconds);
+        }
+
+        /// <summary>Runs a second of frames at a time, giving worker threads time between them, until done (at most 100 s).</summary>
+        public static void WaitUntil(Func<bool> done)
+        {
+            for (int i = 0; i < 100 && !done(); i++)
+            {
+                Thread.Sleep(10);
+                Wait(1f);
+            }
         }
 
         public static void Touch(float x, float y)

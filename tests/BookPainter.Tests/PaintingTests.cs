@@ -1,7 +1,6 @@
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using BookPainter.Domain.Configs;
 using BookPainter.UI.Components;
 using BookPainter.UI.Game;
@@ -58,11 +57,7 @@ namespace BookPainter.Tests
         private static void SaveAndReturnToTheMap()
         {
             Game.Click("OkButton");
-            for (int i = 0; i < 100 && Game.Active<ThemeSceneController>() == null; i++)
-            {
-                Thread.Sleep(10);
-                Game.Wait(1f);
-            }
+            Game.WaitUntil(() => Game.Active<ThemeSceneController>() != null);
         }
 
         private static Color32 Pixel(GameSceneController game, int piece, int x, int y)

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using BookPainter.Domain.Configs;
 using BookPainter.States;
 using BookPainter.UI;
@@ -150,11 +149,7 @@ namespace BookPainter.Tests
 
         private static void WaitForTheme(string theme)
         {
-            for (int i = 0; i < 100 && !AppModel.Instance.DownloadedThemes.Contains(theme); i++)
-            {
-                Thread.Sleep(10);
-                Game.Wait(1f);
-            }
+            Game.WaitUntil(() => AppModel.Instance.DownloadedThemes.Contains(theme));
         }
 
         [Fact]
