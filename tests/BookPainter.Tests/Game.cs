@@ -56,12 +56,12 @@ namespace BookPainter.Tests
             EngineLoop.RunSeconds(seconds);
         }
 
-        /// <summary>Runs a second of frames at a time, giving worker threads time between them, until done (at most 100 s).</summary>
+        /// <summary>Runs a second of frames at a time, giving worker threads a tenth of a real second between them, until done (at most 100 s).</summary>
         public static void WaitUntil(Func<bool> done)
         {
             for (int i = 0; i < 100 && !done(); i++)
             {
-                Thread.Sleep(10);
+                Thread.Sleep(100);
                 Wait(1f);
             }
         }

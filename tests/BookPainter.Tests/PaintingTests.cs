@@ -53,11 +53,16 @@ namespace BookPainter.Tests
             Stroke(x, y);
         }
 
-        /// <summary>OK writes the picture's files on a worker thread; the game returns to the map once they are written.</summary>
+        /// <summary>
+        /// OK sends the game back to the map and writes the picture's files on a worker thread meanwhile, piece 0's statistic map
+        /// after its picture; waits for both.
+        /// </summary>
         private static void SaveAndReturnToTheMap()
         {
+            string statisticMap = Path.Combine(Application.persistentDataPath, Scene, Scene + "_stat_0.png");
+            System.DateTime written = File.GetLastWriteTimeUtc(statisticMap);
             Game.Click("OkButton");
-            Game.WaitUntil(() => Game.Active<ThemeSceneController>() != null);
+            Game.WaitUntil(() => Game.Active<ThemeSceneController>() != null && File.GetLastWriteTimeUtc(statisticMap) != written);
         }
 
         private static Color32 Pixel(GameSceneController game, int piece, int x, int y)
