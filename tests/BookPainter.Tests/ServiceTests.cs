@@ -81,12 +81,7 @@ namespace BookPainter.Tests
         public void DownloadingALocalZipUnzipsItAndAMissingFileFaults()
         {
             string documents = Game.Start(null, 3f);
-            string zip = Path.Combine(Game.NewDocuments(), "content.zip");
-            using (ZipFile file = new ZipFile())
-            {
-                file.AddEntry("ExtraTheme/piece.txt", "piece");
-                file.Save(zip);
-            }
+            string zip = Zip(Game.NewDocuments(), "ExtraTheme");
             try
             {
                 AppConfig.ThemesUrl["ExtraTheme"] = "file://" + zip;
